@@ -1,0 +1,758 @@
+using System;
+using System.Linq;
+using System.Web;
+using System.Net.Sockets;
+using System.Windows.Forms;
+
+using MySql.Data.MySqlClient;
+using EasyModbusCore;
+
+namespace RalriTor
+{
+    /// <summary>
+    /// Static helpers that decode raw Modbus readings into a Tag. No method returns an error. Any
+    /// exception inside a try is appended to the alarm log file, and the Tag keeps whatever fields
+    /// were written before the failure.
+    /// </summary>
+    public class PMMTConverter
+    {
+
+        /// <summary>
+        /// One shared instance serves every converter call, so all decode failures go to the same
+        /// log.
+        /// </summary>
+        public static AlbetraGeneralDatabase albetraSql = new AlbetraGeneralDatabase();
+
+        /// <summary>
+        /// Only coil[0] is read. All three outputs are set together, so Order ends up holding "1"
+        /// or "0" rather than a byte-order name.
+        /// </summary>
+        public static void TagReadBool(Tag tmpTag, bool[] coil)
+        {
+
+            try
+            {
+                // An empty or null array throws here and is logged, and the Tag is left untouched.
+                if (coil[0]) //"True"
+                {
+                    tmpTag.Value = "1";
+                    tmpTag.Order = "1";
+                    tmpTag.TagScaleValue = "1";
+                }
+                else
+                {
+                    tmpTag.Value = "0";
+                    tmpTag.Order = "0";
+                    tmpTag.TagScaleValue = "0";
+                }
+            }
+            catch (Exception Ex)
+            {
+                // Log lines take the form "<local time> : at <method>() / <message>", and every
+                // method below uses the same pattern.
+                albetraSql.AlarmsLogTofile(System.DateTime.Now.ToString() + " : at TagReadBool() / " + Ex.Message);
+            }
+
+        }
+
+
+        /// <summary>
+        /// Reads bit BitNumber of one register. On entry Order must be ABCD, BADC, DCBA or CDAB. It
+        /// is replaced by the reordered number, so a second call on the same Tag sees a number
+        /// instead of an order name.
+        /// </summary>
+        public static void TagReadBitfield16(Tag tmpTag, Int16[] Registers)
+        {
+
+
+            // This runs before the try, so an empty Registers array throws to the caller instead
+            // of being logged.
+            tmpTag.TagRawValue = Registers[0].ToString(); //Byte to string
+
+            try
+            {
+
+
+                string TagNewValueString = tmpTag.TagRawValue.ToString();
+                byte[] bytes32 = new byte[3];
+                byte[] bytes32n = new byte[3];
+                int n = Convert.ToInt16(TagNewValueString);
+                // GetBytes on an int returns four bytes and replaces the three-byte array. On a
+                // little-endian machine the low byte comes first, so only [0] and [1] feed the
+                // 16-bit result.
+                bytes32 = BitConverter.GetBytes(n);
+
+
+
+                // Example: register 4660 (0x1234) gives bytes 34 12. ABCD and CDAB keep 4660,
+                // while BADC and DCBA swap to 12 34 and yield 13330 (0x3412). Any other name
+                // leaves Order as text, so the short.Parse below throws and is logged.
+                switch (tmpTag.Order)
+                {
+                    case "ABCD":
+                        tmpTag.Order = BitConverter.ToInt16(bytes32, 0).ToString();
+                        break;
+
+                    case "BADC":
+                        bytes32n[0] = bytes32[1];
+                        bytes32n[1] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToInt16(bytes32n, 0).ToString();
+                        break;
+
+                    case "DCBA":
+                        bytes32n[0] = bytes32[1];
+                        bytes32n[1] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToInt16(bytes32n, 0).ToString();
+                        break;
+
+                    case "CDAB":
+                        tmpTag.Order = BitConverter.ToInt16(bytes32, 0).ToString();
+                        break;
+                }
+                //end of byte swap
+
+                tmpTag.TagScaleValue = tmpTag.Order;
+
+                // The shift happens on int and is cast back to short. BitNumber 0..14 gives masks
+                // 1..16384, and 15 gives -32768, which still tests the sign bit. 16..31 give 0, so
+                // Value is always "0" for them. Example: value 5 with BitNumber 2 gives mask 4 and
+                // Value "1".
+                short MaskBit = 1;
+                MaskBit = (short)(MaskBit << short.Parse(tmpTag.BitNumber)); // shift the mask bit to the desired index
+                if ((short.Parse(tmpTag.TagScaleValue) & MaskBit) != 0)
+                { tmpTag.Value = "1"; }
+                else { tmpTag.Value = "0"; }
+
+            }
+            catch (Exception Ex)
+            {
+                albetraSql.AlarmsLogTofile(System.DateTime.Now.ToString() + " : at TagReadBitfield16() / " + Ex.Message);
+            }
+        }
+        /// <summary>
+        /// Reads one bit from a two-register value. The registers are placed in reverse, decoded
+        /// with the float conversion, and the resulting text must then parse as an Int32.
+        /// </summary>
+        public static void TagReadBitfield32(Tag tmpTag, Int16[] Registers)
+        {
+
+
+            Int16[] tmpArr = new Int16[2];
+
+            // Registers needs at least two entries. This runs outside the try, so a shorter array
+            // throws to the caller.
+            tmpArr[1] = Registers[0]; //Hi
+            tmpArr[0] = Registers[1];    //Low
+
+            int[] myArray;
+            myArray = new int[2];
+            myArray = tmpArr.Select(x => (int)x).ToArray();
+
+            try
+            {
+                // LW equal to "1" selects HighLow, and any other value, including null, selects
+                // LowHigh.
+                if (tmpTag.LW == "1") //Little
+                {
+                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.HighLow).ToString(); //Byte to string
+                }
+                else //Big
+                {
+                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
+                }
+
+
+                string TagNewValueString = tmpTag.TagRawValue.ToString();
+                byte[] bytes32 = new byte[4];
+                byte[] bytes32n = new byte[4];
+                // Convert.ToInt32 accepts only integral text, so text such as "1.5" or exponent
+                // form throws here and is logged.
+                int n = Convert.ToInt32(TagNewValueString);
+                bytes32 = BitConverter.GetBytes(n);
+
+                // Example for 0x11223344 (bytes 44 33 22 11): ABCD keeps it, BADC gives
+                // 0x22114433, DCBA gives 0x44332211, and CDAB gives 0x33442211.
+                switch (tmpTag.Order)
+                {
+                    case "ABCD":
+                        bytes32n[0] = bytes32[0];
+                        bytes32n[1] = bytes32[1];
+                        bytes32n[2] = bytes32[2];
+                        bytes32n[3] = bytes32[3];
+                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        break;
+
+                    case "BADC":
+                        bytes32n[0] = bytes32[1];
+                        bytes32n[1] = bytes32[0];
+                        bytes32n[2] = bytes32[3];
+                        bytes32n[3] = bytes32[2];
+                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        break;
+
+                    case "DCBA":
+                        bytes32n[0] = bytes32[3];
+                        bytes32n[1] = bytes32[2];
+                        bytes32n[2] = bytes32[1];
+                        bytes32n[3] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        break;
+
+                    case "CDAB":
+                        bytes32n[0] = bytes32[3];
+                        bytes32n[1] = bytes32[2];
+                        bytes32n[2] = bytes32[0];
+                        bytes32n[3] = bytes32[1];
+                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        break;
+                }
+                //end of byte swap
+
+                tmpTag.TagScaleValue = tmpTag.Order;
+
+                short MaskBit = 1;
+                // Only bits 0..15 can be tested, and the result must fit a short. Values outside
+                // -32768..32767 make short.Parse throw OverflowException, which is logged, and the
+                // previous Value is kept.
+                MaskBit = (short)(MaskBit << short.Parse(tmpTag.BitNumber)); // shift the mask bit to the desired index
+                if ((short.Parse(tmpTag.TagScaleValue) & MaskBit) != 0)
+                { tmpTag.Value = "1"; }
+                else { tmpTag.Value = "0"; }
+
+            }
+            catch (Exception Ex)
+            {
+                albetraSql.AlarmsLogTofile(System.DateTime.Now.ToString() + " : at TagReadBitfield32() / " + Ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Decodes one signed register and scales it as raw * ScaleY / ScaleX.
+        /// </summary>
+        public static void TagReadInt16(Tag tmpTag, Int16[] Registers)
+        {
+
+            tmpTag.TagRawValue = Registers[0].ToString(); //Byte to string
+
+            try
+            {
+                string TagNewValueString = tmpTag.TagRawValue.ToString();
+                byte[] bytes32 = new byte[3];
+                byte[] bytes32n = new byte[3];
+                // Accepts -32768..32767, which every Int16 register text satisfies.
+                int n = Convert.ToInt16(TagNewValueString);
+                bytes32 = BitConverter.GetBytes(n);
+
+
+
+                // Same mapping as TagReadBitfield16: ABCD and CDAB keep the value, while BADC and
+                // DCBA swap its two bytes.
+                switch (tmpTag.Order)
+                {
+                    case "ABCD":
+                        tmpTag.Order = BitConverter.ToInt16(bytes32, 0).ToString();
+                        break;
+
+                    case "BADC":
+                        bytes32n[0] = bytes32[1];
+                        bytes32n[1] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToInt16(bytes32n, 0).ToString();
+                        break;
+
+                    case "DCBA":
+                        bytes32n[0] = bytes32[1];
+                        bytes32n[1] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToInt16(bytes32n, 0).ToString();
+                        break;
+
+                    case "CDAB":
+                        tmpTag.Order = BitConverter.ToInt16(bytes32, 0).ToString();
+                        break;
+                }
+                //end of byte swap
+
+                float orderZ = float.Parse(tmpTag.Order);
+                // ScaleX and ScaleY are parsed with the current culture, so the decimal separator
+                // must match the machine settings. A null or non-numeric scale throws and is
+                // logged after Order has already been replaced.
+                float scaleXZ = float.Parse(tmpTag.ScaleX);
+                float scaleYZ = float.Parse(tmpTag.ScaleY);
+
+                // Example: raw 2305 with ScaleY "1" and ScaleX "10" gives 230.5. ScaleX "0" does
+                // not throw, because float division yields an infinity or NaN text.
+                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.Value = tmpTag.TagScaleValue;
+
+            }
+            catch (Exception Ex)
+            {
+                albetraSql.AlarmsLogTofile(System.DateTime.Now.ToString() + " : at TagReadInt16() / " + Ex.Message);
+            }
+
+        }
+
+        /// <summary>
+        /// Unsigned counterpart of TagReadInt16 with the same scaling.
+        /// </summary>
+        public static void TagReadUint16(Tag tmpTag, Int16[] Registers)
+        {
+
+            tmpTag.TagRawValue = Registers[0].ToString(); //Byte to string
+
+            try
+            {
+
+
+                string TagNewValueString = tmpTag.TagRawValue.ToString();
+                byte[] bytes32 = new byte[3];
+                byte[] bytes32n = new byte[3];
+                // Convert.ToUInt16 takes 0..65535 only. A negative register text, such as 0xFFFF
+                // read as -1, throws OverflowException and is logged with Value unchanged.
+                int n = Convert.ToUInt16(TagNewValueString);
+                bytes32 = BitConverter.GetBytes(n);
+
+                switch (tmpTag.Order)
+                {
+                    case "ABCD":
+                        tmpTag.Order = BitConverter.ToUInt16(bytes32, 0).ToString();
+                        break;
+
+                    case "BADC":
+                        bytes32n[0] = bytes32[1];
+                        bytes32n[1] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToUInt16(bytes32n, 0).ToString();
+                        break;
+
+                    case "DCBA":
+                        bytes32n[0] = bytes32[1];
+                        bytes32n[1] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToUInt16(bytes32n, 0).ToString();
+                        break;
+
+                    case "CDAB":
+                        tmpTag.Order = BitConverter.ToUInt16(bytes32, 0).ToString();
+                        break;
+                }
+                //end of byte swap
+
+                float orderZ = float.Parse(tmpTag.Order);
+                float scaleXZ = float.Parse(tmpTag.ScaleX);
+                float scaleYZ = float.Parse(tmpTag.ScaleY);
+
+                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.Value = tmpTag.TagScaleValue;
+
+
+            }
+            catch (Exception Ex)
+            {
+                albetraSql.AlarmsLogTofile(System.DateTime.Now.ToString() + " : at TagReadUint16() / " + Ex.Message);
+            }
+
+
+        }
+
+        /// <summary>
+        /// Signed 32-bit value from two registers, handed to the conversion in reverse order.
+        /// </summary>
+        public static void TagReadInt32(Tag tmpTag, Int16[] Registers)
+        {
+
+
+            Int16[] tmpArr = new Int16[2];
+
+            tmpArr[1] = Registers[0];
+            tmpArr[0] = Registers[1];
+
+            int[] myArray;
+            myArray = new int[2];
+            myArray = tmpArr.Select(x => (int)x).ToArray();
+
+            try
+            {
+                // LW "1" selects HighLow, and any other value selects LowHigh.
+                if (tmpTag.LW == "1")
+                {
+                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.HighLow).ToString(); //Byte to string
+                }
+                else
+                {
+                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
+                }
+
+                string TagNewValueString = tmpTag.TagRawValue.ToString();
+                byte[] bytes32 = new byte[4];
+                byte[] bytes32n = new byte[4];
+                int n = Convert.ToInt32(TagNewValueString);
+                bytes32 = BitConverter.GetBytes(n);
+
+                // Same byte mapping as TagReadBitfield32, so 0x11223344 with CDAB becomes
+                // 0x33442211.
+                switch (tmpTag.Order)
+                {
+                    case "ABCD":
+                        bytes32n[0] = bytes32[0];
+                        bytes32n[1] = bytes32[1];
+                        bytes32n[2] = bytes32[2];
+                        bytes32n[3] = bytes32[3];
+                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        break;
+
+                    case "BADC":
+                        bytes32n[0] = bytes32[1];
+                        bytes32n[1] = bytes32[0];
+                        bytes32n[2] = bytes32[3];
+                        bytes32n[3] = bytes32[2];
+                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        break;
+
+                    case "DCBA":
+                        bytes32n[0] = bytes32[3];
+                        bytes32n[1] = bytes32[2];
+                        bytes32n[2] = bytes32[1];
+                        bytes32n[3] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        break;
+
+                    case "CDAB":
+                        bytes32n[0] = bytes32[3];
+                        bytes32n[1] = bytes32[2];
+                        bytes32n[2] = bytes32[0];
+                        bytes32n[3] = bytes32[1];
+                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        break;
+                }
+                //end of byte swap
+
+                float orderZ = float.Parse(tmpTag.Order);
+                float scaleXZ = float.Parse(tmpTag.ScaleX);
+                float scaleYZ = float.Parse(tmpTag.ScaleY);
+
+                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.Value = tmpTag.TagScaleValue;
+
+            }
+            catch (Exception Ex)
+            {
+                albetraSql.AlarmsLogTofile(System.DateTime.Now.ToString() + " : at TagReadInt32() / " + Ex.Message);
+            }
+
+
+        }
+
+        /// <summary>
+        /// Unsigned 32-bit value. Unlike TagReadInt32, Registers[0] stays at index 0.
+        /// </summary>
+        public static void TagReadUInt32(Tag tmpTag, Int16[] Registers)
+        {
+
+            Int16[] tmpArr = new Int16[2];
+
+            tmpArr[0] = Registers[0];
+            tmpArr[1] = Registers[1];
+
+            int[] myArray;
+            myArray = new int[2];
+            myArray = tmpArr.Select(x => (int)x).ToArray();
+
+            try
+            {
+
+                int myInt;
+
+                if (tmpTag.LW == "1")
+                {
+                    // The cast truncates toward zero. A float outside the int range gives an
+                    // unspecified result in an unchecked context.
+                    myInt = (int)ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.HighLow);
+                }
+                else
+                {
+                    myInt = (int)ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.LowHigh);
+                }
+
+
+                // Formatting as hex and parsing back reinterprets the int's bits as unsigned: -2
+                // becomes "FFFFFFFE" and then 4294967294.
+                tmpTag.TagRawValue = (Convert.ToUInt32(myInt.ToString("X"), 16)).ToString(); //Byte to string
+
+
+                string TagNewValueString = tmpTag.TagRawValue.ToString();
+                byte[] bytes32 = new byte[4];
+                byte[] bytes32n = new byte[4];
+                // The cast back to int is unchecked by default, so values above int.MaxValue keep
+                // their bit pattern instead of throwing.
+                myInt = (int)Convert.ToUInt32(TagNewValueString);
+                bytes32 = BitConverter.GetBytes(myInt);
+
+                // Same mapping as TagReadInt32, but read back with ToUInt32, so results stay
+                // within 0..4294967295.
+                switch (tmpTag.Order)
+                {
+                    case "ABCD":
+                        bytes32n[0] = bytes32[0];
+                        bytes32n[1] = bytes32[1];
+                        bytes32n[2] = bytes32[2];
+                        bytes32n[3] = bytes32[3];
+                        tmpTag.Order = BitConverter.ToUInt32(bytes32n, 0).ToString();
+                        break;
+
+                    case "BADC":
+                        bytes32n[0] = bytes32[1];
+                        bytes32n[1] = bytes32[0];
+                        bytes32n[2] = bytes32[3];
+                        bytes32n[3] = bytes32[2];
+                        tmpTag.Order = BitConverter.ToUInt32(bytes32n, 0).ToString();
+                        break;
+
+                    case "DCBA":
+                        bytes32n[0] = bytes32[3];
+                        bytes32n[1] = bytes32[2];
+                        bytes32n[2] = bytes32[1];
+                        bytes32n[3] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToUInt32(bytes32n, 0).ToString();
+                        break;
+
+                    case "CDAB":
+                        bytes32n[0] = bytes32[3];
+                        bytes32n[1] = bytes32[2];
+                        bytes32n[2] = bytes32[0];
+                        bytes32n[3] = bytes32[1];
+                        tmpTag.Order = BitConverter.ToUInt32(bytes32n, 0).ToString();
+                        break;
+                }
+                //end of byte swap
+
+                float orderZ = float.Parse(tmpTag.Order);
+                float scaleXZ = float.Parse(tmpTag.ScaleX);
+                float scaleYZ = float.Parse(tmpTag.ScaleY);
+
+                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.Value = tmpTag.TagScaleValue;
+
+            }
+            catch (Exception Ex)
+            {
+                albetraSql.AlarmsLogTofile(System.DateTime.Now.ToString() + " : at TagReadUInt32() / " + Ex.Message);
+            }
+
+
+        }
+
+        /// <summary>
+        /// 32-bit float from two registers kept in their received order.
+        /// </summary>
+        public static void TagReadFloat32(Tag tmpTag, Int16[] Registers)
+        {
+
+            Int16[] tmpArr = new Int16[2];
+
+            tmpArr[0] = Registers[0];
+            tmpArr[1] = Registers[1];
+
+            int[] myArray;
+            myArray = new int[2];
+            myArray = tmpArr.Select(x => (int)x).ToArray();
+
+            try
+            {
+                if (tmpTag.LW == "1") //Little
+                {
+                    tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.HighLow).ToString(); //Byte to string
+                }
+                else //Big
+                {
+                    tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
+                }
+
+
+                string TagNewValueString = tmpTag.TagRawValue.ToString();
+                byte[] bytes32 = new byte[4];
+                byte[] bytes32n = new byte[4];
+                // On .NET 5, float.ToString gives the shortest round-trippable text, and both
+                // directions use the current culture, so this parse restores the decoded value.
+                float n = Convert.ToSingle(TagNewValueString);
+                bytes32 = BitConverter.GetBytes(n);
+
+                // Six orders are accepted here, and DCAB maps bytes exactly as DCBA does. CDAB
+                // swaps the two 16-bit words, so the bits of 1.0f (0x3F800000) become 0x00003F80.
+                switch (tmpTag.Order)
+                {
+                    case "ABCD":
+                        bytes32n[0] = bytes32[0];
+                        bytes32n[1] = bytes32[1];
+                        bytes32n[2] = bytes32[2];
+                        bytes32n[3] = bytes32[3];
+                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        break;
+
+                    case "BADC":
+                        bytes32n[0] = bytes32[1];
+                        bytes32n[1] = bytes32[0];
+                        bytes32n[2] = bytes32[3];
+                        bytes32n[3] = bytes32[2];
+                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        break;
+
+                    case "DCBA":
+                        bytes32n[0] = bytes32[3];
+                        bytes32n[1] = bytes32[2];
+                        bytes32n[2] = bytes32[1];
+                        bytes32n[3] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        break;
+
+                    case "DCAB":
+                        bytes32n[0] = bytes32[3];
+                        bytes32n[1] = bytes32[2];
+                        bytes32n[2] = bytes32[1];
+                        bytes32n[3] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        break;
+
+                    case "CDAB":
+                        bytes32n[0] = bytes32[2];
+                        bytes32n[1] = bytes32[3];
+                        bytes32n[2] = bytes32[0];
+                        bytes32n[3] = bytes32[1];
+                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        break;
+
+                    case "CDBA":
+                        bytes32n[0] = bytes32[2];
+                        bytes32n[1] = bytes32[3];
+                        bytes32n[2] = bytes32[1];
+                        bytes32n[3] = bytes32[0];
+                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        break;
+                }
+                //end of byte swap
+
+                float orderZ = float.Parse(tmpTag.Order);
+                float scaleXZ = float.Parse(tmpTag.ScaleX);
+                float scaleYZ = float.Parse(tmpTag.ScaleY);
+
+                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.Value = tmpTag.TagScaleValue;
+
+            }
+            catch (Exception Ex)
+            {
+                albetraSql.AlarmsLogTofile(System.DateTime.Now.ToString() + " : at TagReadFloat32() / " + Ex.Message);
+            }
+
+
+        }
+
+        /// <summary>
+        /// Decodes with ConvertRegistersToLong, then rounds the result before reordering and
+        /// scaling.
+        /// </summary>
+        public static void TagReadFloat64(Tag tmpTag, Int16[] Registers)
+        {
+
+            Int16[] tmpArr = new Int16[2];
+
+            tmpArr[0] = Registers[0];
+            tmpArr[1] = Registers[1];
+            tmpArr[1] = Registers[1];
+            tmpArr[1] = Registers[1];
+
+
+            int[] myArray;
+            myArray = new int[2];
+            myArray = tmpArr.Select(x => (int)x).ToArray();
+
+            try
+            {
+                tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToLong(myArray).ToString(); //Byte to string
+
+
+                string TagNewValueString = tmpTag.TagRawValue.ToString();
+                byte[] bytes32 = new byte[8];
+                byte[] bytes32n = new byte[8];
+
+                // Convert.ToSingle keeps about 7 significant digits, so 16777217 becomes 16777216.
+                // Math.Round uses banker's rounding, so 2.5 becomes 2 and 3.5 becomes 4.
+                Int32 n = (Int32)Math.Round(Convert.ToSingle(TagNewValueString));
+
+                bytes32 = BitConverter.GetBytes(n);
+
+                // Only ABCD, BADC, DCBA and CDAB are handled here. DCAB or CDBA leave Order as
+                // text, so float.Parse below throws and is logged.
+                switch (tmpTag.Order)
+                {
+                    case "ABCD":
+                        bytes32n[0] = bytes32[0];
+                        bytes32n[1] = bytes32[1];
+                        bytes32n[2] = bytes32[2];
+                        bytes32n[3] = bytes32[3];
+                        bytes32n[4] = bytes32[4];
+                        bytes32n[5] = bytes32[5];
+                        bytes32n[6] = bytes32[6];
+                        bytes32n[7] = bytes32[7];
+                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        break;
+
+                    case "BADC":
+                        bytes32n[0] = bytes32[1];
+                        bytes32n[1] = bytes32[0];
+                        bytes32n[2] = bytes32[3];
+                        bytes32n[3] = bytes32[2];
+                        
+                        bytes32n[4] = bytes32[5];
+                        bytes32n[5] = bytes32[4];
+                        bytes32n[6] = bytes32[7];
+                        bytes32n[7] = bytes32[6];
+                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        break;
+
+                    case "DCBA":
+                        bytes32n[0] = bytes32[7];
+                        bytes32n[1] = bytes32[6];
+                        bytes32n[2] = bytes32[5];
+                        bytes32n[3] = bytes32[4];                        
+                        bytes32n[4] = bytes32[3];
+                        bytes32n[5] = bytes32[2];
+                        bytes32n[6] = bytes32[1];
+                        bytes32n[7] = bytes32[0];
+
+                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        break;
+
+                    
+
+                    case "CDAB":
+                        bytes32n[0] = bytes32[6];
+                        bytes32n[1] = bytes32[7];
+                        bytes32n[2] = bytes32[4];
+                        bytes32n[3] = bytes32[5];
+                        bytes32n[4] = bytes32[3];
+                        bytes32n[5] = bytes32[4];
+                        bytes32n[6] = bytes32[0];
+                        bytes32n[7] = bytes32[1];
+                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        break;
+
+                   
+                }
+                //end of byte swap
+
+                float orderZ = float.Parse(tmpTag.Order);
+                float scaleXZ = float.Parse(tmpTag.ScaleX);
+                float scaleYZ = float.Parse(tmpTag.ScaleY);
+
+                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.Value = tmpTag.TagScaleValue;
+
+            }
+            catch (Exception Ex)
+            {
+                albetraSql.AlarmsLogTofile(System.DateTime.Now.ToString() + " : at TagReadFloat64() / " + Ex.Message);
+            }
+
+
+        }
+
+    }
+}
