@@ -30,6 +30,9 @@ namespace BelteLor
             SqlServerAlarmsCommand = new SqlCommand();
             SqliteCmd = new SQLiteCommand();
             SqliteAlarmsCommand = new SQLiteCommand();
+            da = new MySqlDataAdapter();
+            SqlServerDataApapter = new SqlDataAdapter();
+            SqliteDataApapter = new SQLiteDataAdapter();
         }
 
         //Local variables: 

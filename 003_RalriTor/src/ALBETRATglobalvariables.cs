@@ -130,7 +130,7 @@ namespace RalriTor
         public string Order;
         public string Address;
         /// <summary>
-        /// Parsed as a short by the bitfield readers. Indexes 0..15 give a usable mask.
+        /// Parsed as a short by the bitfield readers. Indexes 0..15 give a usable mask, and 0..31 for a 32-bit bitfield.
         /// </summary>
         public string BitNumber;
         /// <summary>

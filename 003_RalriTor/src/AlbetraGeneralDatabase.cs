@@ -5,6 +5,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
+using BelteLor;
 
 namespace RalriTor
 {
@@ -48,6 +49,9 @@ namespace RalriTor
 			SqlServerAlarmsCommand = new System.Data.SqlClient.SqlCommand();
 			SqliteCmd = new System.Data.SQLite.SQLiteCommand();
 			SqliteAlarmsCommand = new System.Data.SQLite.SQLiteCommand();
+			da = new MySql.Data.MySqlClient.MySqlDataAdapter();
+			SqlServerDataApapter = new System.Data.SqlClient.SqlDataAdapter();
+			SqliteDataApapter = new System.Data.SQLite.SQLiteDataAdapter();
 
 		}
 		private string EscapeSqlValue(string value)

@@ -248,6 +248,14 @@ namespace RalriTor
             {
                 //=> Read & Write
                 MainClasses.ConnectionType = ConnectionType_ddl.Text;
+                // The stored settings are refreshed first, so the caps, the grid and the cycle
+                // below use the new function, address, format and scan rate.
+                ConnectionType = ConnectionType_ddl.Text;
+                FunctionReadWrite = Functions_R_W_Definition.Text;
+                FunctionCode = Functions_R_W_Definition.Text.Substring(0, 2);
+                Address = int.Parse(Address_RW_txt.Text);
+                DataFormat = GeneralFormat_ddl.Text;
+                ScanRate = int.Parse(ScanRate_txt.Text);
                 // The arrays are sized from the raw quantity, before the clamps below, so they can
                 // be longer than the clamped Quantity. A quantity of zero gives empty arrays; a
                 // negative one throws here and ends in the catch below.
@@ -265,10 +273,8 @@ namespace RalriTor
                 MainClasses.MultipleAddress = MultipleAddress;
 
                 MainClasses.ConType = Connection_ddl.Text;
-                if (Connection_ddl.Text == "Master")
+                if (ConnectionType_ddl.Text == "Master")
                 {
-                    // FunctionCode still holds the code from the previous apply here; it is
-                    // refreshed from the list only further down.
                     if (FunctionCode == "01" || FunctionCode == "02" || FunctionCode == "15")
                     {
 
@@ -313,7 +319,7 @@ namespace RalriTor
                     }
                 }
 
-                else if (Connection_ddl.Text == "Slave")
+                else if (ConnectionType_ddl.Text == "Slave")
                 {
                     if (FunctionCode == "01" || FunctionCode == "02")
                     {
@@ -381,8 +387,6 @@ namespace RalriTor
                 {
                     Mode = "HEX";
                 }
-                // Refreshed after the clamps above, which used the previous code.
-                FunctionCode = Functions_R_W_Definition.Text.Substring(0, 2);
 
                 string ButtonText = string.Empty;
                 // Only "Serial Port" takes the serial path; every other connection type goes
@@ -422,8 +426,6 @@ namespace RalriTor
 
                         MainClasses.SlaveID = int.Parse(SlaveID_txt.Text);
                         MainClasses.Function = Functions_R_W_Definition.Text.Substring(0, 2);
-                        // This is the address kept from the last apply; the address text box is
-                        // read into it only at the end of this method.
                         MainClasses.Address = Address;
 
 
@@ -535,6 +537,7 @@ namespace RalriTor
                                     // Slave rows start with "0" in two value cells, where master
                                     // rows leave them blank.
                                     MonitoringGridView.Rows.Add(AddressNewS, "", "Signed", "0", "0", "Write", "", "False");
+                                    MultipleAddress[i] = AddressNewS;
                                     MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
                                     AddressNewS = (AddressNewS + 1);
                                 }
@@ -685,6 +688,7 @@ namespace RalriTor
                                 for (int i = 0; i < Quantity; i++)
                                 {
                                     MonitoringGridView.Rows.Add(AddressNewS, "", "Signed", "0", "0", "Write", "", "False");
+                                    MultipleAddress[i] = AddressNewS;
                                     MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
                                     AddressNewS = (AddressNewS + 1);
                                 }
@@ -706,14 +710,6 @@ namespace RalriTor
                     WriteToConsole("Apply settings in modbus");
                 }
 
-                // These stored values are written only after the connection attempt, so the code
-                // above still sees the previous Address and FunctionCode.
-                ConnectionType = ConnectionType_ddl.Text;
-                FunctionReadWrite = Functions_R_W_Definition.Text;
-                Address = int.Parse(Address_RW_txt.Text);
-                Quantity = int.Parse(Quantity_txt.Text);
-                DataFormat = GeneralFormat_ddl.Text;
-                ScanRate = int.Parse(ScanRate_txt.Text);
                 // The running flags keep a second loop of the same kind from starting on repeated
                 // applies.
                 if (IsRunRead && !ReadThreadRunning)
@@ -735,6 +731,8 @@ namespace RalriTor
                     threadW.IsBackground = true;
                     threadW.Start();
                 }
+                // Removing the handler first keeps one subscription across repeated applies.
+                RWCycle.Tick -= new EventHandler(SetSatus);
                 RWCycle.Tick += new EventHandler(SetSatus);
                 // A Windows Forms timer rejects intervals below 1, so a scan rate of 0 throws and
                 // ends in the catch.
@@ -744,12 +742,10 @@ namespace RalriTor
             }
             catch (Exception ex)
             {
-                // Both loops and the timer are stopped. Both running flags are left true, so the
-                // checks above start no new loop until something clears them.
+                // Both loops and the timer are stopped. A running loop clears its own flag when
+                // it ends, so the checks above can start a new one later.
                 IsRunRead = false;
                 IsRunWrite = false;
-                ReadThreadRunning = true;
-                WriteThreadRunning = true;
                 RWCycle.Stop();
                 MainClasses.AlarmsLogTofile(DateTime.Now.ToString() + " : ButtonApplyRW // " + ex.Message);
             }

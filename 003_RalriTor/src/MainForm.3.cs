@@ -4,7 +4,6 @@ using System.IO.Ports;
 using System.Linq;
 using System.Net.Sockets;
 using System.Windows.Forms;
-using ClassLibrary;
 using FluentModbus;
 using MySql.Data.MySqlClient;
 
@@ -101,9 +100,9 @@ namespace RalriTor
                         string parsedValueTwoMonitoring = "0";
                         string parsedValueThreeMonitoring = "0";
                         string parsedValueFourMonitoring = "0";
-                        // The four checks below each reassign this counter in both of their
-                        // branches. Its starting value never reaches the decoding step, only the
-                        // value set by the last check does.
+                        // The counter ends as the number of words this row has up to Quantity
+                        // (1 to 4): each check that passes raises it, and a failing check leaves
+                        // the value of the last one that passed.
                         int multiMonitoring = 4;
                         if (i + 1 < Quantity)
                         {
@@ -114,47 +113,39 @@ namespace RalriTor
                         }
                         else
                         {
-                            parsedValueOneMonitoring = "0";
+                            parsedValueOneMonitoring = parsedValueOne;
                             multiMonitoring = 1;
                         }
                         // A word past the last configured row is padded with "0". This lets a
                         // multi-word type at the end of the range still be decoded. For example,
-                        // with Quantity 5, a Float at row 4 gets "0" as its second word.
+                        // with Quantity 5, a Float at row 4 gets "0" as its second word. The
+                        // words of the following rows come from this cycle's read.
                         if (i + 1 < Quantity)
                         {
-                            parsedValueTwoMonitoring = MonitoringGridView.Rows[i + 1]
-                                .Cells[3]
-                                .Value.ToString();
+                            parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                             multiMonitoring = 2;
                         }
                         else
                         {
                             parsedValueTwoMonitoring = "0";
-                            multiMonitoring = 2;
                         }
                         if (i + 2 < Quantity)
                         {
-                            parsedValueThreeMonitoring = MonitoringGridView.Rows[i + 2]
-                                .Cells[3]
-                                .Value.ToString();
+                            parsedValueThreeMonitoring = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
                             multiMonitoring = 3;
                         }
                         else
                         {
                             parsedValueThreeMonitoring = "0";
-                            multiMonitoring = 3;
                         }
                         if (i + 3 < Quantity)
                         {
-                            parsedValueFourMonitoring = MonitoringGridView.Rows[i + 3]
-                                .Cells[3]
-                                .Value.ToString();
+                            parsedValueFourMonitoring = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
                             multiMonitoring = 4;
                         }
                         else
                         {
                             parsedValueFourMonitoring = "0";
-                            multiMonitoring = 4;
                         }
                         // Type names are matched by case-sensitive substring, and the first
                         // matching branch wins. A name containing "Signed", "Unsigned",
@@ -179,11 +170,7 @@ namespace RalriTor
                             if (i + 1 < Quantity)
                             {
                                 parsedValueOneMonitoring = parsedValueOne;
-                                parsedValueTwoMonitoring = MonitoringGridView.Rows[
-                                    i + 1
-                                ]
-                                    .Cells[3]
-                                    .Value.ToString();
+                                parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                 MonitoringGridView.Rows[i]
                                     .Cells[4]
                                     .Value = MainClasses.FormatDataMonitoring2(
@@ -214,11 +201,9 @@ namespace RalriTor
                         }
                         else if (dataType.Contains("Double"))
                         {
-                            // multiMonitoring is 4 on every path here, because each of the four
-                            // checks above assigns it in both branches. A Double therefore always
-                            // spans rows i to i + 3, and the grid must hold rows up to i + 3. If
-                            // it does not, the row index throws and the rest of this cycle ends in
-                            // the catch below.
+                            // multiMonitoring is the number of rows left from i, at most 4, so a
+                            // Double in the last three rows spans only the rows that exist and the
+                            // missing words are "0".
                             if (multiMonitoring == 4)
                             {
                                 MonitoringGridView.Rows[i]
@@ -300,17 +285,18 @@ namespace RalriTor
                         MainClasses.Function = "15";
                         MainClasses.Address = Address;
                         MainClasses.Quantity = Quantity;
+                        MainClasses.MultipleCoils = MainClasses.boolRawValues;
 
-                        // Builds the requested state of each coil. An empty mode cell (5) keeps
+                        // Builds the requested state of each coil. An empty edit cell (6) keeps
                         // the state just read. Otherwise an edit cell (6) of "0" means off and any
-                        // other text means on. MultipleCoils must hold at least Quantity entries
-                        // from the read.
+                        // other text means on. MultipleCoils holds the Quantity states of this
+                        // read.
                         for (int i = 0; i < Quantity; i++)
                         {
                             cellCoilsMode = MonitoringGridView.Rows[i].Cells[6];
                             if (
                                 MonitoringGridView.Rows[i]
-                                    .Cells[5]
+                                    .Cells[6]
                                     .Value.ToString()
                                     .Trim() == string.Empty
                             )
@@ -342,7 +328,7 @@ namespace RalriTor
                             }
                             else if (cellCoilsMode.Value.ToString() != "0" && cellCoilsMode.Value != null)
                             {
-                                MonitoringGridView.Rows[i].Cells[5].Value = "1";
+                                MonitoringGridView.Rows[i].Cells[6].Value = "1";
                                 RowsCoils[i] = true;
                                 RowsWriteMode[i] = MonitoringGridView.Rows[i]
                                     .Cells[5]
@@ -391,8 +377,8 @@ namespace RalriTor
                                     MainClasses.WriteOnModbusSlave();
                                 }
                             }
-                            // After the single writes, the read mirror is replaced by the states
-                            // just sent, so the next cycle compares against what was requested.
+                            // After the single writes, the read mirror holds the states just
+                            // sent until the next cycle's read replaces it.
                             MainClasses.Address = Address;
                             MainClasses.MultipleCoils = RowsCoils;
                         }
@@ -411,6 +397,7 @@ namespace RalriTor
                         MainClasses.Function = "16";
                         MainClasses.Address = Address;
                         MainClasses.Quantity = Quantity;
+                        MainClasses.MultipleRegisters = MainClasses.intRawValues;
 
                         // Builds the requested value of each register. A non-empty edit cell (6)
                         // is parsed as an integer, and an empty one keeps the value just read.
@@ -474,8 +461,8 @@ namespace RalriTor
                                     MainClasses.WriteOnModbusSlave();
                                 }
                             }
-                            // The read mirror takes the values just sent, so the next comparison
-                            // starts from them.
+                            // The read mirror holds the values just sent until the next cycle's
+                            // read replaces it.
                             MainClasses.MultipleRegisters = RowsRegisters;
                         }
                         else
@@ -548,7 +535,7 @@ namespace RalriTor
                                 }
                                 else if (cellCoilsMode.Value.ToString() != "0" && cellCoilsMode.Value != null)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[5].Value = "1";
+                                    MonitoringGridView.Rows[i].Cells[6].Value = "1";
                                     RowsCoils[i] = true;
                                     RowsWriteMode[i] = MonitoringGridView.Rows[i]
                                         .Cells[5]
@@ -611,6 +598,9 @@ namespace RalriTor
                             MainClasses.Quantity = Quantity;
                             MainClasses.DataFormat = DataFormat;
                             MainClasses.ReadCoils();
+                            // The mirror takes the table as read, so the next cycle compares the grid's
+                            // edits with what a master may have written since.
+                            MainClasses.MultipleCoilsSlave = MainClasses.DataRowViewMonitoring.Select(r => r.Rawvalue == "True").ToArray();
                             // Decoding follows the same rules as in the master branch: one row for
                             // single-register types, two for Long and Float, and four for Double,
                             // padded with "0" past Quantity.
@@ -813,7 +803,7 @@ namespace RalriTor
                                 }
                             }
                             break;
-                        // For discrete inputs, a row whose mode cell (5) is empty keeps the stored
+                        // For discrete inputs, a row whose edit cell (6) is empty keeps the stored
                         // bit, and RowsWriteMode[i] is not assigned. Because that array persists
                         // between cycles, the row keeps the mode it had last cycle. RowsAddress is
                         // not filled here, so addresses are parsed from column 0 where they are
@@ -824,7 +814,7 @@ namespace RalriTor
                                 cellCoilsMode = MonitoringGridView.Rows[i].Cells[6];
                                 if (
                                     MonitoringGridView.Rows[i]
-                                        .Cells[5]
+                                        .Cells[6]
                                         .Value.ToString()
                                         .Trim() == string.Empty
                                 )
@@ -840,7 +830,7 @@ namespace RalriTor
                                 }
                                 else if (cellCoilsMode.Value.ToString() != "0" && cellCoilsMode.Value != null)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[5].Value = "1";
+                                    MonitoringGridView.Rows[i].Cells[6].Value = "1";
                                     RowsCoils[i] = true;
                                     RowsWriteMode[i] = MonitoringGridView.Rows[i]
                                         .Cells[5]
@@ -856,7 +846,7 @@ namespace RalriTor
                                 {
                                     if (RowsWriteMode[i] == "Write")
                                     {
-                                        if (RowsCoils[i] != MainClasses.MultipleCoils[i])
+                                        if (RowsCoils[i] != MainClasses.MultipleCoilsSlave[i])
                                         {
                                             int address = int.Parse(
                                                 MonitoringGridView.Rows[i].Cells[0].Value.ToString()
@@ -865,8 +855,9 @@ namespace RalriTor
                                                 address,
                                                 RowsCoils[i]
                                             );
+                                            MainClasses.MultipleCoilsSlave[i] = RowsCoils[i];
                                         }
-                                        MonitoringGridView.Rows[i].Cells[5].Value = "";
+                                        MonitoringGridView.Rows[i].Cells[6].Value = "";
                                     }
                                     else if (RowsWriteMode[i] != "Write")
                                     {
@@ -892,6 +883,7 @@ namespace RalriTor
                             // This reads back the discrete inputs that were just stored, so the
                             // grid reflects this cycle's edits.
                             MainClasses.ReaddiscreteInputs();
+                            MainClasses.MultipleCoilsSlave = MainClasses.DataRowViewMonitoring.Select(r => r.Rawvalue == "True").ToArray();
                             // Decoding is the same as in the coil case above.
                             for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
                             {
@@ -1176,6 +1168,7 @@ namespace RalriTor
                             MainClasses.DataFormat = DataFormat;
                             // This reads back the holding registers just stored.
                             MainClasses.ReadHoldingRegisters();
+                            MainClasses.MultipleRegistersSlave = MainClasses.DataRowViewMonitoring.Select(r => int.Parse(r.Rawvalue)).ToArray();
                             // Decoding is the same as in the coil case above.
                             for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
                             {
@@ -1383,7 +1376,7 @@ namespace RalriTor
                                 if (
                                     cellCoilsMode.Value != null
                                     && MonitoringGridView.Rows[i]
-                                        .Cells[5]
+                                        .Cells[6]
                                         .Value.ToString()
                                         .Trim() != string.Empty
                                 )
@@ -1397,7 +1390,7 @@ namespace RalriTor
                                 }
                                 else
                                 {
-                                    RowsRegisters[i] = MainClasses.MultipleRegisters[i];
+                                    RowsRegisters[i] = MainClasses.MultipleRegistersSlave[i];
                                     RowsWriteMode[i] = MonitoringGridView.Rows[i]
                                         .Cells[5]
                                         .EditedFormattedValue.ToString();
@@ -1455,6 +1448,7 @@ namespace RalriTor
                             MainClasses.DataFormat = DataFormat;
                             // This reads back the input registers just stored.
                             MainClasses.ReadinputRegisters();
+                            MainClasses.MultipleRegistersSlave = MainClasses.DataRowViewMonitoring.Select(r => int.Parse(r.Rawvalue)).ToArray();
                             // Decoding is the same as in the coil case above.
                             for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
                             {

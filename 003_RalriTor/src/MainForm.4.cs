@@ -27,22 +27,24 @@ namespace RalriTor
                     // The first two characters of FunctionReadWrite are the function code. A
                     // shorter string throws, and the cycle is only logged.
                     string WFun = FunctionReadWrite.Substring(0, 2);
-                    // The single-value functions 05 and 06 take their value from row 0 only.
+                    // The single-value functions 05 and 06 take their value (cell 6) and write
+                    // mode (cell 5) from row 0 only, and write to the start address.
                     DataGridViewCell c = MonitoringGridView.Rows[0].Cells[6];
-                    DataGridViewCell writecell = MonitoringGridView.Rows[0].Cells[6];
+                    DataGridViewCell writecell = MonitoringGridView.Rows[0].Cells[5];
                     MainClasses.Function = WFun;
                     MainClasses.Address = Address;
                     MainClasses.Quantity = Quantity;
+                    MainClasses.WriteAddress = Address;
 
                     if (WFun == "05")
                     {
                         ReadFun = "01";
                         c = MonitoringGridView.Rows[0].Cells[6];
-                        writecell = MonitoringGridView.Rows[0].Cells[6];
+                        writecell = MonitoringGridView.Rows[0].Cells[5];
 
-                        // With a null cell nothing is written this cycle, but ReadFun is already
-                        // set, so the coil readback still runs.
-                        if (c.Value != null)
+                        // With a null or empty cell nothing is written this cycle, but ReadFun is
+                        // already set, so the coil readback still runs.
+                        if (c.Value != null && c.Value.ToString().Trim() != string.Empty)
                         {
                             // EditedFormattedValue includes text still being typed into the cell,
                             // so an entry counts before the user leaves the cell.
@@ -59,8 +61,8 @@ namespace RalriTor
                             }
                             if (writecell.EditedFormattedValue.ToString() == "Write")
                             {
-                                // Sends only when the value differs from the last single-coil
-                                // value given to MainClasses.
+                                // Sends only when the value differs from the coil's state
+                                // last read back (or sent).
                                 if (SingleCoilVal != MainClasses.SingleCoil)
                                 {
                                     MainClasses.SingleCoil = SingleCoilVal;
@@ -83,7 +85,7 @@ namespace RalriTor
                     {
                         ReadFun = "03";
                         c = MonitoringGridView.Rows[0].Cells[6];
-                        if (c.Value != null)
+                        if (c.Value != null && c.Value.ToString().Trim() != string.Empty)
                         {
                             // Non-integer text throws, the catch logs it, and both the write and
                             // the readback are skipped for this cycle.
@@ -91,12 +93,14 @@ namespace RalriTor
                         }
                         else
                         {
-                            // An empty (null) cell writes 0.
-                            SingleRegisterVal = 0;
+                            // A null or empty cell keeps the register value last sent or read, so
+                            // "Write" sends nothing.
+                            SingleRegisterVal = MainClasses.SingleRegister;
                         }
                         if (writecell.EditedFormattedValue.ToString() == "Write")
                         {
-                            // Only a register value that differs from the last one sent goes out.
+                            // Only a register value that differs from the one last read back
+                            // (or sent) goes out.
                             if (SingleRegisterVal != MainClasses.SingleRegister)
                             {
                                 MainClasses.SingleRegister = SingleRegisterVal;
@@ -162,10 +166,9 @@ namespace RalriTor
                             {
                                 if (RowsWriteMode[i] == "Write")
                                 {
-                                    // Compares with the coils stored at the end of the previous
-                                    // cycle, and sends only a change. For example, entering 1 over
-                                    // a coil already sent as 1 sends nothing and just clears the
-                                    // cell.
+                                    // Compares with the coils read back in the previous cycle, and
+                                    // sends only a change. For example, entering 1 over a coil
+                                    // that reads 1 sends nothing and just clears the cell.
                                     if (RowsCoils[i] != MainClasses.MultipleCoils[i])
                                     {
                                         // Each row carries its own address in cell 0, so every
@@ -175,7 +178,7 @@ namespace RalriTor
                                         MainClasses.WriteOnModbusSlave();
                                     }
                                     // The cell is cleared to an empty string, not null. In the
-                                    // next cycle the blank branch above copies the last sent coil
+                                    // next cycle the blank branch above copies the last read coil
                                     // into RowsCoils, the comparison finds no change, and nothing
                                     // is resent. That makes "Write" a one-shot per entry, and the
                                     // cell stays non-null for the ToString calls made on it.
@@ -188,8 +191,7 @@ namespace RalriTor
                                     MainClasses.WriteOnModbusSlave();
                                 }
                             }
-                            // This becomes the baseline for the next cycle's change checks and for
-                            // rows whose cell is left blank.
+                            // This is the baseline until the readback below replaces it.
                             MainClasses.MultipleCoils = RowsCoils;
                         }
                         else
@@ -237,8 +239,8 @@ namespace RalriTor
                             {
                                 if (RowsWriteMode[i] == "Write")
                                 {
-                                    // Only a register that differs from the value stored at the
-                                    // end of the previous cycle is sent.
+                                    // Only a register that differs from the value read back in
+                                    // the previous cycle is sent.
                                     if (RowsRegisters[i] != MainClasses.MultipleRegisters[i])
                                     {
                                         // 06 fun
@@ -258,7 +260,7 @@ namespace RalriTor
                                     MainClasses.WriteOnModbusSlave();
                                 }
                             }
-                            // Baseline for the next cycle's change checks and blank rows.
+                            // Baseline until the readback below replaces it.
                             MainClasses.MultipleRegisters = RowsRegisters;
                         }
                         else
@@ -278,6 +280,10 @@ namespace RalriTor
                         MainClasses.DataFormat = DataFormat;
                         MainClasses.Function = ReadFun;
                         MainClasses.ReadCoilsAndDSiscrete();
+                        // The states read are the baseline of the next cycle's "Write" checks
+                        // and of blank rows.
+                        MainClasses.MultipleCoils = MainClasses.boolRawValues;
+                        MainClasses.SingleCoil = MainClasses.boolRawValues[0];
                         // Bounded by the rows the read returned, not by Quantity. The grid must
                         // have at least that many rows.
                         for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
@@ -297,8 +303,8 @@ namespace RalriTor
                                 else
                                     newval = MainClasses.DataRowViewMonitoring[i].Rawvalue;
                             }
-                            // The raw value goes into column 3 first because the multi-row
-                            // decoders below read neighbouring raw values back from that column.
+                            // The raw value goes into column 3; the multi-row decoders below take
+                            // the neighbouring words from this cycle's read.
                             MonitoringGridView.Rows[i].Cells[3].Value = newval;
 
                             string val1 = newval;
@@ -307,7 +313,8 @@ namespace RalriTor
                             string val4 = "0";
                             int qq = 4;
                             // val2 to val4 collect the raw values of the next three rows for the
-                            // Double case, padded with "0" once past Quantity.
+                            // Double case, padded with "0" once past Quantity; qq ends as the
+                            // number of rows left from i, at most 4.
                             if (i + 1 < Quantity)
                             {
                                 val1 = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
@@ -315,38 +322,35 @@ namespace RalriTor
                             }
                             else
                             {
-                                val1 = "0";
+                                val1 = newval;
                                 qq = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                 qq = 2;
                             }
                             else
                             {
                                 val2 = "0";
-                                qq = 2;
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MonitoringGridView.Rows[i + 2].Cells[3].Value.ToString();
+                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
                                 qq = 3;
                             }
                             else
                             {
                                 val3 = "0";
-                                qq = 3;
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MonitoringGridView.Rows[i + 3].Cells[3].Value.ToString();
+                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
                                 qq = 4;
                             }
                             else
                             {
                                 val4 = "0";
-                                qq = 4;
                             }
                             // Single-row formats decode this row's raw value alone.
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
@@ -361,7 +365,7 @@ namespace RalriTor
                                 if (i + 1 < Quantity)
                                 {
                                     val1 = newval;
-                                    val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                     MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
@@ -419,6 +423,8 @@ namespace RalriTor
                         MainClasses.DataFormat = DataFormat;
                         MainClasses.Function = ReadFun;
                         MainClasses.ReadRegisters();
+                        MainClasses.MultipleRegisters = MainClasses.intRawValues;
+                        MainClasses.SingleRegister = MainClasses.intRawValues[0];
                         for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
                         {
                             string selecteddataformat = MonitoringGridView.Rows[i].Cells[2].Value.ToString();
@@ -449,38 +455,35 @@ namespace RalriTor
                             }
                             else
                             {
-                                val1 = "0";
+                                val1 = newval;
                                 qq = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                 qq = 2;
                             }
                             else
                             {
                                 val2 = "0";
-                                qq = 2;
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MonitoringGridView.Rows[i + 2].Cells[3].Value.ToString();
+                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
                                 qq = 3;
                             }
                             else
                             {
                                 val3 = "0";
-                                qq = 3;
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MonitoringGridView.Rows[i + 3].Cells[3].Value.ToString();
+                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
                                 qq = 4;
                             }
                             else
                             {
                                 val4 = "0";
-                                qq = 4;
                             }
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
                             {
@@ -491,7 +494,7 @@ namespace RalriTor
                                 if (i + 1 < Quantity)
                                 {
                                     val1 = newval;
-                                    val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                     MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }

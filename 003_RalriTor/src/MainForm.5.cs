@@ -140,7 +140,7 @@ namespace RalriTor
 
                 string rows = MainClasses.ReadDataFromXMLFile(FullPath, readWrite + @"/View/Rows");
                 string hidenamecolumns = MainClasses.ReadDataFromXMLFile(FullPath, readWrite + @"/View/HideNameColumns");
-                string plcAddress = MainClasses.ReadDataFromXMLFile(FullPath, readWrite + @"/View/PLCAddress");
+                CB_PLC_Address.Checked = MainClasses.ReadDataFromXMLFile(FullPath, readWrite + @"/View/PLCAddress") == "True";
                 string addressInCell = MainClasses.ReadDataFromXMLFile(FullPath, readWrite + @"/View/AddressInCell");                
                 string enronDanielMode = MainClasses.ReadDataFromXMLFile(FullPath, readWrite + @"/View/EnronDanielMode");
             }
@@ -534,15 +534,15 @@ namespace RalriTor
         private void MonitoringGridView_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
             string fun = Functions_R_W_Definition.Text.Substring(0, 2);
-            // For bit functions the write column holds only 0 or 1, and any other entry is stored
-            // as "1".
+            // For bit functions the write column holds only 0 or 1: any other non-empty entry is
+            // stored as "1", and an emptied cell stays empty.
             if (fun == "01" || fun == "02" || fun == "15" || fun == "05")
             {
                 int col = e.ColumnIndex;
                 if (col == 6) //Write Value column -Only Binary
                 {
                     string txt = MonitoringGridView[e.ColumnIndex, e.RowIndex].Value.ToString();
-                    if (txt != "0")
+                    if (txt != "0" && txt.Trim() != string.Empty)
                     {
                         MonitoringGridView[e.ColumnIndex, e.RowIndex].Value = "1";
                     }
@@ -630,10 +630,10 @@ namespace RalriTor
                     rowsString += "\n";
                 }
                 // The timestamp in the name keeps each export from overwriting an earlier one. The
-                // Downloads folder is not created here, so if it is missing the write throws and
-                // the error is logged.
+                // Downloads folder is created first if it is missing.
                 string csvTime = DateTime.Now.ToString("yyyyMMdd_HHmmss");
                 string Download = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + @"\Downloads";
+                if (!Directory.Exists(Download)) Directory.CreateDirectory(Download);
                 File.WriteAllText(@Download + "\\ReadWrite_" + csvTime + ".csv", rowsString);
                 WriteToConsole("Export Monitoring data to csv file successfully");
             }
@@ -666,6 +666,9 @@ namespace RalriTor
             }
         }
 
+        /// <summary>
+        /// Takes no arguments, so the target cannot receive data through this call.
+        /// </summary>
         private delegate void UpdateReceiveDataCallback();
         private void updateSendReciveTextBox()
         {

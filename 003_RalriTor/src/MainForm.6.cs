@@ -1,4 +1,3 @@
-using EasyModbus;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -12,6 +11,7 @@ using System.Windows.Forms;
 using MySql.Data.MySqlClient;
 using System.Data.SQLite;
 using System.Drawing.Drawing2D;
+using BelteLor;
 
 namespace RalriTor
 {
@@ -93,7 +93,7 @@ namespace RalriTor
                 // "03 ..." gives "03". Text shorter than two characters throws and ends in the
                 // catch block.
                 string Func = Functions_R_W_Definition.Text.Substring(0, 2);
-                if (Connection_ddl.Text == "Master")
+                if (ConnectionType_ddl.Text == "Master")
                 {
                     if (Func == "01" || Func == "02" || Func == "15")
                     {
@@ -138,7 +138,7 @@ namespace RalriTor
                         }
                     }
                 }
-                else if (Connection_ddl.Text == "Slave")
+                else if (ConnectionType_ddl.Text == "Slave")
                 {
                     if (Func == "01" || Func == "02")
                     {
@@ -229,7 +229,7 @@ namespace RalriTor
                     else if (Func == "05" || Func == "06")
                     {
                         MonitoringGridView.Rows.Clear();
-                        MonitoringGridView.Rows.Add(Addr, "", "Signed", "", "", "", "Write", "", "False");
+                        MonitoringGridView.Rows.Add(Addr, "", "Signed", "", "", "Write", "", "False");
                         this.MonitoringGridView.Rows[0].HeaderCell.Value = string.Format("{0}", this.MonitoringGridView.Rows[0].Index + 1);
                         Addr = Addr + 1;
 
@@ -277,6 +277,7 @@ namespace RalriTor
                     for (int i = 0; i < Quantity; i++)
                     {
                         MonitoringGridView.Rows.Add(Addr, "", "Signed", "", "", "Write", "", "False");
+                        MultipleAddress[i] = Addr;
                         this.MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", this.MonitoringGridView.Rows[i].Index + 1);
                         Addr = Addr + 1;
                     }
@@ -319,6 +320,8 @@ namespace RalriTor
                     WThread.Start();
                 }
 
+                // Removing the handler first keeps one subscription across repeated connects.
+                RWCycle.Tick -= new EventHandler(SetSatus);
                 RWCycle.Tick += new EventHandler(SetSatus);
                 // The timer interval is the scan rate in milliseconds.
                 RWCycle.Interval = ScanRate;
@@ -328,11 +331,8 @@ namespace RalriTor
             {
                 IsRunRead = false;
                 IsRunWrite = false;
-                // As in StopReadWrite, both running flags are left true and the timer is stopped.
-                // The start condition then launches no new thread until the flags are reset to
-                // false.
-                ReadThreadRunning = true;
-                WriteThreadRunning = true;
+                // As in StopReadWrite, the timer is stopped and a running worker clears its own
+                // flag when it ends.
                 RWCycle.Stop();
 
                 MainClasses.AlarmsLogTofile(DateTime.Now.ToString() + " : ReadWrite // " + ex.Message);
@@ -342,10 +342,8 @@ namespace RalriTor
         {
             IsRunRead = false;
             IsRunWrite = false;
-            // With both running flags true, StartReadWrite will not launch another thread until
-            // something sets them back to false.
-            ReadThreadRunning = true;
-            WriteThreadRunning = true;
+            // A running worker ends after its current cycle and clears its own flag, so the next
+            // StartReadWrite can start either kind again.
             RWCycle.Stop();
             WriteToConsole("Stop Read / Write");
         }
@@ -382,8 +380,10 @@ namespace RalriTor
         {
             try
             {
-
-                string FilePath = BrowserLogFolder_txt.Text + "\\ALBETRA2001Log";
+                // The folder in the box, typed or chosen with "...", is the one every log file
+                // goes to, here and in AppendToCsv.
+                LogFolder = BrowserLogFolder_txt.Text;
+                string FilePath = LogFolder + "\\ALBETRA2001Log";
                 if (!Directory.Exists(FilePath)) Directory.CreateDirectory(FilePath);
 
                 // File names carry spaces around the dashes and a trailing space before ".csv".
@@ -478,6 +478,9 @@ namespace RalriTor
                 if (IsLogToFile)
                 {
                     // The timer drives AppendToCsv every LogTime milliseconds while logging is on.
+                    // The handler is removed before it is added, so it is attached once however
+                    // often logging is started.
+                    LogToFile.Tick -= new EventHandler(AppendToCsv);
                     LogToFile.Tick += new EventHandler(AppendToCsv);
                     LogToFile.Interval = LogTime;
                     LogToFile.Start();
@@ -505,10 +508,9 @@ namespace RalriTor
 
                 FileInfo df = new FileInfo(FileName);
                 long fileSize = df.Length;
-                // The row count is re-read from the text box without the cap applied in
-                // StartReadWrite. It must not exceed the grid's row count, or the row index throws
-                // and the tick is logged instead of written.
-                Quantity = Int32.Parse(Quantity_txt.Text);
+                // One line per grid row. This local count leaves the form's Quantity, which the
+                // polling uses, untouched.
+                int Quantity = MonitoringGridView.Rows.Count;
                 if (fileSize < 500 * 1024)
                 {
                     string toLog = "";
@@ -594,7 +596,7 @@ namespace RalriTor
                     // Example: "server=h;database=mydb;uid=u" splits after "database" into
                     // "=mydb;uid=u", loses its "=" signs to give "mydbuid;u"... no: "mydb;uidu",
                     // and the part before the first ";" gives "mydb".
-                    DBName = ConnectionString.Split("database", StringSplitOptions.None)[1].Replace("=", "").Split(";", StringSplitOptions.None)[0].Trim();
+                    DBName = ConnectionString.Split(new[] { "database" }, StringSplitOptions.None)[1].Replace("=", "").Split(new[] { ";" }, StringSplitOptions.None)[0].Trim();
 
                     // Removing the name leaves "database=;" in the string, so the test opens the
                     // server itself and does not need the schema to exist yet.
@@ -782,7 +784,7 @@ namespace RalriTor
                     // Same parsing as the connection test. Example: "database=mydb;" yields
                     // "mydb", and conText keeps "database=;" so the schema lookup and CREATE
                     // DATABASE can run before the schema exists.
-                    DBName = ConnectionString.Split("database", StringSplitOptions.None)[1].Replace("=", "").Split(";", StringSplitOptions.None)[0].Trim();
+                    DBName = ConnectionString.Split(new[] { "database" }, StringSplitOptions.None)[1].Replace("=", "").Split(new[] { ";" }, StringSplitOptions.None)[0].Trim();
 
                     conText = ConnectionString.Replace(DBName, "");
                 }
@@ -824,23 +826,23 @@ namespace RalriTor
 
 
                 // When no schema row comes back, the database and all three tables are created in
-                // one pass. Each table starts with only id and TimeStamp; value columns are added
-                // later, one per logged address.
+                // one pass, over the connection typed in the box (conText). Each table starts with
+                // only id and TimeStamp; value columns are added later, one per logged address.
                 if (dt.Rows.Count <= 0)
                 {
                     albetraGeneral.conText = conText;
                     createDbCommand = "CREATE DATABASE IF NOT EXISTS " + QuoteIdentifier(DBName) + " DEFAULT CHARACTER SET utf8;";
-                    albetraGeneral.AlbetraCreatDataBase(createDbCommand, "", "");
+                    albetraGeneral.AlbetraCreatDataBase(createDbCommand, "", conText);
 
 
                     createTableCommand = "CREATE TABLE IF NOT EXISTS " + QuoteIdentifier(DBName) + ".`pmmlog_read` (`id` INT NOT NULL AUTO_INCREMENT,`TimeStamp` DATETIME NULL,PRIMARY KEY (`id`), UNIQUE INDEX `id_UNIQUE` (`id` ASC))ENGINE = InnoDB;";
-                    albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", "");
+                    albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", conText);
 
                     createTableCommand = "CREATE TABLE IF NOT EXISTS " + QuoteIdentifier(DBName) + ".`pmmlog_raw` (`id` INT NOT NULL AUTO_INCREMENT,`TimeStamp` DATETIME NULL,PRIMARY KEY (`id`), UNIQUE INDEX `id_UNIQUE` (`id` ASC))ENGINE = InnoDB;";
-                    albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", "");
+                    albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", conText);
 
                     createTableCommand = "CREATE TABLE IF NOT EXISTS " + QuoteIdentifier(DBName) + ".`pmmlog_write` (`id` INT NOT NULL AUTO_INCREMENT,`TimeStamp` DATETIME NULL,PRIMARY KEY (`id`), UNIQUE INDEX `id_UNIQUE` (`id` ASC))ENGINE = InnoDB;";
-                    albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", "");
+                    albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", conText);
 
                 }
                 else
@@ -859,27 +861,29 @@ namespace RalriTor
                     if (!AllTables.Contains("pmmlog_raw"))
                     {
                         createTableCommand = "CREATE TABLE IF NOT EXISTS " + QuoteIdentifier(DBName) + ".`pmmlog_raw` (`id` INT NOT NULL AUTO_INCREMENT,`TimeStamp` DATETIME NULL,PRIMARY KEY (`id`), UNIQUE INDEX `id_UNIQUE` (`id` ASC))ENGINE = InnoDB;";
-                        albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", "");
+                        albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", conText);
 
                     }
                     if (!AllTables.Contains("pmmlog_read"))
                     {
                         createTableCommand = "CREATE TABLE IF NOT EXISTS " + QuoteIdentifier(DBName) + ".`pmmlog_read` (`id` INT NOT NULL AUTO_INCREMENT,`TimeStamp` DATETIME NULL,PRIMARY KEY (`id`), UNIQUE INDEX `id_UNIQUE` (`id` ASC))ENGINE = InnoDB;";
-                        albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", "");
+                        albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", conText);
 
                     }
                     if (!AllTables.Contains("pmmlog_write"))
                     {
                         createTableCommand = "CREATE TABLE IF NOT EXISTS " + QuoteIdentifier(DBName) + ".`pmmlog_write` (`id` INT NOT NULL AUTO_INCREMENT,`TimeStamp` DATETIME NULL,PRIMARY KEY (`id`), UNIQUE INDEX `id_UNIQUE` (`id` ASC))ENGINE = InnoDB;";
-                        albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", "");
+                        albetraGeneral.AlbetraCreatDataBase(createTableCommand, "", conText);
 
                     }
 
                 }
 
                 // ConnectionString is re-read here because StartLogDB uses it unqualified. The
-                // table names it builds resolve to the database given in that string.
+                // table names it builds resolve to the database given in that string. The sleep
+                // between inserts, LogTimeDB, is taken from its box here as well.
                 TableName = ddl_TableName.Text;
+                LogTimeDB = Int32.Parse(LogTimeDB_txt.Text);
                 ConnectionString = ConString_txt.Text;
                 ConnectionString = ConnectionString.ToLower();
 
@@ -918,20 +922,20 @@ namespace RalriTor
                     LiveString = new string[Quantity];
                     var chklog = MonitoringGridView.Rows[0].Cells[7].Value.ToString();
 
-                    // Picks which grid column feeds the table: pmmlog_read takes cell 3,
-                    // pmmlog_raw takes cell 2 and pmmlog_write takes cell 5. Any other table name
-                    // keeps the previous cellData.
+                    // Picks which grid column feeds the table: pmmlog_read takes cell 4 (Value),
+                    // pmmlog_raw takes cell 3 (Raw Value) and pmmlog_write takes cell 6 (Write
+                    // Value). Any other table name keeps the previous cellData.
                     if (TableName == "pmmlog_read")
                     {
-                        cellData = 3;
+                        cellData = 4;
                     }
                     else if (TableName == "pmmlog_raw")
                     {
-                        cellData = 2;
+                        cellData = 3;
                     }
                     else if (TableName == "pmmlog_write")
                     {
-                        cellData = 5;
+                        cellData = 6;
                     }
 
                     for (int i = 0; i < Quantity; i++)

@@ -11,6 +11,113 @@ namespace RalriTor
 {
     public partial class MainForm : Form
     {
+        #region Form state
+        ProjectClass MainClasses = new ProjectClass();
+        AlbetraGeneralDatabase albetraGeneral = new AlbetraGeneralDatabase();
+        System.Windows.Forms.Timer RWCycle = new System.Windows.Forms.Timer();
+        System.Windows.Forms.Timer LogToFile = new System.Windows.Forms.Timer();
+
+        string AppDirectory = "";
+        string AssmblyVersion = "";
+        string ConnectionType = "";
+        string FunctionCode = "";
+        string FunctionReadWrite = "";
+        string DataFormat = "Signed";
+        int Address = 0;
+        int Quantity = 0;
+        int ScanRate = 1000;
+        int Tx = 0;
+        int Err = 0;
+
+        bool IsRunRead = false;
+        bool IsRunWrite = false;
+        bool ReadThreadRunning = false;
+        bool WriteThreadRunning = false;
+        bool RunSRThreadRunning = false;
+
+        bool SingleCoilVal = false;
+        int SingleRegisterVal = 0;
+        bool[] MultipleCoils = new bool[] { };
+        int[] MultipleRegisters = new int[] { };
+        int[] MultipleAddress = new int[] { };
+        bool[] RowsCoils = new bool[] { };
+        int[] RowsRegisters = new int[] { };
+        int[] RowsAddress = new int[] { };
+        string[] RowsWriteMode = new string[] { };
+
+        bool IsLogToFile = false;
+        string LogFolder = "";
+        string LogFile = "";
+        string FileName = "";
+        int LogTime = 1000;
+        string[] folders;
+
+        string ConnectionString = "";
+        string DBName = "";
+        string DBType = "";
+        string TableName = "";
+        string FunResult = "";
+        string ColName = "";
+        string ColValue = "";
+        bool IfConnectDB = false;
+        bool IsLogToDB = false;
+        bool LogToDBThreadRunning = false;
+        int LogTimeDB = 1000;
+        int cellData = 4;
+        int[] ColumnLog;
+        int[] DataColumnLog;
+        string[] AllColumns;
+        System.Data.DataTable dt;
+        #endregion
+
+        public MainForm()
+        {
+            InitializeComponent();
+        }
+
+        private void MainForm_Load(object sender, EventArgs e)
+        {
+            // The form and ProjectClass name the same settings file in the working directory.
+            AppDirectory = MainClasses.AppDirectory;
+            if (!File.Exists(AppDirectory + "\\ModBusTester_Settings.xml"))
+            {
+                MainClasses.SerializeXMLFile();
+            }
+            GetModBusSettings();
+            CheckAvailableComPorts();
+            LogFolder = AppDirectory;
+            BrowserLogFolder_txt.Text = AppDirectory;
+        }
+
+        private void GetModBusSettings()
+        {
+            GetDataFromXML(AppDirectory + "\\ModBusTester_Settings.xml");
+        }
+
+        private void CheckAvailableComPorts()
+        {
+            COM_Name_ddl.Items.Clear();
+            COM_Name_ddl.Items.AddRange(SerialPort.GetPortNames());
+        }
+
+        private delegate void WriteToConsoleCallback(string text);
+        private void WriteToConsole(string text)
+        {
+            if (ModBus_Master_Console.InvokeRequired)
+            {
+                Invoke(new WriteToConsoleCallback(WriteToConsole), new object[] { text });
+            }
+            else
+            {
+                ModBus_Master_Console.AppendText(text + Environment.NewLine);
+            }
+        }
+
+        private void WriteCycle()
+        {
+            WriteCycleOnce();
+        }
+
         #region Button
         /// <summary>
         /// A single handler both connects and disconnects, across four paths: slave or master, each
@@ -169,9 +276,11 @@ namespace RalriTor
                         #region Salve as TCP CLient / Host
                         else
                         {
-                            // TCP settings are stored before ConnectToServerTCP is called.
+                            // TCP settings and the unit id are stored before ConnectToServerTCP
+                            // is called.
                             MainClasses.IPAddress = IP_Address_txt.Text;
                             MainClasses.Port = int.Parse(Server_Port_txt.Text);
+                            MainClasses.SlaveID = int.Parse(SlaveID_txt.Text);
                             Address = int.Parse(Address_RW_txt.Text);
                             address = Address;
 
@@ -531,10 +640,12 @@ namespace RalriTor
                     }
                     #endregion
 
-                    // Polling stops and logging to file is switched off on disconnect. The log
-                    // button is reset to "Stop" and disabled until the next connect.
+                    // Polling stops and logging to file is switched off on disconnect, its timer
+                    // included. The log button is reset to "Stop" and disabled until the next
+                    // connect.
                     StopReadWrite();
                     IsLogToFile = false;
+                    LogToFile.Stop();
                     btn_StartStop_Log.Text = "Stop";
                     btn_StartStop_Log.Enabled = false;
                 }
@@ -590,9 +701,10 @@ namespace RalriTor
                 // second save within the same second overwrites the first, since WriteAllText
                 // replaces an existing file.
                 string timeString = DateTime.Now.ToString("yyyyMMddHHmmss");
-                // The file goes to the Downloads folder under the user profile. If that folder is
-                // missing, WriteAllText throws, and the catch logs it.
+                // The file goes to the Downloads folder under the user profile, which is created
+                // first if it is missing.
                 string directoryPath = @Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + @"\" + "Downloads";
+                if (!Directory.Exists(directoryPath)) Directory.CreateDirectory(directoryPath);
                 File.WriteAllText(@directoryPath + @"\" + "Console_" + timeString + ".txt", ModBus_Master_Console.Text);
             }
             catch (Exception ae)
@@ -625,6 +737,7 @@ namespace RalriTor
                 // This follows the same naming and folder rule as the console save, with the
                 // prefix "Com_Traffic_".
                 string directoryPath = @Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + @"\" + "Downloads";
+                if (!Directory.Exists(directoryPath)) Directory.CreateDirectory(directoryPath);
                 File.WriteAllText(@directoryPath + @"\" + "Com_Traffic_" + timeString + ".txt", Com_Traffic_Console.Text);
                 // The console line is only written when the file write did not throw.
                 WriteToConsole("Save log communication traffic Data");

@@ -130,8 +130,8 @@ namespace RalriTor
             }
         }
         /// <summary>
-        /// Reads one bit from a two-register value. The registers are placed in reverse, decoded
-        /// with the float conversion, and the resulting text must then parse as an Int32.
+        /// Reads one bit from a two-register value. The registers are placed in reverse and decoded
+        /// as a 32-bit integer, as TagReadInt32 does.
         /// </summary>
         public static void TagReadBitfield32(Tag tmpTag, Int16[] Registers)
         {
@@ -154,19 +154,17 @@ namespace RalriTor
                 // LowHigh.
                 if (tmpTag.LW == "1") //Little
                 {
-                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.HighLow).ToString(); //Byte to string
+                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.HighLow).ToString(); //Byte to string
                 }
                 else //Big
                 {
-                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
+                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
                 }
 
 
                 string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[4];
                 byte[] bytes32n = new byte[4];
-                // Convert.ToInt32 accepts only integral text, so text such as "1.5" or exponent
-                // form throws here and is logged.
                 int n = Convert.ToInt32(TagNewValueString);
                 bytes32 = BitConverter.GetBytes(n);
 
@@ -210,12 +208,11 @@ namespace RalriTor
 
                 tmpTag.TagScaleValue = tmpTag.Order;
 
-                short MaskBit = 1;
-                // Only bits 0..15 can be tested, and the result must fit a short. Values outside
-                // -32768..32767 make short.Parse throw OverflowException, which is logged, and the
-                // previous Value is kept.
-                MaskBit = (short)(MaskBit << short.Parse(tmpTag.BitNumber)); // shift the mask bit to the desired index
-                if ((short.Parse(tmpTag.TagScaleValue) & MaskBit) != 0)
+                // The mask and the value are 32-bit, so BitNumber 0..31 can be tested; 31 tests the
+                // sign bit.
+                int MaskBit = 1;
+                MaskBit = MaskBit << short.Parse(tmpTag.BitNumber); // shift the mask bit to the desired index
+                if ((int.Parse(tmpTag.TagScaleValue) & MaskBit) != 0)
                 { tmpTag.Value = "1"; }
                 else { tmpTag.Value = "0"; }
 
@@ -306,9 +303,9 @@ namespace RalriTor
                 string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[3];
                 byte[] bytes32n = new byte[3];
-                // Convert.ToUInt16 takes 0..65535 only. A negative register text, such as 0xFFFF
-                // read as -1, throws OverflowException and is logged with Value unchanged.
-                int n = Convert.ToUInt16(TagNewValueString);
+                // The register text is signed, so it is parsed as Int16 and cast to UInt16: 0xFFFF
+                // read as -1 gives 65535.
+                int n = (UInt16)Convert.ToInt16(TagNewValueString);
                 bytes32 = BitConverter.GetBytes(n);
 
                 switch (tmpTag.Order)
@@ -462,13 +459,11 @@ namespace RalriTor
 
                 if (tmpTag.LW == "1")
                 {
-                    // The cast truncates toward zero. A float outside the int range gives an
-                    // unspecified result in an unchecked context.
-                    myInt = (int)ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.HighLow);
+                    myInt = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.HighLow);
                 }
                 else
                 {
-                    myInt = (int)ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.LowHigh);
+                    myInt = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.LowHigh);
                 }
 
 
@@ -558,19 +553,19 @@ namespace RalriTor
             {
                 if (tmpTag.LW == "1") //Little
                 {
-                    tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.HighLow).ToString(); //Byte to string
+                    tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.HighLow).ToString("R"); //Byte to string
                 }
                 else //Big
                 {
-                    tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
+                    tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.LowHigh).ToString("R"); //Byte to string
                 }
 
 
                 string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[4];
                 byte[] bytes32n = new byte[4];
-                // On .NET 5, float.ToString gives the shortest round-trippable text, and both
-                // directions use the current culture, so this parse restores the decoded value.
+                // The round-trip format "R" keeps every bit of the float, and both directions use
+                // the current culture, so this parse restores the decoded value.
                 float n = Convert.ToSingle(TagNewValueString);
                 bytes32 = BitConverter.GetBytes(n);
 
@@ -645,18 +640,18 @@ namespace RalriTor
         }
 
         /// <summary>
-        /// Decodes with ConvertRegistersToLong, then rounds the result before reordering and
-        /// scaling.
+        /// Decodes four registers with ConvertRegistersToDouble, then reorders the double's eight
+        /// bytes and scales.
         /// </summary>
         public static void TagReadFloat64(Tag tmpTag, Int16[] Registers)
         {
 
-            Int16[] tmpArr = new Int16[2];
+            Int16[] tmpArr = new Int16[4];
 
             tmpArr[0] = Registers[0];
             tmpArr[1] = Registers[1];
-            tmpArr[1] = Registers[1];
-            tmpArr[1] = Registers[1];
+            tmpArr[2] = Registers[2];
+            tmpArr[3] = Registers[3];
 
 
             int[] myArray;
@@ -665,21 +660,20 @@ namespace RalriTor
 
             try
             {
-                tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToLong(myArray).ToString(); //Byte to string
+                // "G17" keeps every bit of the double; on .NET Framework "R" can lose the last one.
+                tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToDouble(myArray).ToString("G17"); //Byte to string
 
 
                 string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[8];
                 byte[] bytes32n = new byte[8];
 
-                // Convert.ToSingle keeps about 7 significant digits, so 16777217 becomes 16777216.
-                // Math.Round uses banker's rounding, so 2.5 becomes 2 and 3.5 becomes 4.
-                Int32 n = (Int32)Math.Round(Convert.ToSingle(TagNewValueString));
+                double n = Convert.ToDouble(TagNewValueString);
 
                 bytes32 = BitConverter.GetBytes(n);
 
                 // Only ABCD, BADC, DCBA and CDAB are handled here. DCAB or CDBA leave Order as
-                // text, so float.Parse below throws and is logged.
+                // text, so double.Parse below throws and is logged.
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
@@ -691,7 +685,7 @@ namespace RalriTor
                         bytes32n[5] = bytes32[5];
                         bytes32n[6] = bytes32[6];
                         bytes32n[7] = bytes32[7];
-                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        tmpTag.Order = BitConverter.ToDouble(bytes32n, 0).ToString();
                         break;
 
                     case "BADC":
@@ -704,7 +698,7 @@ namespace RalriTor
                         bytes32n[5] = bytes32[4];
                         bytes32n[6] = bytes32[7];
                         bytes32n[7] = bytes32[6];
-                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        tmpTag.Order = BitConverter.ToDouble(bytes32n, 0).ToString();
                         break;
 
                     case "DCBA":
@@ -717,7 +711,7 @@ namespace RalriTor
                         bytes32n[6] = bytes32[1];
                         bytes32n[7] = bytes32[0];
 
-                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        tmpTag.Order = BitConverter.ToDouble(bytes32n, 0).ToString();
                         break;
 
                     
@@ -731,14 +725,14 @@ namespace RalriTor
                         bytes32n[5] = bytes32[4];
                         bytes32n[6] = bytes32[0];
                         bytes32n[7] = bytes32[1];
-                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        tmpTag.Order = BitConverter.ToDouble(bytes32n, 0).ToString();
                         break;
 
                    
                 }
                 //end of byte swap
 
-                float orderZ = float.Parse(tmpTag.Order);
+                double orderZ = double.Parse(tmpTag.Order);
                 float scaleXZ = float.Parse(tmpTag.ScaleX);
                 float scaleYZ = float.Parse(tmpTag.ScaleY);
 

@@ -742,8 +742,9 @@ namespace RalriTor
                 // timeout.
                 TCPserver = new ModbusTcpServer() { ConnectionTimeout = TimeSpan.FromMilliseconds(ConnectTimeout)};
                 TCPserver.EnableRaisingEvents = true;
-                // Only unit 1 is registered, whatever SlaveID holds.
-                TCPserver.AddUnit(1);
+                // The unit registered is SlaveID, the id a master addresses and the slave's own
+                // table lookups use.
+                TCPserver.AddUnit(Convert.ToByte(SlaveID));
 
                 TCPserver.Start(new IPEndPoint(System.Net.IPAddress.Parse(IPAddress), Port));
 
@@ -1486,7 +1487,7 @@ namespace RalriTor
                                     break;
                                 case "06":
                                     //INT, single regitster writing FC:06 04
-                                    RTUclient.WriteSingleRegister((int)SlaveID, WriteAddress, short.Parse(SingleRegister.ToString()));
+                                    RTUclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
                                     break;
                                    
                                 case "15":
@@ -1542,7 +1543,7 @@ namespace RalriTor
                                             break;
                                         case "06":
                                             //INT, single regitster writing FC:06 04
-                                            RTUclient.WriteSingleRegister((int)SlaveID, WriteAddress, short.Parse(SingleRegister.ToString()));
+                                            RTUclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
                                             break;
                                         case "15":
                                             // Bool, multiple coil writing FC:05 0F
@@ -1612,7 +1613,7 @@ namespace RalriTor
                                     break;
                                 case "06":
                                     //INT, single regitster writing FC:06 04
-                                    TCPclient.WriteSingleRegister((int)SlaveID, WriteAddress, short.Parse(SingleRegister.ToString()));
+                                    TCPclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
                                     break;
                                 case "15":
                                     // Bool, multiple coil writing FC:05 0F
@@ -1662,7 +1663,7 @@ namespace RalriTor
                                             break;
                                         case "06":
                                             //INT, single regitster writing FC:06 04
-                                            TCPclient.WriteSingleRegister((int)SlaveID, WriteAddress, short.Parse(SingleRegister.ToString()));
+                                            TCPclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
                                             break;
                                         case "15":
                                             // Bool, multiple coil writing FC:05 0F
@@ -1848,9 +1849,9 @@ namespace RalriTor
                         result = (val0).ToString();
                         break;
                     case "Unsigned":
-                        // Only 0..65535 parse here, so a negative raw value such as "-1" ends in
-                        // the catch with an empty string.
-                        ushort val1 = Convert.ToUInt16(Rval);
+                        // The raw value is signed register text; its 16 bits are shown unsigned,
+                        // so "-1" gives 65535 and "-25536" gives 40000.
+                        ushort val1 = (ushort)Convert.ToInt16(Rval);
                         result = (val1).ToString();
                     
                         break;
@@ -2313,9 +2314,9 @@ namespace RalriTor
 
                     abc.Set(idx, slaveValue);
 
-                    // idx serves both as the coil address and as the index into
-                    // MultipleCoilsSlave, so it must be below the array length.
-                    MultipleCoilsSlave[idx] = slaveValue;
+                    // idx is the coil address; its row in MultipleCoilsSlave is counted from
+                    // Address.
+                    MultipleCoilsSlave[idx - Address] = slaveValue;
                 }
                 else
                 {
