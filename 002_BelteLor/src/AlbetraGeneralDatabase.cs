@@ -351,7 +351,8 @@ namespace BelteLor
                     }
                     else portNumber = "3306";
                 }
-                IntialString = "server=localhost;user id=root;password=<password>;port=" + portNumber + ";database=";
+                if (IntialString == "")
+                    IntialString = "server=localhost;user id=root;password=<password>;port=" + portNumber + ";database=";
                 using (MySqlConnection con = new MySqlConnection(IntialString))
                 {
                     MySqlCommand cmd = new MySqlCommand();

@@ -380,7 +380,7 @@ namespace RalriTor
 					}
 					else Port = "3306";
 				}
-				IntialString = "server=localhost;user id=root;password=YOUR_PASSWORD;port=" + Port + ";database=";
+				if (IntialString == "") IntialString = "server=localhost;user id=root;password=YOUR_PASSWORD;port=" + Port + ";database=";
 
 				using (var con = new MySql.Data.MySqlClient.MySqlConnection(IntialString))
 				{

@@ -598,8 +598,8 @@ namespace RalriTor
                             MainClasses.Quantity = Quantity;
                             MainClasses.DataFormat = DataFormat;
                             MainClasses.ReadCoils();
-                            // The mirror takes the table as read, so the next cycle compares the grid's
-                            // edits with what a master may have written since.
+                            // The mirror takes the table as read, so the next cycle compares the
+                            // grid's edits with what a master may have written since.
                             MainClasses.MultipleCoilsSlave = MainClasses.DataRowViewMonitoring.Select(r => r.Rawvalue == "True").ToArray();
                             // Decoding follows the same rules as in the master branch: one row for
                             // single-register types, two for Long and Float, and four for Double,

@@ -72,6 +72,9 @@ namespace RalriTor
 
         public MainForm()
         {
+            // The designer laid the form out for Segoe UI 9pt (AutoScaleDimensions 7 x 15), the
+            // default font of the .NET the form was written for; net48's default is smaller.
+            Font = new System.Drawing.Font("Segoe UI", 9F);
             InitializeComponent();
         }
 

@@ -71,7 +71,7 @@ namespace RalriTor.Tests
         }
 
         [Fact]
-        public void Master01_WriteBackSendsOnlyTypedCoils_EvenWhereTheyEqualTheLastSent()
+        public void Master01_WriteBackSendsOnlyTypedCoils_ComparedWithThisRead()
         {
             using (var slave = Connect("Slave", "01 Coil Status (0x)", 15102, 100, 8))
             {
@@ -117,13 +117,18 @@ namespace RalriTor.Tests
 
                 Apply(master, "05 Write Single Coil", 3, 1);
                 Assert.Equal("3", master.Cell(0, 0));
-                Assert.Equal("0", master.Cell(0, 3));        // empty Write Value: coil stays off
-                Type(master, 0, "");
-                master.Call("MonitoringGridView_CellEndEdit", master.Grid, new DataGridViewCellEventArgs(6, 0));
-                Assert.Equal("", master.Cell(0, 6));
                 Type(master, 0, "1");
                 master.Call("WriteCycleOnce");
                 Assert.Equal("1", master.Cell(0, 3));
+                Type(master, 0, "0");
+                master.Call("WriteCycleOnce");
+                Assert.Equal("0", master.Cell(0, 3));
+                // An emptied Write Value stays empty and writes nothing.
+                Type(master, 0, "");
+                master.Call("MonitoringGridView_CellEndEdit", master.Grid, new DataGridViewCellEventArgs(6, 0));
+                Assert.Equal("", master.Cell(0, 6));
+                master.Call("WriteCycleOnce");
+                Assert.Equal("0", master.Cell(0, 3));
 
                 Apply(master, "16 Write Multiple Registers", 20, 3);
                 for (int r = 0; r < 3; r++) master.Grid.Rows[r].Cells[5].Value = "Write Force";
@@ -135,8 +140,7 @@ namespace RalriTor.Tests
                 Apply(master, "15 Write Multiple Coils", 0, 4);
                 Type(master, 2, "1");
                 master.Call("WriteCycleOnce");
-                // Coil 3 is the one 05 switched on above.
-                Assert.Equal(new[] { "0", "0", "1", "1" }, new[] { master.Cell(0, 3), master.Cell(1, 3), master.Cell(2, 3), master.Cell(3, 3) });
+                Assert.Equal(new[] { "0", "0", "1", "0" }, new[] { master.Cell(0, 3), master.Cell(1, 3), master.Cell(2, 3), master.Cell(3, 3) });
 
                 // Connect and three Applies leave one status handler: one tick counts once.
                 var timer = master.Get<System.Windows.Forms.Timer>("RWCycle");
@@ -207,10 +211,10 @@ namespace RalriTor.Tests
                 master.Click("btn_Start_Stop");
                 Assert.Equal("Connect", master.Control<Button>("btn_Start_Stop").Text);
 
-                master.Control<TextBox>("Quantity_txt").Text = "10";
                 master.Control<TextBox>("ScanRate_txt").Text = "100";
                 master.Control<CheckBox>("CB_Auto_Update_Mon").Checked = true;
                 master.Click("btn_Start_Stop");
+                Assert.Equal(125, master.Grid.Rows.Count);
                 Type(slave, 6, "66");       // address 6: the master's row 1
                 slave.Call("ReadCycleOnce");
                 var clock = Stopwatch.StartNew();
