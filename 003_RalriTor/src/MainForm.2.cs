@@ -257,13 +257,13 @@ namespace RalriTor
                 DataFormat = GeneralFormat_ddl.Text;
                 ScanRate = int.Parse(ScanRate_txt.Text);
                 // The arrays are sized from the raw quantity, before the clamps below, so they can
-                // be longer than the clamped Quantity. A quantity of zero gives empty arrays; a
-                // negative one throws here and ends in the catch below.
+                // be longer than the clamped Quantity; RowsWriteMode, which the write loops run
+                // over, is sized after them. A quantity of zero gives empty arrays; a negative one
+                // throws here and ends in the catch below.
                 Quantity = Convert.ToInt32(Quantity_txt.Text);
                 MultipleCoils = new bool[Quantity];
                 MultipleRegisters = new int[Quantity];
                 MultipleAddress = new int[Quantity];
-                RowsWriteMode = new string[Quantity];
                 // Master and slave share the same array instances, so a value written through one
                 // is seen through the other.
                 MainClasses.MultipleCoils = MultipleCoils;
@@ -348,6 +348,7 @@ namespace RalriTor
                         }
                     }
                 }
+                RowsWriteMode = new string[Quantity];
                 // RTU is used when neither mode button is checked.
                 string Modebit = "";
                 if (RB_RTU.Checked)

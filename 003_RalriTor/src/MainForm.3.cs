@@ -637,48 +637,35 @@ namespace RalriTor
                                 }
                                 else
                                 {
-                                    parsedValueOneMonitoring = "0";
+                                    parsedValueOneMonitoring = parsedValueOne;
                                     multiMonitoring = 1;
                                 }
                                 if (i + 1 < Quantity)
                                 {
-                                    parsedValueTwoMonitoring = MonitoringGridView.Rows[i + 1]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                     multiMonitoring = 2;
                                 }
                                 else
                                 {
                                     parsedValueTwoMonitoring = "0";
-                                    multiMonitoring = 2;
                                 }
                                 if (i + 2 < Quantity)
                                 {
-                                    parsedValueThreeMonitoring = MonitoringGridView.Rows[
-                                        i + 2
-                                    ]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueThreeMonitoring = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
                                     multiMonitoring = 3;
                                 }
                                 else
                                 {
                                     parsedValueThreeMonitoring = "0";
-                                    multiMonitoring = 3;
                                 }
                                 if (i + 3 < Quantity)
                                 {
-                                    parsedValueFourMonitoring = MonitoringGridView.Rows[
-                                        i + 3
-                                    ]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueFourMonitoring = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
                                     multiMonitoring = 4;
                                 }
                                 else
                                 {
                                     parsedValueFourMonitoring = "0";
-                                    multiMonitoring = 4;
                                 }
                                 if (
                                     dataType.Contains("Signed")
@@ -699,11 +686,7 @@ namespace RalriTor
                                     if (i + 1 < Quantity)
                                     {
                                         parsedValueOneMonitoring = parsedValueOne;
-                                        parsedValueTwoMonitoring = MonitoringGridView.Rows[
-                                            i + 1
-                                        ]
-                                            .Cells[3]
-                                            .Value.ToString();
+                                        parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
                                             .Value = MainClasses.FormatDataMonitoring2(
@@ -918,48 +901,35 @@ namespace RalriTor
                                 }
                                 else
                                 {
-                                    parsedValueOneMonitoring = "0";
+                                    parsedValueOneMonitoring = parsedValueOne;
                                     multiMonitoring = 1;
                                 }
                                 if (i + 1 < Quantity)
                                 {
-                                    parsedValueTwoMonitoring = MonitoringGridView.Rows[i + 1]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                     multiMonitoring = 2;
                                 }
                                 else
                                 {
                                     parsedValueTwoMonitoring = "0";
-                                    multiMonitoring = 2;
                                 }
                                 if (i + 2 < Quantity)
                                 {
-                                    parsedValueThreeMonitoring = MonitoringGridView.Rows[
-                                        i + 2
-                                    ]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueThreeMonitoring = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
                                     multiMonitoring = 3;
                                 }
                                 else
                                 {
                                     parsedValueThreeMonitoring = "0";
-                                    multiMonitoring = 3;
                                 }
                                 if (i + 3 < Quantity)
                                 {
-                                    parsedValueFourMonitoring = MonitoringGridView.Rows[
-                                        i + 3
-                                    ]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueFourMonitoring = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
                                     multiMonitoring = 4;
                                 }
                                 else
                                 {
                                     parsedValueFourMonitoring = "0";
-                                    multiMonitoring = 4;
                                 }
                                 if (
                                     dataType.Contains("Signed")
@@ -980,11 +950,7 @@ namespace RalriTor
                                     if (i + 1 < Quantity)
                                     {
                                         parsedValueOneMonitoring = parsedValueOne;
-                                        parsedValueTwoMonitoring = MonitoringGridView.Rows[
-                                            i + 1
-                                        ]
-                                            .Cells[3]
-                                            .Value.ToString();
+                                        parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
                                             .Value = MainClasses.FormatDataMonitoring2(
@@ -1203,48 +1169,35 @@ namespace RalriTor
                                 }
                                 else
                                 {
-                                    parsedValueOneMonitoring = "0";
+                                    parsedValueOneMonitoring = parsedValueOne;
                                     multiMonitoring = 1;
                                 }
                                 if (i + 1 < Quantity)
                                 {
-                                    parsedValueTwoMonitoring = MonitoringGridView.Rows[i + 1]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                     multiMonitoring = 2;
                                 }
                                 else
                                 {
                                     parsedValueTwoMonitoring = "0";
-                                    multiMonitoring = 2;
                                 }
                                 if (i + 2 < Quantity)
                                 {
-                                    parsedValueThreeMonitoring = MonitoringGridView.Rows[
-                                        i + 2
-                                    ]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueThreeMonitoring = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
                                     multiMonitoring = 3;
                                 }
                                 else
                                 {
                                     parsedValueThreeMonitoring = "0";
-                                    multiMonitoring = 3;
                                 }
                                 if (i + 3 < Quantity)
                                 {
-                                    parsedValueFourMonitoring = MonitoringGridView.Rows[
-                                        i + 3
-                                    ]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueFourMonitoring = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
                                     multiMonitoring = 4;
                                 }
                                 else
                                 {
                                     parsedValueFourMonitoring = "0";
-                                    multiMonitoring = 4;
                                 }
                                 if (
                                     dataType.Contains("Signed")
@@ -1265,11 +1218,7 @@ namespace RalriTor
                                     if (i + 1 < Quantity)
                                     {
                                         parsedValueOneMonitoring = parsedValueOne;
-                                        parsedValueTwoMonitoring = MonitoringGridView.Rows[
-                                            i + 1
-                                        ]
-                                            .Cells[3]
-                                            .Value.ToString();
+                                        parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
                                             .Value = MainClasses.FormatDataMonitoring2(
@@ -1483,48 +1432,35 @@ namespace RalriTor
                                 }
                                 else
                                 {
-                                    parsedValueOneMonitoring = "0";
+                                    parsedValueOneMonitoring = parsedValueOne;
                                     multiMonitoring = 1;
                                 }
                                 if (i + 1 < Quantity)
                                 {
-                                    parsedValueTwoMonitoring = MonitoringGridView.Rows[i + 1]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                     multiMonitoring = 2;
                                 }
                                 else
                                 {
                                     parsedValueTwoMonitoring = "0";
-                                    multiMonitoring = 2;
                                 }
                                 if (i + 2 < Quantity)
                                 {
-                                    parsedValueThreeMonitoring = MonitoringGridView.Rows[
-                                        i + 2
-                                    ]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueThreeMonitoring = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
                                     multiMonitoring = 3;
                                 }
                                 else
                                 {
                                     parsedValueThreeMonitoring = "0";
-                                    multiMonitoring = 3;
                                 }
                                 if (i + 3 < Quantity)
                                 {
-                                    parsedValueFourMonitoring = MonitoringGridView.Rows[
-                                        i + 3
-                                    ]
-                                        .Cells[3]
-                                        .Value.ToString();
+                                    parsedValueFourMonitoring = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
                                     multiMonitoring = 4;
                                 }
                                 else
                                 {
                                     parsedValueFourMonitoring = "0";
-                                    multiMonitoring = 4;
                                 }
                                 if (
                                     dataType.Contains("Signed")
@@ -1545,11 +1481,7 @@ namespace RalriTor
                                     if (i + 1 < Quantity)
                                     {
                                         parsedValueOneMonitoring = parsedValueOne;
-                                        parsedValueTwoMonitoring = MonitoringGridView.Rows[
-                                            i + 1
-                                        ]
-                                            .Cells[3]
-                                            .Value.ToString();
+                                        parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
                                             .Value = MainClasses.FormatDataMonitoring2(

@@ -28,7 +28,6 @@ namespace RalriTor
                 MultipleCoils = new bool[Quantity];
                 MultipleRegisters = new int[Quantity];
                 MultipleAddress = new int[Quantity];
-                RowsWriteMode = new string[Quantity];
                 MainClasses.MultipleCoils = MultipleCoils;
                 MainClasses.MultipleRegisters = MultipleRegisters;
                 MainClasses.MultipleCoilsSlave = MultipleCoils;
@@ -170,6 +169,8 @@ namespace RalriTor
                         }
                     }
                 }
+                // The write loops run over RowsWriteMode, so it holds the capped Quantity rows.
+                RowsWriteMode = new string[Quantity];
 
                 #region
                 MainClasses.IPAddress = IP_Address_txt.Text;

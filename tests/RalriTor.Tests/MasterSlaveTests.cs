@@ -207,6 +207,10 @@ namespace RalriTor.Tests
                 Assert.Equal(125, master.Grid.Rows.Count);
                 Assert.Equal("5", master.Cell(0, 0));
                 Assert.Equal("55", master.Cell(0, 3));
+                Type(master, 2, "77");      // the write-back runs over the capped rows
+                master.Call("ReadCycleOnce");
+                slave.Call("ReadCycleOnce");
+                Assert.Equal("77", slave.Cell(7, 3));
 
                 master.Click("btn_Start_Stop");
                 Assert.Equal("Connect", master.Control<Button>("btn_Start_Stop").Text);
