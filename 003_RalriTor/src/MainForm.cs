@@ -116,6 +116,9 @@ namespace RalriTor
             }
         }
 
+        /// <summary>
+        /// Runs one write cycle.
+        /// </summary>
         private void WriteCycle()
         {
             WriteCycleOnce();
