@@ -105,7 +105,7 @@ namespace EasyModbusCore
                 {
                     case 1: case 2:
                         entry.sendCoilValues = new bool[count];
-                        for (int i = 0; i < count; i++) entry.sendCoilValues[i] = ((r[2 + i / 8] >> (i % 8)) & 1) != 0;
+                        for (int i = 0; i < count; i++) entry.sendCoilValues[i] = r.AsSpan(2).Get(i);
                         break;
                     case 3: case 4:
                         entry.sendRegisterValues = new short[count];
@@ -115,7 +115,7 @@ namespace EasyModbusCore
                     case 6: entry.receiveRegisterValues = new[] { (ushort)count }; break;
                     case 15:
                         entry.receiveCoilValues = new ushort[count];
-                        for (int i = 0; i < count; i++) entry.receiveCoilValues[i] = (ushort)((q[6 + i / 8] >> (i % 8)) & 1);
+                        for (int i = 0; i < count; i++) entry.receiveCoilValues[i] = (ushort)(q.AsSpan(6).Get(i) ? 1 : 0);
                         break;
                     case 16:
                         entry.receiveRegisterValues = new ushort[count];

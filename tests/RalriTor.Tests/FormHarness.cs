@@ -32,8 +32,6 @@ namespace RalriTor.Tests
             return (T)field.GetValue(Form);
         }
 
-        public void Set(string name, object value) => typeof(MainForm).GetField(name, Any).SetValue(Form, value);
-
         public T Control<T>(string name) where T : Control => Get<T>(name);
 
         public object Call(string method, params object[] args)
