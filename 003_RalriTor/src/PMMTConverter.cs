@@ -169,7 +169,7 @@ namespace RalriTor
                 bytes32 = BitConverter.GetBytes(n);
 
                 // Example for 0x11223344 (bytes 44 33 22 11): ABCD keeps it, BADC gives
-                // 0x22114433, DCBA gives 0x44332211, and CDAB gives 0x33442211.
+                // 0x22114433, DCBA gives 0x44332211, and CDAB gives 0x33441122.
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
@@ -197,8 +197,8 @@ namespace RalriTor
                         break;
 
                     case "CDAB":
-                        bytes32n[0] = bytes32[3];
-                        bytes32n[1] = bytes32[2];
+                        bytes32n[0] = bytes32[2];
+                        bytes32n[1] = bytes32[3];
                         bytes32n[2] = bytes32[0];
                         bytes32n[3] = bytes32[1];
                         tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
@@ -384,7 +384,7 @@ namespace RalriTor
                 bytes32 = BitConverter.GetBytes(n);
 
                 // Same byte mapping as TagReadBitfield32, so 0x11223344 with CDAB becomes
-                // 0x33442211.
+                // 0x33441122.
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
@@ -412,8 +412,8 @@ namespace RalriTor
                         break;
 
                     case "CDAB":
-                        bytes32n[0] = bytes32[3];
-                        bytes32n[1] = bytes32[2];
+                        bytes32n[0] = bytes32[2];
+                        bytes32n[1] = bytes32[3];
                         bytes32n[2] = bytes32[0];
                         bytes32n[3] = bytes32[1];
                         tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
@@ -421,9 +421,9 @@ namespace RalriTor
                 }
                 //end of byte swap
 
-                float orderZ = float.Parse(tmpTag.Order);
-                float scaleXZ = float.Parse(tmpTag.ScaleX);
-                float scaleYZ = float.Parse(tmpTag.ScaleY);
+                double orderZ = double.Parse(tmpTag.Order);
+                double scaleXZ = double.Parse(tmpTag.ScaleX);
+                double scaleYZ = double.Parse(tmpTag.ScaleY);
 
                 tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
                 tmpTag.Value = tmpTag.TagScaleValue;
@@ -509,8 +509,8 @@ namespace RalriTor
                         break;
 
                     case "CDAB":
-                        bytes32n[0] = bytes32[3];
-                        bytes32n[1] = bytes32[2];
+                        bytes32n[0] = bytes32[2];
+                        bytes32n[1] = bytes32[3];
                         bytes32n[2] = bytes32[0];
                         bytes32n[3] = bytes32[1];
                         tmpTag.Order = BitConverter.ToUInt32(bytes32n, 0).ToString();
@@ -518,9 +518,9 @@ namespace RalriTor
                 }
                 //end of byte swap
 
-                float orderZ = float.Parse(tmpTag.Order);
-                float scaleXZ = float.Parse(tmpTag.ScaleX);
-                float scaleYZ = float.Parse(tmpTag.ScaleY);
+                double orderZ = double.Parse(tmpTag.Order);
+                double scaleXZ = double.Parse(tmpTag.ScaleX);
+                double scaleYZ = double.Parse(tmpTag.ScaleY);
 
                 tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
                 tmpTag.Value = tmpTag.TagScaleValue;
@@ -569,8 +569,8 @@ namespace RalriTor
                 float n = Convert.ToSingle(TagNewValueString);
                 bytes32 = BitConverter.GetBytes(n);
 
-                // Six orders are accepted here, and DCAB maps bytes exactly as DCBA does. CDAB
-                // swaps the two 16-bit words, so the bits of 1.0f (0x3F800000) become 0x00003F80.
+                // Six orders are accepted here. CDAB swaps the two 16-bit words, so the bits of
+                // 1.0f (0x3F800000) become 0x00003F80.
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
@@ -600,8 +600,8 @@ namespace RalriTor
                     case "DCAB":
                         bytes32n[0] = bytes32[3];
                         bytes32n[1] = bytes32[2];
-                        bytes32n[2] = bytes32[1];
-                        bytes32n[3] = bytes32[0];
+                        bytes32n[2] = bytes32[0];
+                        bytes32n[3] = bytes32[1];
                         tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
                         break;
 
@@ -721,8 +721,8 @@ namespace RalriTor
                         bytes32n[1] = bytes32[7];
                         bytes32n[2] = bytes32[4];
                         bytes32n[3] = bytes32[5];
-                        bytes32n[4] = bytes32[3];
-                        bytes32n[5] = bytes32[4];
+                        bytes32n[4] = bytes32[2];
+                        bytes32n[5] = bytes32[3];
                         bytes32n[6] = bytes32[0];
                         bytes32n[7] = bytes32[1];
                         tmpTag.Order = BitConverter.ToDouble(bytes32n, 0).ToString();
@@ -733,8 +733,8 @@ namespace RalriTor
                 //end of byte swap
 
                 double orderZ = double.Parse(tmpTag.Order);
-                float scaleXZ = float.Parse(tmpTag.ScaleX);
-                float scaleYZ = float.Parse(tmpTag.ScaleY);
+                double scaleXZ = double.Parse(tmpTag.ScaleX);
+                double scaleYZ = double.Parse(tmpTag.ScaleY);
 
                 tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
                 tmpTag.Value = tmpTag.TagScaleValue;

@@ -39,6 +39,9 @@ namespace RalriTor.Tests
             t = T("ABCD", bit: "30");
             PMMTConverter.TagReadBitfield32(t, new[] { R(0x8000), R(0) });
             Assert.Equal("0", t.Value);
+            t = T("CDAB", bit: "1");                     // 0x11223344 words swapped: 0x33441122
+            PMMTConverter.TagReadBitfield32(t, new[] { R(0x1122), R(0x3344) });
+            Assert.Equal(("860098850", "1"), (t.TagScaleValue, t.Value));
         }
 
         [Fact]
@@ -71,6 +74,9 @@ namespace RalriTor.Tests
             t = T("DCBA");                               // 0x11223344 becomes 0x44332211
             PMMTConverter.TagReadInt32(t, new[] { R(0x1122), R(0x3344) });
             Assert.Equal("1144201745", t.Order);
+            t = T("CDAB");                               // 12345678 (0x00BC614E), scaled in double
+            PMMTConverter.TagReadInt32(t, new[] { R(0x614E), R(0x00BC) });
+            Assert.Equal("12345678", t.Value);
 
             t = T("ABCD", lw: "1");                      // Float32's word order: Registers[0] high
             PMMTConverter.TagReadUInt32(t, new[] { R(0), R(100) });
@@ -81,6 +87,9 @@ namespace RalriTor.Tests
             t = T("ABCD", lw: "1");
             PMMTConverter.TagReadUInt32(t, new[] { R(0x8000), R(0) });
             Assert.Equal(("2147483648", "2147483648"), (t.TagRawValue, t.Order));
+            t = T("CDAB", lw: "1");                      // 0xFFFFFFFE, scaled in double
+            PMMTConverter.TagReadUInt32(t, new[] { R(0xFFFE), R(0xFFFF) });
+            Assert.Equal("4294967294", t.Value);
         }
 
         [Fact]
@@ -92,6 +101,9 @@ namespace RalriTor.Tests
             t = T("ABCD", scaleY: "2");                  // 0x3FC00000 = 1.5
             PMMTConverter.TagReadFloat32(t, new[] { R(0x0000), R(0x3FC0) });
             Assert.Equal(3f, float.Parse(t.Value));
+            t = T("DCAB", lw: "1");                      // 123.456f (0x42F6E979) as bytes D C A B
+            PMMTConverter.TagReadFloat32(t, new[] { R(0x79E9), R(0x42F6) });
+            Assert.Equal(123.456f, float.Parse(t.Value));
 
             t = T("ABCD");                               // 0x3FF3C0CA428ABD53, lowest word first
             PMMTConverter.TagReadFloat64(t, new[] { R(0xBD53), R(0x428A), R(0xC0CA), R(0x3FF3) });
@@ -99,6 +111,9 @@ namespace RalriTor.Tests
             t = T("DCBA", scaleX: "2");                  // the bytes of 123.456 (0x405EDD2F1A9FBE77) reversed
             PMMTConverter.TagReadFloat64(t, new[] { R(0x5E40), R(0x2FDD), R(0x9F1A), R(0x77BE) });
             Assert.Equal(61.728, double.Parse(t.Value));
+            t = T("CDAB", scaleY: "0.1");                // 123.456 with its four words reversed
+            PMMTConverter.TagReadFloat64(t, new[] { R(0x405E), R(0xDD2F), R(0x1A9F), R(0xBE77) });
+            Assert.Equal(12.3456, double.Parse(t.Value));
         }
     }
 }
