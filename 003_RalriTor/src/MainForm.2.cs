@@ -99,14 +99,13 @@ namespace RalriTor
             }
 
 
-            // Single writes (05, 06) move exactly one item, so any other quantity is reset to 1
-            // after a warning.
+            // Single writes (05, 06) move exactly one item, so any other quantity, or text that
+            // is not an integer, is reset to 1 after a warning.
             if (FunctionReadWrite == "05 Write Single Coil" || FunctionReadWrite == "06 Write Single Register")
             {
                 if (Quantity_txt.Text != "")
                 {
-                    int QVAL = int.Parse(Quantity_txt.Text);
-                    if (QVAL > 1 || QVAL < 1)
+                    if (!int.TryParse(Quantity_txt.Text, out int QVAL) || QVAL > 1 || QVAL < 1)
                     {
                         MessageBox.Show("Please Enter Integer equal 1");
                         Quantity_txt.Text = "1";

@@ -520,8 +520,8 @@ namespace RalriTor
             {
                 if (Quantity_txt.Text != "")
                 {
-                    int qu = int.Parse(Quantity_txt.Text);
-                    if (qu > 1 || qu < 1)
+                    // Text that is not an integer gets the same warning as any other quantity.
+                    if (!int.TryParse(Quantity_txt.Text, out int qu) || qu > 1 || qu < 1)
                     {
                         MessageBox.Show("Please Enter Integer equal 1");
                         // Setting the text raises TextChanged again. That pass finds 1 and leaves

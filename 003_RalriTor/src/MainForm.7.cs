@@ -46,9 +46,9 @@ namespace RalriTor
             
             if(Quantity > 0)
             {
-                // Only the format column (index 2) changes. The loop expects at least Quantity
-                // rows in the grid.
-                for(int i = 0; i < Quantity; i++)
+                // Only the format column (index 2) changes, in every row the grid holds (after a
+                // failed Apply it can hold fewer than Quantity).
+                for(int i = 0; i < MonitoringGridView.Rows.Count; i++)
                 {
                     MonitoringGridView.Rows[i].Cells[2].Value = DataFormat;
                 }

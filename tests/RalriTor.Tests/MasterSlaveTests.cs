@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -39,6 +40,62 @@ namespace RalriTor.Tests
             h.Control<TextBox>("Address_RW_txt").Text = address.ToString();
             h.Control<TextBox>("Quantity_txt").Text = quantity.ToString();
             h.Click("btn_Apply_RW_Cycle");
+        }
+
+        /// <summary>Runs the action, closing (and counting) the modal warnings it shows.</summary>
+        static int Warnings(Action action)
+        {
+            int shown = 0;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !(f is MainForm)).ToArray())
+                    {
+                        shown++;
+                        form.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return shown;
+        }
+
+        [Fact]
+        public void Quantity_LettersTypedWith05_WarnAndResetToOne()
+        {
+            using (var h = new FormHarness())
+            {
+                h.Control<TextBox>("Quantity_txt").Text = "1";
+                h.Control<ComboBox>("Functions_R_W_Definition").Text = "05 Write Single Coil";
+                Assert.Equal(1, Warnings(() => h.Control<TextBox>("Quantity_txt").Text = "ab"));
+                Assert.Equal("1", h.Control<TextBox>("Quantity_txt").Text);
+            }
+        }
+
+        [Fact]
+        public void Function06_PickedWithLettersInQuantity_WarnsAndResetsToOne()
+        {
+            using (var h = new FormHarness())
+            {
+                h.Control<TextBox>("Quantity_txt").Text = "ab";
+                Assert.Equal(1, Warnings(() => h.Control<ComboBox>("Functions_R_W_Definition").Text = "06 Write Single Register"));
+                Assert.Equal("1", h.Control<TextBox>("Quantity_txt").Text);
+            }
+        }
+
+        [Fact]
+        public void GeneralFormat_AfterAFailedApply_SetsEveryRowTheGridHolds()
+        {
+            using (var slave = Connect("Slave", "03 Holding Registers (4x)", 15160, 0, 5))
+            {
+                slave.Control<TextBox>("Server_Port_txt").Text = "x";
+                Apply(slave, "03 Holding Registers (4x)", 0, 8);
+                Assert.Equal(5, slave.Grid.Rows.Count);
+                slave.Control<ComboBox>("GeneralFormat_ddl").Text = "Unsigned";
+                Assert.All(slave.Grid.Rows.Cast<DataGridViewRow>(), row => Assert.Equal("Unsigned", row.Cells[2].Value));
+            }
         }
 
         [Fact]
