@@ -464,6 +464,7 @@ namespace RalriTor
                             d = Files.Length + 1;
                             NewFilePath = NewFilePath + "\\" + Date + "-" + d.ToString() + ".csv";
                             File.WriteAllText(NewFilePath, content);
+                            btn_StartStop_Log.Text = "Stop";
                             FileName = NewFilePath;
                             IsLogToFile = true;
                         }

@@ -647,12 +647,12 @@ namespace RalriTor
                     #endregion
 
                     // Polling stops and logging to file is switched off on disconnect, its timer
-                    // included. The log button is reset to "Stop" and disabled until the next
-                    // connect.
+                    // included. The log button is reset to "Start", as at start-up, and disabled
+                    // until the next connect.
                     StopReadWrite();
                     IsLogToFile = false;
                     LogToFile.Stop();
-                    btn_StartStop_Log.Text = "Stop";
+                    btn_StartStop_Log.Text = "Start";
                     btn_StartStop_Log.Enabled = false;
                 }
             }
@@ -671,13 +671,14 @@ namespace RalriTor
             if (CB_ShowHex.Checked)
             {
                 // The form is widened from 860 to 1300 to show the traffic console, and the height
-                // stays 745.
-                this.Size = new Size(1300, 745);
+                // stays 745. These are designer sizes for its 7 x 15 font, so they are scaled as
+                // the form was at start (CurrentAutoScaleDimensions against 7 x 15).
+                this.Size = new Size((int)(1300 * CurrentAutoScaleDimensions.Width / 7F), (int)(745 * CurrentAutoScaleDimensions.Height / 15F));
             }
             else if (!CB_ShowHex.Checked)
             {
                 // The same narrow size is restored by btn_Exit_HEX_Click.
-                this.Size = new Size(860, 745);
+                this.Size = new Size((int)(860 * CurrentAutoScaleDimensions.Width / 7F), (int)(745 * CurrentAutoScaleDimensions.Height / 15F));
             }
         }
 
@@ -723,7 +724,7 @@ namespace RalriTor
         {
             // Unchecking the box below raises CB_ShowHex_CheckedChanged, which sets this same
             // narrow size again.
-            this.Size = new Size(860, 745);
+            this.Size = new Size((int)(860 * CurrentAutoScaleDimensions.Width / 7F), (int)(745 * CurrentAutoScaleDimensions.Height / 15F));
             if (CB_ShowHex.Checked)
                 CB_ShowHex.Checked = false;
         }

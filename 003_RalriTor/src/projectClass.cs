@@ -30,7 +30,8 @@ namespace RalriTor
         public string AppDirectory = Directory.GetCurrentDirectory();
         //Main app directory
 
-        public string RootDirectoryforData = Directory.GetCurrentDirectory();
+        // Ends with a separator, so the BSLog and BSAlm folders sit inside the working directory.
+        public string RootDirectoryforData = Directory.GetCurrentDirectory() + "\\";
         //Root directory for data
         
           public Thread thread, thread2;

@@ -81,6 +81,36 @@ namespace RalriTor.Tests
 
                 h.Click("btn_Start_Stop");
                 Assert.False(h.Get<Timer>("LogToFile").Enabled);
+                Assert.Equal("Start", h.Control<Button>("btn_StartStop_Log").Text);
+            }
+        }
+
+        [Fact]
+        public void CsvLog_StartOnAFullFile_LogsIntoANumberedFile_AndOnePressStops()
+        {
+            using (var h = Connect(15203, "3"))
+            {
+                string folder = Path.Combine(h.Directory_, "ALBETRA2001Log");
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, DateTime.Now.ToString("yyyy - MM - dd ") + ".csv"), new string('x', 500 * 1024));
+                h.Control<TextBox>("LogTime_txt").Text = "60000";
+                h.Click("btn_StartStop_Log");
+                Assert.Equal("Stop", h.Control<Button>("btn_StartStop_Log").Text);
+                Assert.True(File.Exists(Path.Combine(folder, DateTime.Now.ToString("yyyy - MM - dd ") + "-2.csv")));
+                h.Click("btn_StartStop_Log");
+                Assert.Equal("Start", h.Control<Button>("btn_StartStop_Log").Text);
+                Assert.False(h.Get<Timer>("LogToFile").Enabled);
+            }
+        }
+
+        [Fact]
+        public void HandlerError_IsLoggedUnderBSAlmInsideTheWorkingDirectory()
+        {
+            using (var h = new FormHarness())
+            {
+                h.Control<TextBox>("ScanRate_txt").Text = "x";
+                h.Click("btn_Apply_RW_Cycle");
+                Assert.Contains("ButtonApplyRW", File.ReadAllText(Directory.GetFiles(Path.Combine(h.Directory_, "BSAlm")).Single()));
             }
         }
 

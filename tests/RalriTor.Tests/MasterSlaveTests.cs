@@ -42,26 +42,6 @@ namespace RalriTor.Tests
             h.Click("btn_Apply_RW_Cycle");
         }
 
-        /// <summary>Runs the action, closing (and counting) the modal warnings it shows.</summary>
-        static int Warnings(Action action)
-        {
-            int shown = 0;
-            using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !(f is MainForm)).ToArray())
-                    {
-                        shown++;
-                        form.Close();
-                    }
-                };
-                timer.Start();
-                action();
-            }
-            return shown;
-        }
-
         [Fact]
         public void Quantity_LettersTypedWith05_WarnAndResetToOne()
         {
@@ -69,7 +49,7 @@ namespace RalriTor.Tests
             {
                 h.Control<TextBox>("Quantity_txt").Text = "1";
                 h.Control<ComboBox>("Functions_R_W_Definition").Text = "05 Write Single Coil";
-                Assert.Equal(1, Warnings(() => h.Control<TextBox>("Quantity_txt").Text = "ab"));
+                LoggingTests.Answering("OK", () => h.Control<TextBox>("Quantity_txt").Text = "ab");
                 Assert.Equal("1", h.Control<TextBox>("Quantity_txt").Text);
             }
         }
@@ -80,7 +60,7 @@ namespace RalriTor.Tests
             using (var h = new FormHarness())
             {
                 h.Control<TextBox>("Quantity_txt").Text = "ab";
-                Assert.Equal(1, Warnings(() => h.Control<ComboBox>("Functions_R_W_Definition").Text = "06 Write Single Register"));
+                LoggingTests.Answering("OK", () => h.Control<ComboBox>("Functions_R_W_Definition").Text = "06 Write Single Register");
                 Assert.Equal("1", h.Control<TextBox>("Quantity_txt").Text);
             }
         }
