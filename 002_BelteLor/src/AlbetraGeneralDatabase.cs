@@ -395,7 +395,7 @@ namespace BelteLor
                     runcmd = runcmd.Replace("PMMOPCDB",DataBaseName);
                     try
                     {
-                        using (MySqlConnection conn2 = new MySqlConnection("server=localhost;user id=root;password=<password>;port=" + Port + ";database="))
+                        using (MySqlConnection conn2 = new MySqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";port=" + Port + ";database="))
                         {
                             conn2.Open();
                             cmd1.Connection = conn2;
@@ -644,7 +644,7 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = dr01.GetString(0);
+                            k = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
@@ -674,7 +674,7 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = dr01.GetString(0);
+                            k = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
@@ -704,7 +704,7 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = dr01.GetString(0);
+                            k = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
@@ -734,7 +734,7 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = dr01.GetString(0);
+                            k = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
@@ -959,7 +959,7 @@ namespace BelteLor
         /// <param name="XMLfilePathAndName">XML file path and name of the file</param>
         public void CyvilioReadDBtoXML(string SQLQuery, string XMLfilePathAndName)
         {
-            DataTable Dt08 = new DataTable();
+            DataTable Dt08 = new DataTable("Table");
             if (DbType == DbTypes.MySQL)
             {
                 using (MySqlConnection conn8 = new MySqlConnection(conText))

@@ -432,7 +432,7 @@ namespace RalriTor
 					string sqlstext = albetraDatabaseFile;
 					try
 					{
-						using (var mysqlconn = new MySql.Data.MySqlClient.MySqlConnection(@"server=localhost;user id=root;password=YOUR_PASSWORD;port=" + Port + ";database="))
+						using (var mysqlconn = new MySql.Data.MySqlClient.MySqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";port=" + Port + ";database="))
 						{
 							mysqlconn.Open();
 							cmd.Connection = mysqlconn;
@@ -683,7 +683,7 @@ namespace RalriTor
 						Reader = Sqlcmd.ExecuteReader();
 						while (Reader.Read())
 						{
-							Value = Reader.GetString(0);
+							Value = Convert.ToString(Reader.GetValue(0));
 						}
 						Reader.Close();
 					}
@@ -714,7 +714,7 @@ namespace RalriTor
 						Reader = SqlServerCmd.ExecuteReader();
 						while (Reader.Read())
 						{
-							Value = Reader.GetString(0);
+							Value = Convert.ToString(Reader.GetValue(0));
 						}
 						Reader.Close();
 					}
@@ -745,7 +745,7 @@ namespace RalriTor
 						Reader = SqliteCmd.ExecuteReader();
 						while (Reader.Read())
 						{
-							Value = Reader.GetString(0);
+							Value = Convert.ToString(Reader.GetValue(0));
 						}
 						Reader.Close();
 					}
@@ -776,7 +776,7 @@ namespace RalriTor
 						Reader = Sqlcmd.ExecuteReader();
 						while (Reader.Read())
 						{
-							Value = Reader.GetString(0);
+							Value = Convert.ToString(Reader.GetValue(0));
 						}
 						Reader.Close();
 					}
@@ -1018,7 +1018,7 @@ namespace RalriTor
 		}
 		public void CyvilioReadDBtoXML(string SQLQuery, string XMLfilePathAndName)
 		{
-			System.Data.DataTable dt = new System.Data.DataTable();
+			System.Data.DataTable dt = new System.Data.DataTable("Table");
 			if (DbType == DbTypes.MySQL)
 			{
 				using (MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(conText))
@@ -1591,16 +1591,16 @@ namespace RalriTor
 			}
 			else if (DbType == DbTypes.MariaDB)
 			{
-				using (System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(conText))
+				using (var conn = new MySql.Data.MySqlClient.MySqlConnection(conText))
 				{
 					try
 					{
 						if (conn.State == System.Data.ConnectionState.Open) conn.Close();
 						conn.Open();
 						SqlString = "REPLACE INTO " + TableName + " (`" + ColmnName + "`,`" + ColmnValue + "`) VALUES('" + EscapeSqlValue(FeildName) + "','" + EscapeSqlValue(Value) + "')";
-						SqlServerCmd.Connection = conn;
-						SqlServerCmd.CommandText = SqlString;
-						SqlResult = SqlServerCmd.ExecuteNonQuery();
+						Sqlcmd.Connection = conn;
+						Sqlcmd.CommandText = SqlString;
+						SqlResult = Sqlcmd.ExecuteNonQuery();
 						if (SqlResult == 0) LogAlarms(GetSqltime(), "SaveToDataBase : No saved Record !!! ", "FAULT", "Active", "301");
 					}
 					catch (Exception ex)

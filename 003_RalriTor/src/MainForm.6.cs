@@ -628,9 +628,10 @@ namespace RalriTor
 
                 if (DBType == "MySQL")
                 {
-                    connection.Open();
-                    // Open throws rather than returning on failure, so a failed connection reaches
-                    // the catch block and does not run the branch below.
+                    // Open throws on failure; that is logged here, so a connection that fails to
+                    // open stays closed and ends in the "Not Connect ..." branch below.
+                    try { connection.Open(); }
+                    catch (Exception ex) { MainClasses.AlarmsLogTofile(DateTime.Now.ToString() + " : btn_Test_Con // " + ex.Message); }
                     if (connection.State == ConnectionState.Open)
                     {
                         IfConnectDB = true;
@@ -642,7 +643,8 @@ namespace RalriTor
                 }
                 else if (DBType == "SQLite")
                 {
-                    sqlliteConnection.Open();
+                    try { sqlliteConnection.Open(); }
+                    catch (Exception ex) { MainClasses.AlarmsLogTofile(DateTime.Now.ToString() + " : btn_Test_Con // " + ex.Message); }
                     if (sqlliteConnection.State == ConnectionState.Open)
                     {
                         IfConnectDB = true;

@@ -116,7 +116,7 @@ namespace RalriTor.Tests
         }
 
         [Fact]
-        public void SqliteTest_ConnectsToAFile()
+        public void DbTest_ConnectsToASqliteFile_AndAWrongPasswordSaysNotConnect()
         {
             using (var h = new FormHarness())
             {
@@ -126,6 +126,37 @@ namespace RalriTor.Tests
                 LoggingTests.Answering("OK", () => h.Click("btn_Test_Con"));
                 Assert.True(h.Get<bool>("IfConnectDB"));
                 Assert.True(File.Exists(file));
+
+                h.Control<RadioButton>("RB_MySql").Checked = true;
+                h.Control<TextBox>("ConString_txt").Text = "server=127.0.0.1;port=3306;user id=ralritor;password=wrong";
+                LoggingTests.Answering("OK", () => h.Click("btn_Test_Con"));
+                Assert.False(h.Control<Button>("btn_Build_DB").Enabled);
+                Assert.Contains("failed", h.Control<TextBox>("ModBus_Master_Console").Text);
+            }
+        }
+
+        /// <summary>The MySQL create call of both copies, as the given user, from the template file
+        /// in the working directory.</summary>
+        [Fact]
+        public void CreateDatabaseFromTemplate_OnMySql_LogsInAsTheGivenUser()
+        {
+            string old = Directory.GetCurrentDirectory(), directory = Path.Combine(Path.GetTempPath(), NewDatabase());
+            string database002 = NewDatabase(), database003 = NewDatabase();
+            Directory.CreateDirectory(directory);
+            Directory.SetCurrentDirectory(directory);
+            try
+            {
+                File.WriteAllText("templatemysql.txt", "CREATE DATABASE PMMOPCDB");
+                Assert.Equal("Done", new BelteLor.AlbetraGeneralDatabase { DbType = DbTypes.MySQL }.AlbetraCreatDataBase(database002, "ralritor", "ralritor", "Done"));
+                Assert.Equal("Done", new AlbetraGeneralDatabase { DbType = DbTypes.MySQL }.AlbetraCreatDataBase(database003, "ralritor", "ralritor", "Done"));
+                Assert.Equal(2L, Convert.ToInt64(Query("SELECT COUNT(*) FROM information_schema.schemata WHERE schema_name IN (@p0, @p1)", database002, database003)));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(old);
+                Directory.Delete(directory, true);
+                Drop(database002);
+                Drop(database003);
             }
         }
 
@@ -173,9 +204,15 @@ namespace RalriTor.Tests
             db.SqliteCmd.Parameters.Clear();
             db.Sqlcmd.Parameters.Clear();
 
+            Assert.Equal("1", db.CyvilioReadOneValue("SELECT COUNT(*) FROM pumps"));
             Assert.Equal("P-101", db.CyvilioReadOneValue("SELECT name FROM pumps"));
             var table = db.CyvilioReadMyDBtoDatatable("SELECT id, name FROM pumps");
             Assert.Equal("P-101", table.Rows.Cast<System.Data.DataRow>().Single()["name"]);
+
+            string xml = Path.GetTempFileName();
+            db.CyvilioReadDBtoXML("SELECT id, name FROM pumps", xml);
+            Assert.Contains("<name>P-101</name>", File.ReadAllText(xml));
+            File.Delete(xml);
 
             string csv = Path.GetTempFileName();
             db.DataTable2CSV(table, csv, ",");
@@ -189,8 +226,8 @@ namespace RalriTor.Tests
             Assert.Equal("1502", db.ReadSettingsFromdb("modbus", "port"));
         }
 
-        /// <summary>003's own copy, as the form uses it: the SQL run on a SQLite file and MariaDB
-        /// is read back as a DataTable.</summary>
+        /// <summary>003's own copy, as the form uses it: the SQL run and the row saved on a SQLite
+        /// file and MariaDB are read back as a DataTable, a value and XML.</summary>
         [Theory]
         [InlineData(DbTypes.SQLite)]
         [InlineData(DbTypes.MariaDB)]
@@ -212,6 +249,14 @@ namespace RalriTor.Tests
                     db.CyvilioExcuteSQL("INSERT INTO pmmlog_read VALUES (1, 12)");
                     var table = db.CyvilioReadMyDBtoDatatable("SELECT `100` FROM pmmlog_read");
                     Assert.Equal("12", Convert.ToString(table.Rows.Cast<System.Data.DataRow>().Single()[0]));
+
+                    db.SaveToDataBase("pmmlog_read", "id", "100", "2", "34");
+                    Assert.Equal("2", db.CyvilioReadOneValue("SELECT COUNT(*) FROM pmmlog_read"));
+                    Assert.Equal("34", db.CyvilioReadOneValue("SELECT `100` FROM pmmlog_read WHERE id = 2"));
+                    string xml = Path.GetTempFileName();
+                    db.CyvilioReadDBtoXML("SELECT id FROM pmmlog_read", xml);
+                    Assert.Contains("<id>2</id>", File.ReadAllText(xml));
+                    File.Delete(xml);
                 }
             }
             finally
