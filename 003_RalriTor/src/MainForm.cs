@@ -666,19 +666,27 @@ namespace RalriTor
         #endregion
 
         #region Functions
+        /// <summary>
+        /// A size from the designer, laid out for its 7 x 15 font, scaled as the form was at start
+        /// (CurrentAutoScaleDimensions against 7 x 15); unchanged where the form is not scaled.
+        /// </summary>
+        private Size ScaledDesignerSize(int width, int height)
+        {
+            return new Size((int)(width * CurrentAutoScaleDimensions.Width / 7F), (int)(height * CurrentAutoScaleDimensions.Height / 15F));
+        }
+
         private void CB_ShowHex_CheckedChanged(object sender, EventArgs e)
         {
             if (CB_ShowHex.Checked)
             {
                 // The form is widened from 860 to 1300 to show the traffic console, and the height
-                // stays 745. These are designer sizes for its 7 x 15 font, so they are scaled as
-                // the form was at start (CurrentAutoScaleDimensions against 7 x 15).
-                this.Size = new Size((int)(1300 * CurrentAutoScaleDimensions.Width / 7F), (int)(745 * CurrentAutoScaleDimensions.Height / 15F));
+                // stays 745.
+                this.Size = ScaledDesignerSize(1300, 745);
             }
             else if (!CB_ShowHex.Checked)
             {
                 // The same narrow size is restored by btn_Exit_HEX_Click.
-                this.Size = new Size((int)(860 * CurrentAutoScaleDimensions.Width / 7F), (int)(745 * CurrentAutoScaleDimensions.Height / 15F));
+                this.Size = ScaledDesignerSize(860, 745);
             }
         }
 
@@ -724,7 +732,7 @@ namespace RalriTor
         {
             // Unchecking the box below raises CB_ShowHex_CheckedChanged, which sets this same
             // narrow size again.
-            this.Size = new Size((int)(860 * CurrentAutoScaleDimensions.Width / 7F), (int)(745 * CurrentAutoScaleDimensions.Height / 15F));
+            this.Size = ScaledDesignerSize(860, 745);
             if (CB_ShowHex.Checked)
                 CB_ShowHex.Checked = false;
         }
