@@ -413,7 +413,7 @@ namespace BelteLor
                     runcmd = runcmd.Replace("PMMOPCDB", DataBaseName);
                     try
                     {
-                        using (SqlConnection conn2 = new SqlConnection("server=localhost;user id=root;password=<password>;database="))
+                        using (SqlConnection conn2 = new SqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";database="))
                         {
                             conn2.Open();
                             cmd1.Connection = conn2;
@@ -458,7 +458,7 @@ namespace BelteLor
                     runcmd = runcmd.Replace("PMMOPCDB", DataBaseName);
                     try
                     {
-                        using (MySqlConnection conn2 = new MySqlConnection("server=localhost;user id=root;password=<password>;port=" + Port + ";database="))
+                        using (MySqlConnection conn2 = new MySqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";port=" + Port + ";database="))
                         {
                             conn2.Open();
                             cmd1.Connection = conn2;

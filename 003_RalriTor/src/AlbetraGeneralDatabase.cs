@@ -459,7 +459,7 @@ namespace RalriTor
 					string sqlstext = albetraDatabaseFile;
 					try
 					{
-						using (var con = new System.Data.SqlClient.SqlConnection(@"server=localhost;user id=root;password=YOUR_PASSWORD;database="))
+						using (var con = new System.Data.SqlClient.SqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";database="))
 						{
 							con.Open();
 							cmd.Connection = con;
@@ -522,7 +522,7 @@ namespace RalriTor
 					string sqlstext = albetraDatabaseFile;
 					try
 					{
-						using (var mysqlconn = new MySql.Data.MySqlClient.MySqlConnection(@"server=localhost;user id=root;password=YOUR_PASSWORD;port=" + Port + ";database="))
+						using (var mysqlconn = new MySql.Data.MySqlClient.MySqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";port=" + Port + ";database="))
 						{
 							mysqlconn.Open();
 							cmd.Connection = mysqlconn;

@@ -21,7 +21,7 @@ namespace RalriTor
         /// change of working directory doesn't move the settings or log files.
         /// </summary>
         public string AppDirectory = Directory.GetCurrentDirectory();
-        public string RootDirectoryforData = Directory.GetCurrentDirectory() ;
+        public string RootDirectoryforData = Directory.GetCurrentDirectory() + "\\";
         
         /// <summary>
         /// These hold only the most recently started text-update threads, since every frame starts

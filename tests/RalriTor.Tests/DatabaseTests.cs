@@ -135,10 +135,12 @@ namespace RalriTor.Tests
             }
         }
 
-        /// <summary>The MySQL create call of both copies, as the given user, from the template file
+        /// <summary>The MySQL and MariaDB create calls of both copies, as the given user, from the template file
         /// in the working directory.</summary>
-        [Fact]
-        public void CreateDatabaseFromTemplate_OnMySql_LogsInAsTheGivenUser()
+        [Theory]
+        [InlineData(DbTypes.MySQL)]
+        [InlineData(DbTypes.MariaDB)]
+        public void CreateDatabaseFromTemplate_OnMySqlAndMariaDb_LogsInAsTheGivenUser(DbTypes type)
         {
             string old = Directory.GetCurrentDirectory(), directory = Path.Combine(Path.GetTempPath(), NewDatabase());
             string database002 = NewDatabase(), database003 = NewDatabase();
@@ -147,8 +149,8 @@ namespace RalriTor.Tests
             try
             {
                 File.WriteAllText("templatemysql.txt", "CREATE DATABASE PMMOPCDB");
-                Assert.Equal("Done", new BelteLor.AlbetraGeneralDatabase { DbType = DbTypes.MySQL }.AlbetraCreatDataBase(database002, "ralritor", "ralritor", "Done"));
-                Assert.Equal("Done", new AlbetraGeneralDatabase { DbType = DbTypes.MySQL }.AlbetraCreatDataBase(database003, "ralritor", "ralritor", "Done"));
+                Assert.Equal("Done", new BelteLor.AlbetraGeneralDatabase { DbType = type }.AlbetraCreatDataBase(database002, "ralritor", "ralritor", "Done"));
+                Assert.Equal("Done", new AlbetraGeneralDatabase { DbType = type }.AlbetraCreatDataBase(database003, "ralritor", "ralritor", "Done"));
                 Assert.Equal(2L, Convert.ToInt64(Query("SELECT COUNT(*) FROM information_schema.schemata WHERE schema_name IN (@p0, @p1)", database002, database003)));
             }
             finally
