@@ -552,7 +552,8 @@ namespace RalriTor
                 }
                 else if (ConnectionType == "Slave")
                 {
-                    modbusServer = new EasyModbusCore.ModbusServer();
+                    // A server that is already listening is kept, so its socket is not left open.
+                    if (!Listen) modbusServer = new EasyModbusCore.ModbusServer();
                     modbusServer.UnitIdentifier = Convert.ToByte(SlaveIDSlave);
                     modbusServer.Port = Port;
 
@@ -971,6 +972,9 @@ namespace RalriTor
                         // Handlers are attached only while the client is connected.
                         if (modbusClient.Connected)
                         {
+                            // Removed first, so that each cycle leaves one handler of each kind.
+                            modbusClient.SendDataChanged -= new EasyModbusCore.ModbusClient.SendDataChangedHandler(this.UpdateSendData);
+                            modbusClient.ReceiveDataChanged -= new EasyModbusCore.ModbusClient.ReceiveDataChangedHandler(this.UpdateReceiveData);
                             modbusClient.SendDataChanged += new EasyModbusCore.ModbusClient.SendDataChangedHandler(this.UpdateSendData);
                             modbusClient.ReceiveDataChanged += new EasyModbusCore.ModbusClient.ReceiveDataChangedHandler(this.UpdateReceiveData);
 
@@ -1086,8 +1090,10 @@ namespace RalriTor
                             byte[] tmpUnit1 = BitConverter.GetBytes(tmpUnit);
                             byte[] tmpFunction1 = BitConverter.GetBytes(tmpFunction);
                             byte[] tmpSendCoilValue1 = new byte[tmpSendCoilValue.Length];
+                            Buffer.BlockCopy(tmpSendCoilValue, 0, tmpSendCoilValue1, 0, tmpSendCoilValue1.Length);
 
                             byte[] tmpRecCoilValue1 = new byte[tmpRecCoilValue.Length*2];
+                            Buffer.BlockCopy(tmpRecCoilValue, 0, tmpRecCoilValue1, 0, tmpRecCoilValue1.Length);
 
                             sendData = "Tx-> ";
                             sendData += BitConverter.ToString(tmpTransaction1);
@@ -1205,8 +1211,10 @@ namespace RalriTor
                             byte[] tmpFunction1 = BitConverter.GetBytes(tmpFunction);
 
                             byte[] tmpSendRegister1 = new byte[tmpSendRegValue.Length * 2];
+                            Buffer.BlockCopy(tmpSendRegValue, 0, tmpSendRegister1, 0, tmpSendRegister1.Length);
 
                             byte[] tmpRecRegister1 = new byte[tmpRecRegValue.Length * 2];
+                            Buffer.BlockCopy(tmpRecRegValue, 0, tmpRecRegister1, 0, tmpRecRegister1.Length);
 
                             sendData = "Tx-> ";
                             sendData += BitConverter.ToString(tmpTransaction1);
@@ -1312,7 +1320,7 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                         int D1 = int.Parse(Rval);
                         if (D1 < 0)
                         {
-                            D1 = D1 * (-1);
+                            D1 = D1 + 65536;
                             Result = D1.ToString();
                         }
                         else
@@ -1536,7 +1544,7 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
             catch (Exception exc)
             {
                 AlarmsLogTofile(DateTime.Now.ToString() + " : FormatDataMonitoring // " + exc.Message);
-                Result = "Connected";
+                Result = string.Empty;
             }
             return Result;
         }
@@ -1613,12 +1621,10 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                         XmlText XSlavevalueText = XMLDoc.CreateTextNode("0");
                         XSlavevalue.AppendChild(XSlavevalueText);
 
-                        // This advances the shared Address field for each entry. The entries get
-                        // Address to Address + 127, and Address ends 128 higher; starting at 0, it
-                        // is 128 afterwards.
-                        XmlText XSlaveAddressText = XMLDoc.CreateTextNode(Address.ToString());
+                        // The entries get Address to Address + 127; the shared Address field
+                        // itself is left as it is.
+                        XmlText XSlaveAddressText = XMLDoc.CreateTextNode((Address + i - 1).ToString());
                         XSlaveAddress.AppendChild(XSlaveAddressText);
-                        Address = Address + 1;
                     }                                                                               
 
                     //Finaly Create
@@ -1717,12 +1723,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                      modbusServer.coils[p+1] = MultipleCoilsSlave[p];
 
                     boolSlaveValue = MultipleCoilsSlave[p];
-                    WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/Address", Address.ToString());
+                    WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/Address", (Address + p).ToString());
                     WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/value", boolSlaveValue.ToString());
-                    // This advances the shared Address field, so after the loop it stands Quantity
-                    // higher than on entry. Starting at 0 with Quantity 10 leaves 10, which later
-                    // Read calls use as their first row index.
-                    Address = Address + 1;
 
                     // Reading back from the server keeps the list equal to what the server now
                     // holds.
@@ -1800,9 +1802,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                     modbusServer.holdingRegisters[p+1] = Convert.ToInt16(MultipleRegistersSlave[p]);
 
                     intSlaveValue = MultipleRegistersSlave[p];
-                    WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/Address", Address.ToString());
+                    WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/Address", (Address + p).ToString());
                     WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/value", intSlaveValue.ToString());
-                    Address = Address + 1;
                 }
             }
 
@@ -1873,11 +1874,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                     modbusServer.discreteInputs[p] = MultipleCoilsSlave[p];
 
                     boolSlaveValue = MultipleCoilsSlave[p];
-                    WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/Address", Address.ToString());
+                    WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/Address", (Address + p).ToString());
                     WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/value", boolSlaveValue.ToString());
-                    // This advances the shared Address field in the same way as WriteCoils, so it
-                    // ends Quantity higher.
-                    Address = Address + 1;
 
                    
                     MultipleCoilsSlave[p] = modbusServer.discreteInputs[p];
@@ -1948,11 +1946,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
 
                     intSlaveValue = MultipleRegistersSlave[p];
-                    WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/Address", Address.ToString());
+                    WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/Address", (Address + p).ToString());
                     WriteInSlaveXMLFile(pathstring, xpath + "Slave" + (p+1).ToString() + "/value", intSlaveValue.ToString());
-                    // This advances the shared Address field, so it ends Quantity higher than on
-                    // entry.
-                    Address = Address + 1;
                     // Reading back stores the Int16 value, so the list stays within -32768 to
                     // 32767.
                     MultipleRegistersSlave[p] = modbusServer.inputRegisters[p+1];
@@ -2131,7 +2126,7 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
         public void LogAlarms(string Timestamp, string Message, string Priority, string Status, string AlarmCode)
         {
             //Log message to the alarm log file
-            AlarmsLogTofile(DateTime.Now.ToString() + " " + Message + " / " + Message + " / " + Priority + " / " + Status + " / " + AlarmCode + Environment.NewLine);
+            AlarmsLogTofile(DateTime.Now.ToString() + " " + Timestamp + " / " + Message + " / " + Priority + " / " + Status + " / " + AlarmCode + Environment.NewLine);
         }
 
         /// <summary>
@@ -2158,7 +2153,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
             }
             catch (Exception exc)
             {
-                LogAlarms(DateTime.Now.ToString(), " AlarmsLogTofile : " + exc.Message, "FAULT", "Active", "5012");
+                // The alarm log itself cannot be written, so the entry is dropped: LogAlarms
+                // would only call back here and fail again.
             }
         }
         #endregion
@@ -2206,8 +2202,7 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
         /// </summary>
         public string Function = "03";
         /// <summary>
-        /// The start address for reads and the first row index of every Read result. Several slave
-        /// write methods advance it by Quantity.
+        /// The start address for reads and the first row index of every Read result.
         /// </summary>
         public int Address = 0;
         /// <summary>

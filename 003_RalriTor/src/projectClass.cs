@@ -2182,10 +2182,9 @@ namespace RalriTor
                         _bVal.AppendChild(_bAddressText);
 
                         // Entries get consecutive addresses from the current Address field, which
-                        // is advanced per entry: with Address 0 they run from 0 to 127.
-                        XmlText _bValText = Doc.CreateTextNode(Address.ToString());
+                        // stays as it is: with Address 0 they run from 0 to 127.
+                        XmlText _bValText = Doc.CreateTextNode((Address + idx - 1).ToString());
                         _bAddress.AppendChild(_bValText);
-                        Address++;
                     }
 
 
@@ -2853,7 +2852,7 @@ namespace RalriTor
         //Save Alarms to the alarm log file
         public void LogAlarms(string Timestamp, string Message, string Priority, string Status, string AlarmCode)
         {
-            AlarmsLogTofile(DateTime.Now.ToString() + " " + Message + " / " + Message + " / " + Priority + " / " + Status + " / " + AlarmCode + Environment.NewLine);
+            AlarmsLogTofile(DateTime.Now.ToString() + " " + Timestamp + " / " + Message + " / " + Priority + " / " + Status + " / " + AlarmCode + Environment.NewLine);
         }
 
         public void AlarmsLogTofile(string TextToAdd)
@@ -2870,7 +2869,8 @@ namespace RalriTor
             }
             catch (Exception er)
             {
-                LogAlarms(DateTime.Now.ToString(), " AlarmsLogTofile : " + er.Message, "FAULT", "Active", "5012");
+                // The alarm log itself cannot be written, so the entry is dropped: LogAlarms
+                // would only call back here and fail again.
             }
         }
         /////================ End of TASKS =================================
