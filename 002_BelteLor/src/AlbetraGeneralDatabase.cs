@@ -859,6 +859,7 @@ namespace BelteLor
         public int CyvilioExcuteSQL(string SQLText)
         {
             int k;
+            SqlResult = 0;
             if (DbType == DbTypes.MySQL)
             {
                 using (MySqlConnection conn27 = new MySqlConnection(conText))
@@ -1109,19 +1110,16 @@ namespace BelteLor
             string sTest = filename;
             foreach (DataRow row in table.Rows)
             {
-                string strValue = sepChar;
+                string strValue = "";
                 foreach (DataColumn column in table.Columns)
                 {
-                    strValue = strValue + "," + row[column.ColumnName].ToString();  //outputs the colum that are needed.              
+                    strValue = strValue + sepChar + row[column.ColumnName].ToString();  //outputs the colum that are needed.              
                 }
-                s = s + strValue.Substring(1) + Environment.NewLine;
+                s = s + strValue.Substring(sepChar.Length) + Environment.NewLine;
             }
-            if (File.Exists(sTest))
+            using (StreamWriter sw = new StreamWriter(sTest))
             {
-                using (StreamWriter sw = new StreamWriter(sTest))
-                {
-                    sw.WriteLine(s);
-                }
+                sw.WriteLine(s);
             }
         }
 
@@ -1136,10 +1134,10 @@ namespace BelteLor
             {
                 var lines = File.ReadAllLines(FileName);
                 var dt = new DataTable();
-                var columns = lines.Take(1).SelectMany(x => x.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries)).Select(x => new DataColumn(x, typeof(string))).ToArray();
+                var columns = lines.Take(1).SelectMany(x => x.Split(new[] { "," }, StringSplitOptions.None)).Select(x => new DataColumn(x, typeof(string))).ToArray();
                 dt.Columns.AddRange(columns);
                 //you can also then add your array down the rows
-                dt = lines.Skip(1).Select(x => dt.LoadDataRow(x.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries), false)).CopyToDataTable();
+                dt = lines.Skip(1).Select(x => dt.LoadDataRow(x.Split(new[] { "," }, StringSplitOptions.None), false)).CopyToDataTable();
                 return dt;
             }
             catch (IOException) { throw; }
@@ -1160,18 +1158,23 @@ namespace BelteLor
 
             foreach (DataColumn col in DtDatatable.Columns)
             {
-                Sb.Append(sep1).Append("`").Append(col.ColumnName).Append("`");
+                Sb.Append(sep1).Append("`").Append(col.ColumnName.Replace("`", "``")).Append("`");
                 sep1 = ",";
             }
             Sb.Append(") VALUES(");
             sep2 = "";
+            int p = 0;
             foreach (DataRow row in DtDatatable.Rows)
             {
                 sep1 = "";
                 Sb.Append(sep2);
                 foreach (DataColumn col in DtDatatable.Columns)
                 {
-                    Sb.Append(sep1).Append("'").Append(row[col.ColumnName]).Append("'");
+                    // Each value goes in as a parameter of the command the database type uses.
+                    Sb.Append(sep1).Append("@p").Append(p);
+                    Sqlcmd.Parameters.AddWithValue("@p" + p, row[col.ColumnName]);
+                    SqlServerCmd.Parameters.AddWithValue("@p" + p, row[col.ColumnName]);
+                    SqliteCmd.Parameters.AddWithValue("@p" + p++, row[col.ColumnName]);
                     sep1 = ",";
                 }
                 Sb.Append(")");
@@ -1179,6 +1182,9 @@ namespace BelteLor
             }
             Sb.Append(" ;");
             CyvilioExcuteSQL(Sb.ToString());
+            Sqlcmd.Parameters.Clear();
+            SqlServerCmd.Parameters.Clear();
+            SqliteCmd.Parameters.Clear();
         }
 
         /// <summary>
@@ -1210,7 +1216,7 @@ namespace BelteLor
                             if (conn51.State == ConnectionState.Open) conn51.Close();
                         }
 
-                        catch (Exception) { }
+                        catch (Exception) { throw; }
                     }
                     else if (DbType == DbTypes.SqlServer)
                     {
@@ -1225,7 +1231,7 @@ namespace BelteLor
                             if (conn51.State == ConnectionState.Open) conn51.Close();
                         }
 
-                        catch (Exception) { }
+                        catch (Exception) { throw; }
                     }
                     else if (DbType == DbTypes.SQLite)
                     {
@@ -1240,7 +1246,7 @@ namespace BelteLor
                             if (conn51.State == ConnectionState.Open) conn51.Close();
                         }
 
-                        catch (Exception) { }
+                        catch (Exception) { throw; }
                     }
                     else if (DbType == DbTypes.MariaDB)
                     {
@@ -1255,7 +1261,7 @@ namespace BelteLor
                             if (conn51.State == ConnectionState.Open) conn51.Close();
                         }
 
-                        catch (Exception) { }
+                        catch (Exception) { throw; }
                     }
                     else throw new Exception("Data base type not defined or not support.");
                 }
@@ -1384,10 +1390,9 @@ namespace BelteLor
                     File.AppendAllText(path, TextToAdd);
                 else File.WriteAllText(path, TextToAdd);// Create a file to write to.                  
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var timelog = DateTime.Now;
-                LogAlarms(timelog.ToString(), " AlarmsLogTofile : " + ex.Message, "FAULT", "Active", "5012");
+                // The alarm log itself cannot be written: nothing is left to log it to.
             }
         }
 

@@ -918,6 +918,7 @@ namespace RalriTor
 		}
 		public int CyvilioExcuteSQL(string SQLText)
 		{
+			SqlResult = 0;
 			if (DbType == DbTypes.MySQL)
 			{
 				using (MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(conText))
@@ -1174,20 +1175,17 @@ namespace RalriTor
 			string sFilePath = filename;
 			foreach (System.Data.DataRow row in table.Rows)
 			{
-				string line = sepChar;
+				string line = "";
 				foreach (System.Data.DataColumn col in table.Columns)
 				{
-					line = line + "," + row[col.ColumnName].ToString();
+					line = line + sepChar + row[col.ColumnName].ToString();
 				}
 
-				output = output + line.Substring(1) + Environment.NewLine;
+				output = output + line.Substring(sepChar.Length) + Environment.NewLine;
 			}
-			if (File.Exists(sFilePath))
+			using (System.IO.StreamWriter writer = new System.IO.StreamWriter(sFilePath))
 			{
-				using (System.IO.StreamWriter writer = new System.IO.StreamWriter(sFilePath))
-				{
-					writer.WriteLine(output);
-				}
+				writer.WriteLine(output);
 			}
 		}
 		public System.Data.DataTable CSV2Datatable(string FileName)
@@ -1198,12 +1196,12 @@ namespace RalriTor
 
 				System.Data.DataTable dt = new System.Data.DataTable();
 				var columns =
-					from column in lines.Take(1).SelectMany(x => x.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries))
+					from column in lines.Take(1).SelectMany(x => x.Split(new string[] { "," }, StringSplitOptions.None))
 					select new System.Data.DataColumn(column, System.Type.GetType("System.String"));
 
 				dt.Columns.AddRange(columns.ToArray());
 				dt =
-	lines.Skip(1).Select(x => dt.LoadDataRow(x.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries), false)).ToArray().CopyToDataTable();
+	lines.Skip(1).Select(x => dt.LoadDataRow(x.Split(new string[] { "," }, StringSplitOptions.None), false)).ToArray().CopyToDataTable();
 
 				return dt;
 			}
@@ -1219,7 +1217,7 @@ namespace RalriTor
 			string sep2 = "";
 			foreach (System.Data.DataColumn col in DtDatatable.Columns)
 			{
-				sqlsc.Append(sep).Append("`").Append(col.ColumnName).Append("`");
+				sqlsc.Append(sep).Append("`").Append(col.ColumnName.Replace("`", "``")).Append("`");
 				sep = ",";
 			}
 			sqlsc.Append(") VALUES(");
@@ -1249,7 +1247,8 @@ namespace RalriTor
 			foreach (System.Data.DataColumn col in DtDatatable.Columns)
 			{
 				sqlsc.Append(sep).Append("`").Append(col.ColumnName).Append("`");
-				sqlCsc = sqlCsc + sep + col.ColumnName;
+				// A header is a column name: quoted as one (the CSV's double quotes dropped, a backtick doubled).
+				sqlCsc = sqlCsc + sep + "`" + col.ColumnName.Replace("\"", "").Trim().Replace("`", "``") + "`";
 				sep = ",";
 			}
 			sqlsc.Append(") VALUES(");
@@ -1314,6 +1313,7 @@ namespace RalriTor
 							}
 							catch (Exception)
 							{
+								throw;
 							}
 						}
 					}
@@ -1334,6 +1334,7 @@ namespace RalriTor
 							}
 							catch (Exception)
 							{
+								throw;
 							}
 						}
 					}
@@ -1354,6 +1355,7 @@ namespace RalriTor
 							}
 							catch (Exception)
 							{
+								throw;
 							}
 						}
 					}
@@ -1374,6 +1376,7 @@ namespace RalriTor
 							}
 							catch (Exception)
 							{
+								throw;
 							}
 						}
 					}
@@ -1504,9 +1507,9 @@ namespace RalriTor
 				else
 					File.WriteAllText(LogFileFullName, TextToAdd);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				LogAlarms(DateTime.Now.ToString(), " AlarmsLogTofile : " + ex.Message, "FAULT", "Active", "5012");
+				// The alarm log itself cannot be written: nothing is left to log it to.
 			}
 		}
 		public void SaveToDataBase(string TableName, string ColmnName, string ColmnValue, string FeildName, string Value)

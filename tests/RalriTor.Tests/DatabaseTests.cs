@@ -34,6 +34,14 @@ namespace RalriTor.Tests
 
         static void Drop(string database) => Query("DROP DATABASE IF EXISTS `" + database + "`");
 
+        /// <summary>A data root whose alarm log of this hour cannot be written: a folder stands where the file would be.</summary>
+        static string UnwritableAlarmLog()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "ralritor-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "BSAlm", DateTime.Now.Date.ToString("yyyy - MM - dd - ") + DateTime.Now.Hour + ".log"));
+            return root;
+        }
+
         static long Rows(string database, string table) => Convert.ToInt64(Query("SELECT COUNT(*) FROM `" + database + "`.`" + table + "`"));
 
         static void Wait(int milliseconds)
@@ -221,11 +229,29 @@ namespace RalriTor.Tests
             var back = db.CSV2Datatable(csv);
             File.Delete(csv);
             Assert.Equal(new object[] { "1", "P-101" }, back.Rows[0].ItemArray);
+            // An empty field keeps its column.
+            File.WriteAllText(csv, "id,note,name\n1,,P-101\n");
+            Assert.Equal(new object[] { "1", "", "P-101" }, db.CSV2Datatable(csv).Rows[0].ItemArray);
+            File.Delete(csv);
+            // The second writer makes a new file, with the given separator.
+            db.DataTable2CSV_2(table, csv, ";");
+            Assert.Equal("1;P-101", File.ReadLines(csv).First());
+            File.Delete(csv);
+
+            // A DataTable's rows go into the table, a quote in a value included.
+            table.Rows[0]["name"] = "P-101's spare";
+            db.Datatable2MySQL(table, "pumps");
+            Assert.Equal("P-101's spare", db.CyvilioReadOneValue("SELECT name FROM pumps WHERE name <> 'P-101'"));
 
             db.SettingTableName = "settings";
             db.CyvilioExcuteSQL("CREATE TABLE settings (`group` " + text + ", `name` " + text + ", `value` " + text + ", PRIMARY KEY (`group`, `name`))");
             db.SaveSettingToDB("modbus", "port", "1502");
             Assert.Equal("1502", db.ReadSettingsFromdb("modbus", "port"));
+
+            // An alarm log that cannot be written leaves the call to return.
+            db.RootDirectoryforData = UnwritableAlarmLog() + "/";
+            Assert.Equal(1, db.CyvilioExcuteSQL("INSERT INTO pumps (id, name) VALUES (2, 'P-102')"));
+            Directory.Delete(db.RootDirectoryforData, true);
         }
 
         /// <summary>003's own copy, as the form uses it: the SQL run and the row saved on a SQLite
@@ -259,6 +285,25 @@ namespace RalriTor.Tests
                     db.CyvilioReadDBtoXML("SELECT id FROM pmmlog_read", xml);
                     Assert.Contains("<id>2</id>", File.ReadAllText(xml));
                     File.Delete(xml);
+
+                    // A CSV with an empty field, and headers that are the form's numbered columns.
+                    string csv = Path.GetTempFileName();
+                    File.WriteAllText(csv, "id,note,100\n3,,56\n");
+                    var rows = db.CSV2Datatable(csv);
+                    File.Delete(csv);
+                    Assert.Equal(new object[] { "3", "", "56" }, rows.Rows[0].ItemArray);
+                    rows.Columns.Remove("note");
+                    db.CSVDatatable2MySQL(rows, "pmmlog_read");
+                    Assert.Equal("56", db.CyvilioReadOneValue("SELECT `100` FROM pmmlog_read WHERE id = 3"));
+                    // The second writer makes a new file, with the given separator.
+                    db.DataTable2CSV_2(rows, csv, ";");
+                    Assert.Equal("3;56", File.ReadLines(csv).First());
+                    File.Delete(csv);
+
+                    // An alarm log that cannot be written leaves the call to return.
+                    db.RootDirectoryforData = UnwritableAlarmLog() + "/";
+                    Assert.Equal(1, db.CyvilioExcuteSQL("INSERT INTO pmmlog_read VALUES (4, 78)"));
+                    Directory.Delete(db.RootDirectoryforData, true);
                 }
             }
             finally
