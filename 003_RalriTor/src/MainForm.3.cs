@@ -787,10 +787,8 @@ namespace RalriTor
                             }
                             break;
                         // For discrete inputs, a row whose edit cell (6) is empty keeps the stored
-                        // bit, and RowsWriteMode[i] is not assigned. Because that array persists
-                        // between cycles, the row keeps the mode it had last cycle. RowsAddress is
-                        // not filled here, so addresses are parsed from column 0 where they are
-                        // needed.
+                        // bit. RowsAddress is not filled here, so addresses are parsed from column
+                        // 0 where they are needed.
                         case "02":
                             for (int i = 0; i < Quantity; i++)
                             {
@@ -803,6 +801,9 @@ namespace RalriTor
                                 )
                                 {
                                     RowsCoils[i] = MainClasses.MultipleCoilsSlave[i];
+                                    RowsWriteMode[i] = MonitoringGridView.Rows[i]
+                                        .Cells[5]
+                                        .EditedFormattedValue.ToString();
                                 }
                                 else if (cellCoilsMode.Value.ToString() == "0" && cellCoilsMode.Value != null)
                                 {

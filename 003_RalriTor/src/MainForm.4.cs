@@ -621,7 +621,7 @@ namespace RalriTor
                                     MainClasses.WriteSingleCoils(readadd, RowsCoils[i]);
                                 }
                             }
-                            // The whole array becomes the baseline for the next cycle.
+                            // This is the baseline until the readback below replaces it.
                             MainClasses.MultipleCoilsSlave = RowsCoils;
                         }
                         else
@@ -639,6 +639,9 @@ namespace RalriTor
                         // Reads back the coils just written so column 3 shows the table's current
                         // state.
                         MainClasses.ReadCoils();
+                        // The baseline takes the table as read, so the next cycle compares the
+                        // grid's edits with what a master may have written since.
+                        MainClasses.MultipleCoilsSlave = MainClasses.DataRowViewMonitoring.Select(r => r.Rawvalue == "True").ToArray();
                         // Decoding mirrors the master readback. The raw value goes in column 3,
                         // then each value takes one row, two rows for "Long"/"Float", or four rows
                         // for "Double", and consumed rows show "--".
@@ -671,38 +674,35 @@ namespace RalriTor
                             }
                             else
                             {
-                                val1 = "0";
+                                val1 = newval;
                                 rg = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                 rg = 2;
                             }
                             else
                             {
                                 val2 = "0";
-                                rg = 2;
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MonitoringGridView.Rows[i + 2].Cells[3].Value.ToString();
+                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
                                 rg = 3;
                             }
                             else
                             {
                                 val3 = "0";
-                                rg = 3;
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MonitoringGridView.Rows[i + 3].Cells[3].Value.ToString();
+                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
                                 rg = 4;
                             }
                             else
                             {
                                 val4 = "0";
-                                rg = 4;
                             }
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
                             {
@@ -713,7 +713,7 @@ namespace RalriTor
                                 if (i + 1 < Quantity)
                                 {
                                     val1 = newval;
-                                    val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                     MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
@@ -769,6 +769,7 @@ namespace RalriTor
                             if (MonitoringGridView.Rows[i].Cells[6].Value.ToString().Trim() == string.Empty)
                             {
                                 RowsCoils[i] = MainClasses.MultipleCoilsSlave[i];
+                                RowsWriteMode[i] = MonitoringGridView.Rows[i].Cells[5].EditedFormattedValue.ToString();
                                 RowsAddress[i] = int.Parse(MonitoringGridView.Rows[i].Cells[0].EditedFormattedValue.ToString());
                             }
                             else if (c.Value.ToString() == "0" && c.Value != null)
@@ -792,12 +793,13 @@ namespace RalriTor
                             {
                                 if (RowsWriteMode[i] == "Write")
                                 {
-                                    if (RowsCoils[i] != MainClasses.MultipleCoils[i])
+                                    if (RowsCoils[i] != MainClasses.MultipleCoilsSlave[i])
                                     {
                                         int readadd = RowsAddress[i];
                                         // Written into the slave's discrete inputs at the address
                                         // from cell 0, only when changed.
                                         MainClasses.WriteSinglediscreteInputs(readadd, RowsCoils[i]);
+                                        MainClasses.MultipleCoilsSlave[i] = RowsCoils[i];
                                     }
                                     // Cleared so the entry is applied once.
                                     MonitoringGridView.Rows[i].Cells[6].Value = "";
@@ -851,38 +853,35 @@ namespace RalriTor
                             }
                             else
                             {
-                                val1 = "0";
+                                val1 = newval;
                                 rp = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                 rp = 2;
                             }
                             else
                             {
                                 val2 = "0";
-                                rp = 2;
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MonitoringGridView.Rows[i + 2].Cells[3].Value.ToString();
+                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
                                 rp = 3;
                             }
                             else
                             {
                                 val3 = "0";
-                                rp = 3;
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MonitoringGridView.Rows[i + 3].Cells[3].Value.ToString();
+                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
                                 rp = 4;
                             }
                             else
                             {
                                 val4 = "0";
-                                rp = 4;
                             }
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
                             {
@@ -893,7 +892,7 @@ namespace RalriTor
                                 if (i + 1 < Quantity)
                                 {
                                     val1 = newval;
-                                    val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                     MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
@@ -983,7 +982,7 @@ namespace RalriTor
                                     MainClasses.WriteSingleHoldingRegisters(readadd, RowsRegisters[i]);
                                 }
                             }
-                            // The whole array becomes the baseline for the next cycle.
+                            // This is the baseline until the readback below replaces it.
                             MainClasses.MultipleRegistersSlave = RowsRegisters;
                         }
                         else
@@ -999,6 +998,7 @@ namespace RalriTor
                         MainClasses.DataFormat = DataFormat;
                         // Reads back the holding registers for display.
                         MainClasses.ReadHoldingRegisters();
+                        MainClasses.MultipleRegistersSlave = MainClasses.DataRowViewMonitoring.Select(r => int.Parse(r.Rawvalue)).ToArray();
                         for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
                         {
                             string selecteddataformat = MonitoringGridView.Rows[i].Cells[2].Value.ToString();
@@ -1028,38 +1028,35 @@ namespace RalriTor
                             }
                             else
                             {
-                                val1 = "0";
+                                val1 = newval;
                                 rc = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                 rc = 2;
                             }
                             else
                             {
                                 val2 = "0";
-                                rc = 2;
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MonitoringGridView.Rows[i + 2].Cells[3].Value.ToString();
+                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
                                 rc = 3;
                             }
                             else
                             {
                                 val3 = "0";
-                                rc = 3;
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MonitoringGridView.Rows[i + 3].Cells[3].Value.ToString();
+                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
                                 rc = 4;
                             }
                             else
                             {
                                 val4 = "0";
-                                rc = 4;
                             }
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
                             {
@@ -1070,7 +1067,7 @@ namespace RalriTor
                                 if (i + 1 < Quantity)
                                 {
                                     val1 = newval;
-                                    val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                     MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
@@ -1131,7 +1128,7 @@ namespace RalriTor
                             }
                             else
                             {
-                                RowsRegisters[i] = MainClasses.MultipleRegisters[i];
+                                RowsRegisters[i] = MainClasses.MultipleRegistersSlave[i];
                                 RowsWriteMode[i] = MonitoringGridView.Rows[i].Cells[5].EditedFormattedValue.ToString();
                                 RowsAddress[i] = int.Parse(MonitoringGridView.Rows[i].Cells[0].EditedFormattedValue.ToString());
                             }
@@ -1204,38 +1201,35 @@ namespace RalriTor
                             }
                             else
                             {
-                                val1 = "0";
+                                val1 = newval;
                                 rr = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                 rr = 2;
                             }
                             else
                             {
                                 val2 = "0";
-                                rr = 2;
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MonitoringGridView.Rows[i + 2].Cells[3].Value.ToString();
+                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
                                 rr = 3;
                             }
                             else
                             {
                                 val3 = "0";
-                                rr = 3;
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MonitoringGridView.Rows[i + 3].Cells[3].Value.ToString();
+                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
                                 rr = 4;
                             }
                             else
                             {
                                 val4 = "0";
-                                rr = 4;
                             }
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
                             {
@@ -1246,7 +1240,7 @@ namespace RalriTor
                                 if (i + 1 < Quantity)
                                 {
                                     val1 = newval;
-                                    val2 = MonitoringGridView.Rows[i + 1].Cells[3].Value.ToString();
+                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                     MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -9,9 +10,9 @@ using Xunit;
 namespace RalriTor.Tests
 {
     /// <summary>
-    /// Master and slave jobs over Modbus TCP on 127.0.0.1 (ports 15100-15199): one MainForm as
-    /// slave, a second MainForm (or ProjectClass) as master, Auto Update off so that each cycle
-    /// runs when called.
+    /// Master and slave jobs over Modbus TCP on 127.0.0.1 (ports 15100-15199 and 15290-15319):
+    /// one MainForm as slave, a second MainForm (or ProjectClass) as master, Auto Update off so
+    /// that each cycle runs when called.
     /// </summary>
     public class MasterSlaveTests
     {
@@ -33,6 +34,12 @@ namespace RalriTor.Tests
         }
 
         static void Type(FormHarness h, int row, string value) => h.Grid.Rows[row].Cells[6].Value = value;
+
+        static string Alarms(FormHarness h)
+        {
+            string folder = Path.Combine(h.Directory_, "BSAlm");
+            return Directory.Exists(folder) ? string.Concat(Directory.GetFiles(folder).Select(File.ReadAllText)) : "";
+        }
 
         static void Apply(FormHarness h, string function, int address, int quantity)
         {
@@ -213,21 +220,62 @@ namespace RalriTor.Tests
             }
         }
 
-        [Fact]
-        public void Slave_StoresATypedValueAgainAfterAMasterChangedIt()
+        [Theory]
+        [InlineData("03 Holding Registers (4x)", "06", "ReadCycleOnce", "5", "9", 15130)]
+        [InlineData("03 Holding Registers (4x)", "06", "WriteCycleOnce", "5", "9", 15294)]
+        [InlineData("01 Coil Status (0x)", "05", "WriteCycleOnce", "1", "0", 15295)]
+        public void Slave_StoresATypedValueAgainAfterAMasterChangedIt(string function, string masterFunction, string cycle, string typed, string written, int port)
         {
-            using (var slave = Connect("Slave", "03 Holding Registers (4x)", 15130, 0, 2))
+            using (var slave = Connect("Slave", function, port, 0, 2))
             {
-                Type(slave, 0, "5");
-                slave.Call("ReadCycleOnce");
-                var master = new ProjectClass { ConType = "ModBus TCP/IP", IPAddress = "127.0.0.1", Port = 15130, Function = "06", WriteAddress = 0, SingleRegister = 9 };
+                Type(slave, 0, typed);
+                slave.Call(cycle);
+                var master = new ProjectClass { ConType = "ModBus TCP/IP", IPAddress = "127.0.0.1", Port = port, Function = masterFunction, WriteAddress = 0, SingleRegister = int.Parse(written), SingleCoil = written == "1" };
                 Assert.Equal("Connected", master.ConnectToClientTCP());
                 master.WriteOnModbusSlave();
-                slave.Call("ReadCycleOnce");
-                Assert.Equal("9", slave.Cell(0, 3));
-                Type(slave, 0, "5");
-                slave.Call("ReadCycleOnce");
-                Assert.Equal("5", slave.Cell(0, 3));
+                slave.Call(cycle);
+                Assert.Equal(written, slave.Cell(0, 3));
+                Type(slave, 0, typed);
+                slave.Call(cycle);
+                Assert.Equal(typed, slave.Cell(0, 3));
+            }
+        }
+
+        [Theory]
+        [InlineData("02 Input Status (1x)", "1", 15292)]
+        [InlineData("04 Input Registers (3x)", "1234", 15293)]
+        public void SlaveWriteCycle_StoresAWriteEditOnce_KeepsItOnBlankCycles_AndTakesTheNextEdit(string function, string value, int port)
+        {
+            using (var slave = Connect("Slave", function, port, 0, 4))
+            {
+                Type(slave, 2, value);
+                slave.Call("WriteCycleOnce");
+                Assert.Equal(value, slave.Cell(2, 3));
+                Assert.Equal("", slave.Cell(2, 6));
+                slave.Call("WriteCycleOnce");
+                Assert.Equal(value, slave.Cell(2, 3));
+                Type(slave, 2, "0");
+                slave.Call("WriteCycleOnce");
+                Assert.Equal("0", slave.Cell(2, 3));
+            }
+        }
+
+        [Theory]
+        [InlineData("03 Holding Registers (4x)", 15290)]
+        [InlineData("04 Input Registers (3x)", 15291)]
+        public void SlaveWriteCycle_ShowsEveryFormatFromThisRead_DoubleInTheLastRow(string function, int port)
+        {
+            using (var slave = Connect("Slave", function, port, 0, 4))
+            {
+                slave.Grid.Rows[0].Cells[2].Value = "Float CD AB";
+                slave.Grid.Rows[3].Cells[2].Value = "Double AB CD EF GH";
+                Type(slave, 1, "16256");     // Float CD AB over rows 0-1: words 0, 0x3F80 = 1
+                Type(slave, 3, "16368");     // Double in the last row: 0x3FF0 padded with 0 = 1
+                slave.Call("WriteCycleOnce");
+                Assert.Equal("1", slave.Cell(0, 4));
+                Assert.Equal("--", slave.Cell(1, 4));
+                Assert.Equal("1", slave.Cell(3, 4));
+                Assert.DoesNotContain("WriteCycleOnce", Alarms(slave));     // the cycle ran to its end
             }
         }
 
