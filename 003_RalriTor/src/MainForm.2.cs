@@ -55,6 +55,7 @@ namespace RalriTor
             else if (ConnectionType == "ModBus RTU/ASCII Over TCP/IP")
             {
                 Serial_Settings_Group.Visible = false;
+                TCP_Settings_Group.Visible = true;
                 Connect_Timeout_txt.Enabled = true;
                 RB_RTU.Enabled = true;
                 RB_ASCII.Enabled = true;
@@ -62,6 +63,7 @@ namespace RalriTor
             else if (ConnectionType == "ModBus RTU/ASCII Over UDP/IP")
             {
                 Serial_Settings_Group.Visible = false;
+                TCP_Settings_Group.Visible = true;
                 Connect_Timeout_txt.Enabled = false;
                 RB_RTU.Enabled = true;
                 RB_ASCII.Enabled = true;
@@ -714,9 +716,8 @@ namespace RalriTor
                 // applies.
                 if (IsRunRead && !ReadThreadRunning)
                 {
-                    // Read and write loops are exclusive: the other loop's running flag is cleared
-                    // before this one starts.
-                    WriteThreadRunning = false;
+                    // Read and write loops are exclusive: the other loop, still flagged as running,
+                    // ends after its current cycle and then clears its own flag.
                     ReadThreadRunning = true;
                     Thread threadR = new Thread(ReadThread);
                     // Background threads do not keep the process alive once the form closes.
@@ -725,7 +726,6 @@ namespace RalriTor
                 }
                 else if (IsRunWrite && !WriteThreadRunning)
                 {
-                    ReadThreadRunning = false;
                     WriteThreadRunning = true;
                     Thread threadW = new Thread(WriteThread);
                     threadW.IsBackground = true;

@@ -98,6 +98,7 @@ namespace RalriTor
                 else if (Connection_ddl.Text == "ModBus RTU/ASCII Over TCP/IP")
                 {
                     Serial_Settings_Group.Visible = false;
+                    TCP_Settings_Group.Visible = true;
                     Connect_Timeout_txt.Enabled = true;
                     RB_RTU.Enabled = true;
                     RB_ASCII.Enabled = true;
@@ -105,6 +106,7 @@ namespace RalriTor
                 else if (Connection_ddl.Text == "ModBus RTU/ASCII Over UDP/IP")
                 {
                     Serial_Settings_Group.Visible = false;
+                    TCP_Settings_Group.Visible = true;
                     Connect_Timeout_txt.Enabled = false;
                     RB_RTU.Enabled = true;
                     RB_ASCII.Enabled = true;
@@ -362,9 +364,9 @@ namespace RalriTor
                         MonitoringGridView.Rows.Clear();
                         for (int i = 0; i < Quantity; i++)
                         {
-                            // Each row starts as address, "Signed" format, empty name and values,
-                            // "Write" mode and "False" write value.
-                            MonitoringGridView.Rows.Add(adrnum, "Signed", "", "", "Write", "", "False");
+                            // Each row starts as address, empty name, "Signed" format, empty
+                            // values, "Write" mode, empty write value and "False" log flag.
+                            MonitoringGridView.Rows.Add(adrnum, "", "Signed", "", "", "Write", "", "False");
                             MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
                             adrnum++;
                         }
@@ -386,7 +388,7 @@ namespace RalriTor
                     {
                         // Single writes always get exactly one row, whatever the quantity.
                         MonitoringGridView.Rows.Clear();
-                        MonitoringGridView.Rows.Add(adrnum, "Signed", "", "", "Write", "", "False");
+                        MonitoringGridView.Rows.Add(adrnum, "", "Signed", "", "", "Write", "", "False");
                         MonitoringGridView.Rows[0].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[0].Index + 1);
                         adrnum++;
                         if (CB_Auto_Update_Mon.Checked)
@@ -406,7 +408,7 @@ namespace RalriTor
                         MonitoringGridView.Rows.Clear();
                         for (int i = 0; i < Quantity; i++)
                         {
-                            MonitoringGridView.Rows.Add(adrnum, "Signed", "", "", "Write", "", "False");
+                            MonitoringGridView.Rows.Add(adrnum, "", "Signed", "", "", "Write", "", "False");
                             MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
                             adrnum++;
                         }
@@ -429,7 +431,7 @@ namespace RalriTor
                     MonitoringGridView.Rows.Clear();
                     for (int i = 0; i < Quantity; i++)
                     {
-                        MonitoringGridView.Rows.Add(adrnum, "Signed", "", "", "Write", "", "False");
+                        MonitoringGridView.Rows.Add(adrnum, "", "Signed", "", "", "Write", "", "False");
                         MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
                         adrnum++;
                     }
@@ -452,8 +454,7 @@ namespace RalriTor
                 if (IsRunRead && !ReadThreadRunning)
                 {
                     // IsRunWrite is already false at this point, so a write loop that is still
-                    // running ends after its current cycle.
-                    WriteThreadRunning = false;
+                    // running ends after its current cycle and then clears its flag.
                     ReadThreadRunning = true;
                     Thread RTDU = new Thread(ReadThread);
                     RTDU.IsBackground = true;
@@ -461,7 +462,6 @@ namespace RalriTor
                 }
                 else if (IsRunWrite && !WriteThreadRunning)
                 {
-                    ReadThreadRunning = false;
                     WriteThreadRunning = true;
                     Thread RTDU = new Thread(WriteThread);
                     RTDU.IsBackground = true;
@@ -480,10 +480,10 @@ namespace RalriTor
             }
             catch (Exception x)
             {
+                // A running loop clears its own flag when it ends, so a later start can begin a
+                // new one.
                 IsRunRead = false;
                 IsRunWrite = false;
-                ReadThreadRunning = true;
-                WriteThreadRunning = true;
                 RWCycle.Stop();
                 MainClasses.AlarmsLogTofile(DateTime.Now + " : ButtonRWOnce // " + x.Message);
             }
@@ -675,7 +675,7 @@ namespace RalriTor
             string txt = "";
             if (CB_TimeStamp.Checked)
             {
-                txt = DateTime.Now.ToString("yyyy-MM--dd HH:mm:ss ");
+                txt = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ");
             }
             else
             {

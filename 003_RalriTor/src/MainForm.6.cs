@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using MySql.Data.MySqlClient;
 using System.Data.SQLite;
 using System.Drawing.Drawing2D;
+using System.Text.RegularExpressions;
 using BelteLor;
 
 namespace RalriTor
@@ -301,11 +302,10 @@ namespace RalriTor
 
 
 
-                // Only one worker is started. Starting the read thread clears the write thread's
-                // running flag, and the reverse.
+                // Only one worker is started. A worker of the other kind ends after its current
+                // cycle and clears its own running flag.
                 if (IsRunRead && !ReadThreadRunning)
                 {
-                    WriteThreadRunning = false;
                     ReadThreadRunning = true;
                     Thread RThread = new Thread(ReadThread);
                     RThread.IsBackground = true;
@@ -314,7 +314,6 @@ namespace RalriTor
 
                 else if (IsRunWrite && !WriteThreadRunning)
                 {
-                    ReadThreadRunning = false;
                     WriteThreadRunning = true;
                     Thread WThread = new Thread(WriteThread);
                     WThread.IsBackground = true;
@@ -590,19 +589,20 @@ namespace RalriTor
             try
             {
                 string conText = "server=localhost;port=3306;user id=root;password=<password>;";
+                // The string is kept as typed, since values such as the password are case
+                // sensitive; only the key "database" is found in any case.
                 ConnectionString = ConString_txt.Text;
-                ConnectionString = ConnectionString.ToLower();
-                if (ConnectionString.Contains("database"))
+                if (ConnectionString.ToLower().Contains("database"))
                 {
-                    // The connection string has been lowercased, so the key is found in any case.
                     // Example: "server=h;database=mydb;uid=u" splits after "database" into
-                    // "=mydb;uid=u", loses its "=" signs to give "mydbuid;u"... no: "mydb;uidu",
-                    // and the part before the first ";" gives "mydb".
-                    DBName = ConnectionString.Split(new[] { "database" }, StringSplitOptions.None)[1].Replace("=", "").Split(new[] { ";" }, StringSplitOptions.None)[0].Trim();
+                    // "=mydb;uid=u", loses its "=" signs to give "mydb;uidu", and the part before
+                    // the first ";" gives "mydb".
+                    DBName = Regex.Split(ConnectionString, "database", RegexOptions.IgnoreCase)[1].Replace("=", "").Split(new[] { ";" }, StringSplitOptions.None)[0].Trim();
 
-                    // Removing the name leaves "database=;" in the string, so the test opens the
-                    // server itself and does not need the schema to exist yet.
-                    conText = ConnectionString.Replace(DBName, "");
+                    // Removing the name after the key leaves "database=;" in the string, so the
+                    // test opens the server itself and does not need the schema to exist yet.
+                    // The same text elsewhere, in the user or the server name, stays.
+                    conText = new Regex("(database[\\s=]*)" + Regex.Escape(DBName), RegexOptions.IgnoreCase).Replace(ConnectionString, "$1", 1);
                 }
                 else
                 {
@@ -654,6 +654,9 @@ namespace RalriTor
                         IfConnectDB = false;
                     }
                 }
+                // The connections only serve the test and are closed again here.
+                connection.Dispose();
+                sqlliteConnection.Dispose();
 
 
                 if (IfConnectDB)
@@ -765,7 +768,15 @@ namespace RalriTor
             // sleep of LogTimeDB milliseconds.
             while (IsLogToDB)
             {
-                StartLogDB();
+                // StartLogDB reads the grid, so it runs on the UI thread, where a start of
+                // read/write clears and refills the grid; the two cannot interleave. Once the form
+                // is closed, Invoke throws and logging ends.
+                try { Invoke(new MethodInvoker(StartLogDB)); }
+                catch (Exception ex)
+                {
+                    IsLogToDB = false;
+                    MainClasses.AlarmsLogTofile(DateTime.Now.ToString() + " : LogToDBThread // " + ex.Message);
+                }
                 Thread.Sleep(LogTimeDB);
             }
             // The flag is cleared only after the loop has ended. A Start clicked before then
@@ -782,15 +793,14 @@ namespace RalriTor
 
                 string conText = "server=localhost;port=3306;user id=root;password=<password>;";
                 ConnectionString = ConString_txt.Text;
-                ConnectionString = ConnectionString.ToLower();
-                if (ConnectionString.Contains("database"))
+                if (ConnectionString.ToLower().Contains("database"))
                 {
                     // Same parsing as the connection test. Example: "database=mydb;" yields
                     // "mydb", and conText keeps "database=;" so the schema lookup and CREATE
                     // DATABASE can run before the schema exists.
-                    DBName = ConnectionString.Split(new[] { "database" }, StringSplitOptions.None)[1].Replace("=", "").Split(new[] { ";" }, StringSplitOptions.None)[0].Trim();
+                    DBName = Regex.Split(ConnectionString, "database", RegexOptions.IgnoreCase)[1].Replace("=", "").Split(new[] { ";" }, StringSplitOptions.None)[0].Trim();
 
-                    conText = ConnectionString.Replace(DBName, "");
+                    conText = new Regex("(database[\\s=]*)" + Regex.Escape(DBName), RegexOptions.IgnoreCase).Replace(ConnectionString, "$1", 1);
                 }
                 else
                 {
@@ -889,7 +899,6 @@ namespace RalriTor
                 TableName = ddl_TableName.Text;
                 LogTimeDB = Int32.Parse(LogTimeDB_txt.Text);
                 ConnectionString = ConString_txt.Text;
-                ConnectionString = ConnectionString.ToLower();
 
                 res = "success";
 

@@ -248,9 +248,8 @@ namespace RalriTor
                                 // with headers 1, 2 and 3.
                                 for (int i = 0; i < Quantity; i++)
                                 {
-                                    // Slave rows have eight cells and master rows have seven. The
-                                    // order of these values must follow the grid columns for each
-                                    // mode.
+                                    // Each row has eight cells, and the order of these values must
+                                    // follow the grid columns.
                                     MonitoringGridView.Rows.Add(new object[] { address, "", "Signed", "", "", "Write", "", "False" });
                                     MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", this.MonitoringGridView.Rows[i].Index + 1);
                                     address++;
@@ -442,9 +441,8 @@ namespace RalriTor
                                 this.MonitoringGridView.Rows.Clear();
                                 for (int i = 0; i < Quantity; i++)
                                 {
-                                    // Master rows put "Signed" in the second cell, one position
-                                    // earlier than slave rows.
-                                    MonitoringGridView.Rows.Add(new object[] { address, "Signed", "", "", "Write", "", "False" });
+                                    // Master rows have the same eight cells as slave rows.
+                                    MonitoringGridView.Rows.Add(new object[] { address, "", "Signed", "", "", "Write", "", "False" });
                                     MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", this.MonitoringGridView.Rows[i].Index + 1);
                                     address++;
                                 }
@@ -475,9 +473,8 @@ namespace RalriTor
                             MainClasses.IPAddress = IP_Address_txt.Text;
                             MainClasses.Port = int.Parse(Server_Port_txt.Text);
 
-                            // In master TCP mode the connection is opened before the address and
-                            // the quantity are parsed.
-                            valueSend = MainClasses.ConnectToClientTCP();
+                            // As on the other paths, the address and the quantity are parsed
+                            // before the connection is opened.
                             Address = int.Parse(Address_RW_txt.Text);
 
                             if (FunctionCode == "01" || FunctionCode == "02" || FunctionCode == "15")
@@ -517,6 +514,7 @@ namespace RalriTor
                                 }
                             }
 
+                            valueSend = MainClasses.ConnectToClientTCP();
                             // The table's starting address is taken after Address has been parsed.
                             int address = Address;
                             if (valueSend == "Connected")
@@ -535,7 +533,7 @@ namespace RalriTor
                                 this.MonitoringGridView.Rows.Clear();
                                 for (int i = 0; i < Quantity; i++)
                                 {
-                                    MonitoringGridView.Rows.Add(new object[] { address, "Signed", "", "", "Write", "", "False" });
+                                    MonitoringGridView.Rows.Add(new object[] { address, "", "Signed", "", "", "Write", "", "False" });
                                     MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", this.MonitoringGridView.Rows[i].Index + 1);
                                     address++;
                                 }
@@ -561,11 +559,14 @@ namespace RalriTor
                         }
                         #endregion
                     }
-                    // StartReadWrite is reached after every Connect branch, and the log button is
-                    // enabled here. It stays disabled again from disconnect until the next
+                    // Polling starts and the log button is enabled only once a Connect branch
+                    // has connected. It stays disabled again from disconnect until the next
                     // connect.
-                    StartReadWrite();
-                    btn_StartStop_Log.Enabled = true;
+                    if (valueSend == "Connected")
+                    {
+                        StartReadWrite();
+                        btn_StartStop_Log.Enabled = true;
+                    }
                 }
                 else if (btn_Start_Stop.Text == "Disconnect")
                 {

@@ -11,8 +11,9 @@ namespace RalriTor.Tests
 {
     /// <summary>
     /// Logging to a database through the real MainForm (connected as a slave on 127.0.0.1, ports
-    /// 15220-15239) against MariaDB on 127.0.0.1, a SQLite file, and the calls of both copies of
-    /// AlbetraGeneralDatabase. Every MariaDB database made here is named ralritor_test_* and dropped.
+    /// 15220-15239 and 15322) against MariaDB on 127.0.0.1, a SQLite file, and the calls of both
+    /// copies of AlbetraGeneralDatabase. Every MariaDB database made here is named ralritor_test_*
+    /// (in any case) and dropped.
     /// </summary>
     public class DatabaseTests
     {
@@ -55,7 +56,8 @@ namespace RalriTor.Tests
         [Fact]
         public void DbLog_TestBuildStartStopTruncate_LogsTheFlaggedRowsOncePerLogTime()
         {
-            string database = NewDatabase();
+            // The connection string is taken as typed: the database keeps the case of its name.
+            string database = NewDatabase().Replace("ralritor_test_", "RalriTor_Test_");
             try
             {
                 using (var h = LoggingTests.Connect(15220, "3"))
@@ -68,7 +70,7 @@ namespace RalriTor.Tests
                     LoggingTests.Answering("OK", () => h.Click("btn_Test_Con"));
                     Assert.True(h.Get<bool>("IfConnectDB"));
                     h.Click("btn_Build_DB");
-                    Assert.Equal(3L, Convert.ToInt64(Query("SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = @p0", database)));
+                    Assert.Equal(3L, Convert.ToInt64(Query("SELECT COUNT(*) FROM information_schema.tables WHERE BINARY table_schema = @p0", database)));
 
                     // Start inserts at once and then every 3000 ms: 1.5 s later there is one row,
                     // with a column for each flagged address.
@@ -82,7 +84,11 @@ namespace RalriTor.Tests
                     Assert.Equal(0L, Rows(database, "pmmlog_read"));
                 }
             }
-            finally { Drop(database); }
+            finally
+            {
+                Drop(database);
+                Drop(database.ToLower());
+            }
         }
 
         [Fact]
@@ -116,18 +122,49 @@ namespace RalriTor.Tests
         }
 
         [Fact]
-        public void DbTest_ConnectsToASqliteFile_AndAWrongPasswordSaysNotConnect()
+        public void DbLog_WhileReadWriteIsStartedAgainAndAgain_ReadsOnlyWholeGrids()
+        {
+            string database = NewDatabase();
+            try
+            {
+                using (var h = LoggingTests.Connect(15322, "300"))
+                {
+                    UseDatabase(h, database, "pmmlog_read");
+                    h.Control<TextBox>("LogTimeDB_txt").Text = "0";
+                    h.Click("btn_Build_DB");
+                    h.Click("btn_StartStop_LogDB");
+                    // Each start clears the grid and fills it again, while logging runs; a row
+                    // added takes a millisecond longer, as on a busy machine.
+                    h.Grid.RowsAdded += (s, e) => System.Threading.Thread.Sleep(1);
+                    for (int i = 0; i < 3; i++) h.Call("StartReadWrite");
+                    h.Click("btn_StartStop_LogDB");
+                    Wait(500);
+                    string folder = Path.Combine(h.Directory_, "BSAlm");
+                    string alarms = Directory.Exists(folder) ? string.Concat(Directory.GetFiles(folder).Select(File.ReadAllText)) : "";
+                    Assert.DoesNotContain("btn_StartStop_LogDB", alarms);
+                }
+            }
+            finally { Drop(database); }
+        }
+
+        [Fact]
+        public void DbTest_ConnectsToASqliteFileAndToMariaDbWithTheUserAsDatabaseName_AndAWrongPasswordSaysNotConnect()
         {
             using (var h = new FormHarness())
             {
-                string file = Path.Combine(h.Directory_, "log.db");
+                string file = Path.Combine(h.Directory_, "Log.db");
                 h.Control<RadioButton>("RB_SqlLite").Checked = true;
                 h.Control<TextBox>("ConString_txt").Text = "Data Source=" + file;
                 LoggingTests.Answering("OK", () => h.Click("btn_Test_Con"));
                 Assert.True(h.Get<bool>("IfConnectDB"));
                 Assert.True(File.Exists(file));
 
+                // The test opens the server without the database; the user keeps its name.
                 h.Control<RadioButton>("RB_MySql").Checked = true;
+                h.Control<TextBox>("ConString_txt").Text = "server=127.0.0.1;port=3306;database=ralritor;user id=ralritor;password=ralritor";
+                LoggingTests.Answering("OK", () => h.Click("btn_Test_Con"));
+                Assert.True(h.Get<bool>("IfConnectDB"));
+
                 h.Control<TextBox>("ConString_txt").Text = "server=127.0.0.1;port=3306;user id=ralritor;password=wrong";
                 LoggingTests.Answering("OK", () => h.Click("btn_Test_Con"));
                 Assert.False(h.Control<Button>("btn_Build_DB").Enabled);
