@@ -2151,7 +2151,7 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                 else
                     File.WriteAllText(FileName, TextToAdd + Environment.NewLine);
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 // The alarm log itself cannot be written, so the entry is dropped: LogAlarms
                 // would only call back here and fail again.

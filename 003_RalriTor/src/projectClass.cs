@@ -2867,7 +2867,7 @@ namespace RalriTor
                 else
                     File.WriteAllText(filename, TextToAdd + Environment.NewLine);
             }
-            catch (Exception er)
+            catch (Exception)
             {
                 // The alarm log itself cannot be written, so the entry is dropped: LogAlarms
                 // would only call back here and fail again.

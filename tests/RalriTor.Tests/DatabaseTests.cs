@@ -147,9 +147,7 @@ namespace RalriTor.Tests
                     for (int i = 0; i < 3; i++) h.Call("StartReadWrite");
                     h.Click("btn_StartStop_LogDB");
                     Wait(500);
-                    string folder = Path.Combine(h.Directory_, "BSAlm");
-                    string alarms = Directory.Exists(folder) ? string.Concat(Directory.GetFiles(folder).Select(File.ReadAllText)) : "";
-                    Assert.DoesNotContain("btn_StartStop_LogDB", alarms);
+                    Assert.DoesNotContain("btn_StartStop_LogDB", MasterSlaveTests.Alarms(h));
                 }
             }
             finally { Drop(database); }

@@ -35,7 +35,7 @@ namespace RalriTor.Tests
 
         static void Type(FormHarness h, int row, string value) => h.Grid.Rows[row].Cells[6].Value = value;
 
-        static string Alarms(FormHarness h)
+        internal static string Alarms(FormHarness h)
         {
             string folder = Path.Combine(h.Directory_, "BSAlm");
             return Directory.Exists(folder) ? string.Concat(Directory.GetFiles(folder).Select(File.ReadAllText)) : "";
