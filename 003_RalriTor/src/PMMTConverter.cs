@@ -73,10 +73,9 @@ namespace RalriTor
             {
 
 
-                string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[3];
                 byte[] bytes32n = new byte[3];
-                int n = Convert.ToInt16(TagNewValueString);
+                int n = Convert.ToInt16(tmpTag.TagRawValue);
                 // GetBytes on an int returns four bytes and replaces the three-byte array. On a
                 // little-endian machine the low byte comes first, so only [0] and [1] feed the
                 // 16-bit result.
@@ -162,10 +161,9 @@ namespace RalriTor
                 }
 
 
-                string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[4];
                 byte[] bytes32n = new byte[4];
-                int n = Convert.ToInt32(TagNewValueString);
+                int n = Convert.ToInt32(tmpTag.TagRawValue);
                 bytes32 = BitConverter.GetBytes(n);
 
                 // Example for 0x11223344 (bytes 44 33 22 11): ABCD keeps it, BADC gives
@@ -233,11 +231,10 @@ namespace RalriTor
 
             try
             {
-                string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[3];
                 byte[] bytes32n = new byte[3];
                 // Accepts -32768..32767, which every Int16 register text satisfies.
-                int n = Convert.ToInt16(TagNewValueString);
+                int n = Convert.ToInt16(tmpTag.TagRawValue);
                 bytes32 = BitConverter.GetBytes(n);
 
 
@@ -300,12 +297,11 @@ namespace RalriTor
             {
 
 
-                string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[3];
                 byte[] bytes32n = new byte[3];
                 // The register text is signed, so it is parsed as Int16 and cast to UInt16: 0xFFFF
                 // read as -1 gives 65535.
-                int n = (UInt16)Convert.ToInt16(TagNewValueString);
+                int n = (UInt16)Convert.ToInt16(tmpTag.TagRawValue);
                 bytes32 = BitConverter.GetBytes(n);
 
                 switch (tmpTag.Order)
@@ -377,10 +373,9 @@ namespace RalriTor
                     tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
                 }
 
-                string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[4];
                 byte[] bytes32n = new byte[4];
-                int n = Convert.ToInt32(TagNewValueString);
+                int n = Convert.ToInt32(tmpTag.TagRawValue);
                 bytes32 = BitConverter.GetBytes(n);
 
                 // Same byte mapping as TagReadBitfield32, so 0x11223344 with CDAB becomes
@@ -472,12 +467,11 @@ namespace RalriTor
                 tmpTag.TagRawValue = (Convert.ToUInt32(myInt.ToString("X"), 16)).ToString(); //Byte to string
 
 
-                string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[4];
                 byte[] bytes32n = new byte[4];
                 // The cast back to int is unchecked by default, so values above int.MaxValue keep
                 // their bit pattern instead of throwing.
-                myInt = (int)Convert.ToUInt32(TagNewValueString);
+                myInt = (int)Convert.ToUInt32(tmpTag.TagRawValue);
                 bytes32 = BitConverter.GetBytes(myInt);
 
                 // Same mapping as TagReadInt32, but read back with ToUInt32, so results stay
@@ -561,12 +555,11 @@ namespace RalriTor
                 }
 
 
-                string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[4];
                 byte[] bytes32n = new byte[4];
                 // The round-trip format "R" keeps every bit of the float, and both directions use
                 // the current culture, so this parse restores the decoded value.
-                float n = Convert.ToSingle(TagNewValueString);
+                float n = Convert.ToSingle(tmpTag.TagRawValue);
                 bytes32 = BitConverter.GetBytes(n);
 
                 // Six orders are accepted here. CDAB swaps the two 16-bit words, so the bits of
@@ -664,11 +657,10 @@ namespace RalriTor
                 tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToDouble(myArray).ToString("G17"); //Byte to string
 
 
-                string TagNewValueString = tmpTag.TagRawValue.ToString();
                 byte[] bytes32 = new byte[8];
                 byte[] bytes32n = new byte[8];
 
-                double n = Convert.ToDouble(TagNewValueString);
+                double n = Convert.ToDouble(tmpTag.TagRawValue);
 
                 bytes32 = BitConverter.GetBytes(n);
 
