@@ -73,13 +73,13 @@ namespace RalriTor
             {
 
 
-                byte[] bytes32 = new byte[3];
-                byte[] bytes32n = new byte[3];
+                byte[] rawBytes = new byte[3];
+                byte[] orderedBytes = new byte[3];
                 int n = Convert.ToInt16(tmpTag.TagRawValue);
                 // GetBytes on an int returns four bytes and replaces the three-byte array. On a
                 // little-endian machine the low byte comes first, so only [0] and [1] feed the
                 // 16-bit result.
-                bytes32 = BitConverter.GetBytes(n);
+                rawBytes = BitConverter.GetBytes(n);
 
 
 
@@ -89,23 +89,23 @@ namespace RalriTor
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
-                        tmpTag.Order = BitConverter.ToInt16(bytes32, 0).ToString();
+                        tmpTag.Order = BitConverter.ToInt16(rawBytes, 0).ToString();
                         break;
 
                     case "BADC":
-                        bytes32n[0] = bytes32[1];
-                        bytes32n[1] = bytes32[0];
-                        tmpTag.Order = BitConverter.ToInt16(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[1];
+                        orderedBytes[1] = rawBytes[0];
+                        tmpTag.Order = BitConverter.ToInt16(orderedBytes, 0).ToString();
                         break;
 
                     case "DCBA":
-                        bytes32n[0] = bytes32[1];
-                        bytes32n[1] = bytes32[0];
-                        tmpTag.Order = BitConverter.ToInt16(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[1];
+                        orderedBytes[1] = rawBytes[0];
+                        tmpTag.Order = BitConverter.ToInt16(orderedBytes, 0).ToString();
                         break;
 
                     case "CDAB":
-                        tmpTag.Order = BitConverter.ToInt16(bytes32, 0).ToString();
+                        tmpTag.Order = BitConverter.ToInt16(rawBytes, 0).ToString();
                         break;
                 }
                 //end of byte swap
@@ -161,45 +161,45 @@ namespace RalriTor
                 }
 
 
-                byte[] bytes32 = new byte[4];
-                byte[] bytes32n = new byte[4];
+                byte[] rawBytes = new byte[4];
+                byte[] orderedBytes = new byte[4];
                 int n = Convert.ToInt32(tmpTag.TagRawValue);
-                bytes32 = BitConverter.GetBytes(n);
+                rawBytes = BitConverter.GetBytes(n);
 
                 // Example for 0x11223344 (bytes 44 33 22 11): ABCD keeps it, BADC gives
                 // 0x22114433, DCBA gives 0x44332211, and CDAB gives 0x33441122.
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
-                        bytes32n[0] = bytes32[0];
-                        bytes32n[1] = bytes32[1];
-                        bytes32n[2] = bytes32[2];
-                        bytes32n[3] = bytes32[3];
-                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[0];
+                        orderedBytes[1] = rawBytes[1];
+                        orderedBytes[2] = rawBytes[2];
+                        orderedBytes[3] = rawBytes[3];
+                        tmpTag.Order = BitConverter.ToInt32(orderedBytes, 0).ToString();
                         break;
 
                     case "BADC":
-                        bytes32n[0] = bytes32[1];
-                        bytes32n[1] = bytes32[0];
-                        bytes32n[2] = bytes32[3];
-                        bytes32n[3] = bytes32[2];
-                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[1];
+                        orderedBytes[1] = rawBytes[0];
+                        orderedBytes[2] = rawBytes[3];
+                        orderedBytes[3] = rawBytes[2];
+                        tmpTag.Order = BitConverter.ToInt32(orderedBytes, 0).ToString();
                         break;
 
                     case "DCBA":
-                        bytes32n[0] = bytes32[3];
-                        bytes32n[1] = bytes32[2];
-                        bytes32n[2] = bytes32[1];
-                        bytes32n[3] = bytes32[0];
-                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[3];
+                        orderedBytes[1] = rawBytes[2];
+                        orderedBytes[2] = rawBytes[1];
+                        orderedBytes[3] = rawBytes[0];
+                        tmpTag.Order = BitConverter.ToInt32(orderedBytes, 0).ToString();
                         break;
 
                     case "CDAB":
-                        bytes32n[0] = bytes32[2];
-                        bytes32n[1] = bytes32[3];
-                        bytes32n[2] = bytes32[0];
-                        bytes32n[3] = bytes32[1];
-                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[2];
+                        orderedBytes[1] = rawBytes[3];
+                        orderedBytes[2] = rawBytes[0];
+                        orderedBytes[3] = rawBytes[1];
+                        tmpTag.Order = BitConverter.ToInt32(orderedBytes, 0).ToString();
                         break;
                 }
                 //end of byte swap
@@ -231,11 +231,11 @@ namespace RalriTor
 
             try
             {
-                byte[] bytes32 = new byte[3];
-                byte[] bytes32n = new byte[3];
+                byte[] rawBytes = new byte[3];
+                byte[] orderedBytes = new byte[3];
                 // Accepts -32768..32767, which every Int16 register text satisfies.
                 int n = Convert.ToInt16(tmpTag.TagRawValue);
-                bytes32 = BitConverter.GetBytes(n);
+                rawBytes = BitConverter.GetBytes(n);
 
 
 
@@ -244,23 +244,23 @@ namespace RalriTor
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
-                        tmpTag.Order = BitConverter.ToInt16(bytes32, 0).ToString();
+                        tmpTag.Order = BitConverter.ToInt16(rawBytes, 0).ToString();
                         break;
 
                     case "BADC":
-                        bytes32n[0] = bytes32[1];
-                        bytes32n[1] = bytes32[0];
-                        tmpTag.Order = BitConverter.ToInt16(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[1];
+                        orderedBytes[1] = rawBytes[0];
+                        tmpTag.Order = BitConverter.ToInt16(orderedBytes, 0).ToString();
                         break;
 
                     case "DCBA":
-                        bytes32n[0] = bytes32[1];
-                        bytes32n[1] = bytes32[0];
-                        tmpTag.Order = BitConverter.ToInt16(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[1];
+                        orderedBytes[1] = rawBytes[0];
+                        tmpTag.Order = BitConverter.ToInt16(orderedBytes, 0).ToString();
                         break;
 
                     case "CDAB":
-                        tmpTag.Order = BitConverter.ToInt16(bytes32, 0).ToString();
+                        tmpTag.Order = BitConverter.ToInt16(rawBytes, 0).ToString();
                         break;
                 }
                 //end of byte swap
@@ -297,33 +297,33 @@ namespace RalriTor
             {
 
 
-                byte[] bytes32 = new byte[3];
-                byte[] bytes32n = new byte[3];
+                byte[] rawBytes = new byte[3];
+                byte[] orderedBytes = new byte[3];
                 // The register text is signed, so it is parsed as Int16 and cast to UInt16: 0xFFFF
                 // read as -1 gives 65535.
                 int n = (UInt16)Convert.ToInt16(tmpTag.TagRawValue);
-                bytes32 = BitConverter.GetBytes(n);
+                rawBytes = BitConverter.GetBytes(n);
 
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
-                        tmpTag.Order = BitConverter.ToUInt16(bytes32, 0).ToString();
+                        tmpTag.Order = BitConverter.ToUInt16(rawBytes, 0).ToString();
                         break;
 
                     case "BADC":
-                        bytes32n[0] = bytes32[1];
-                        bytes32n[1] = bytes32[0];
-                        tmpTag.Order = BitConverter.ToUInt16(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[1];
+                        orderedBytes[1] = rawBytes[0];
+                        tmpTag.Order = BitConverter.ToUInt16(orderedBytes, 0).ToString();
                         break;
 
                     case "DCBA":
-                        bytes32n[0] = bytes32[1];
-                        bytes32n[1] = bytes32[0];
-                        tmpTag.Order = BitConverter.ToUInt16(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[1];
+                        orderedBytes[1] = rawBytes[0];
+                        tmpTag.Order = BitConverter.ToUInt16(orderedBytes, 0).ToString();
                         break;
 
                     case "CDAB":
-                        tmpTag.Order = BitConverter.ToUInt16(bytes32, 0).ToString();
+                        tmpTag.Order = BitConverter.ToUInt16(rawBytes, 0).ToString();
                         break;
                 }
                 //end of byte swap
@@ -373,45 +373,45 @@ namespace RalriTor
                     tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
                 }
 
-                byte[] bytes32 = new byte[4];
-                byte[] bytes32n = new byte[4];
+                byte[] rawBytes = new byte[4];
+                byte[] orderedBytes = new byte[4];
                 int n = Convert.ToInt32(tmpTag.TagRawValue);
-                bytes32 = BitConverter.GetBytes(n);
+                rawBytes = BitConverter.GetBytes(n);
 
                 // Same byte mapping as TagReadBitfield32, so 0x11223344 with CDAB becomes
                 // 0x33441122.
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
-                        bytes32n[0] = bytes32[0];
-                        bytes32n[1] = bytes32[1];
-                        bytes32n[2] = bytes32[2];
-                        bytes32n[3] = bytes32[3];
-                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[0];
+                        orderedBytes[1] = rawBytes[1];
+                        orderedBytes[2] = rawBytes[2];
+                        orderedBytes[3] = rawBytes[3];
+                        tmpTag.Order = BitConverter.ToInt32(orderedBytes, 0).ToString();
                         break;
 
                     case "BADC":
-                        bytes32n[0] = bytes32[1];
-                        bytes32n[1] = bytes32[0];
-                        bytes32n[2] = bytes32[3];
-                        bytes32n[3] = bytes32[2];
-                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[1];
+                        orderedBytes[1] = rawBytes[0];
+                        orderedBytes[2] = rawBytes[3];
+                        orderedBytes[3] = rawBytes[2];
+                        tmpTag.Order = BitConverter.ToInt32(orderedBytes, 0).ToString();
                         break;
 
                     case "DCBA":
-                        bytes32n[0] = bytes32[3];
-                        bytes32n[1] = bytes32[2];
-                        bytes32n[2] = bytes32[1];
-                        bytes32n[3] = bytes32[0];
-                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[3];
+                        orderedBytes[1] = rawBytes[2];
+                        orderedBytes[2] = rawBytes[1];
+                        orderedBytes[3] = rawBytes[0];
+                        tmpTag.Order = BitConverter.ToInt32(orderedBytes, 0).ToString();
                         break;
 
                     case "CDAB":
-                        bytes32n[0] = bytes32[2];
-                        bytes32n[1] = bytes32[3];
-                        bytes32n[2] = bytes32[0];
-                        bytes32n[3] = bytes32[1];
-                        tmpTag.Order = BitConverter.ToInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[2];
+                        orderedBytes[1] = rawBytes[3];
+                        orderedBytes[2] = rawBytes[0];
+                        orderedBytes[3] = rawBytes[1];
+                        tmpTag.Order = BitConverter.ToInt32(orderedBytes, 0).ToString();
                         break;
                 }
                 //end of byte swap
@@ -467,47 +467,47 @@ namespace RalriTor
                 tmpTag.TagRawValue = (Convert.ToUInt32(myInt.ToString("X"), 16)).ToString(); //Byte to string
 
 
-                byte[] bytes32 = new byte[4];
-                byte[] bytes32n = new byte[4];
+                byte[] rawBytes = new byte[4];
+                byte[] orderedBytes = new byte[4];
                 // The cast back to int is unchecked by default, so values above int.MaxValue keep
                 // their bit pattern instead of throwing.
                 myInt = (int)Convert.ToUInt32(tmpTag.TagRawValue);
-                bytes32 = BitConverter.GetBytes(myInt);
+                rawBytes = BitConverter.GetBytes(myInt);
 
                 // Same mapping as TagReadInt32, but read back with ToUInt32, so results stay
                 // within 0..4294967295.
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
-                        bytes32n[0] = bytes32[0];
-                        bytes32n[1] = bytes32[1];
-                        bytes32n[2] = bytes32[2];
-                        bytes32n[3] = bytes32[3];
-                        tmpTag.Order = BitConverter.ToUInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[0];
+                        orderedBytes[1] = rawBytes[1];
+                        orderedBytes[2] = rawBytes[2];
+                        orderedBytes[3] = rawBytes[3];
+                        tmpTag.Order = BitConverter.ToUInt32(orderedBytes, 0).ToString();
                         break;
 
                     case "BADC":
-                        bytes32n[0] = bytes32[1];
-                        bytes32n[1] = bytes32[0];
-                        bytes32n[2] = bytes32[3];
-                        bytes32n[3] = bytes32[2];
-                        tmpTag.Order = BitConverter.ToUInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[1];
+                        orderedBytes[1] = rawBytes[0];
+                        orderedBytes[2] = rawBytes[3];
+                        orderedBytes[3] = rawBytes[2];
+                        tmpTag.Order = BitConverter.ToUInt32(orderedBytes, 0).ToString();
                         break;
 
                     case "DCBA":
-                        bytes32n[0] = bytes32[3];
-                        bytes32n[1] = bytes32[2];
-                        bytes32n[2] = bytes32[1];
-                        bytes32n[3] = bytes32[0];
-                        tmpTag.Order = BitConverter.ToUInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[3];
+                        orderedBytes[1] = rawBytes[2];
+                        orderedBytes[2] = rawBytes[1];
+                        orderedBytes[3] = rawBytes[0];
+                        tmpTag.Order = BitConverter.ToUInt32(orderedBytes, 0).ToString();
                         break;
 
                     case "CDAB":
-                        bytes32n[0] = bytes32[2];
-                        bytes32n[1] = bytes32[3];
-                        bytes32n[2] = bytes32[0];
-                        bytes32n[3] = bytes32[1];
-                        tmpTag.Order = BitConverter.ToUInt32(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[2];
+                        orderedBytes[1] = rawBytes[3];
+                        orderedBytes[2] = rawBytes[0];
+                        orderedBytes[3] = rawBytes[1];
+                        tmpTag.Order = BitConverter.ToUInt32(orderedBytes, 0).ToString();
                         break;
                 }
                 //end of byte swap
@@ -555,63 +555,63 @@ namespace RalriTor
                 }
 
 
-                byte[] bytes32 = new byte[4];
-                byte[] bytes32n = new byte[4];
+                byte[] rawBytes = new byte[4];
+                byte[] orderedBytes = new byte[4];
                 // The round-trip format "R" keeps every bit of the float, and both directions use
                 // the current culture, so this parse restores the decoded value.
                 float n = Convert.ToSingle(tmpTag.TagRawValue);
-                bytes32 = BitConverter.GetBytes(n);
+                rawBytes = BitConverter.GetBytes(n);
 
                 // Six orders are accepted here. CDAB swaps the two 16-bit words, so the bits of
                 // 1.0f (0x3F800000) become 0x00003F80.
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
-                        bytes32n[0] = bytes32[0];
-                        bytes32n[1] = bytes32[1];
-                        bytes32n[2] = bytes32[2];
-                        bytes32n[3] = bytes32[3];
-                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[0];
+                        orderedBytes[1] = rawBytes[1];
+                        orderedBytes[2] = rawBytes[2];
+                        orderedBytes[3] = rawBytes[3];
+                        tmpTag.Order = BitConverter.ToSingle(orderedBytes, 0).ToString();
                         break;
 
                     case "BADC":
-                        bytes32n[0] = bytes32[1];
-                        bytes32n[1] = bytes32[0];
-                        bytes32n[2] = bytes32[3];
-                        bytes32n[3] = bytes32[2];
-                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[1];
+                        orderedBytes[1] = rawBytes[0];
+                        orderedBytes[2] = rawBytes[3];
+                        orderedBytes[3] = rawBytes[2];
+                        tmpTag.Order = BitConverter.ToSingle(orderedBytes, 0).ToString();
                         break;
 
                     case "DCBA":
-                        bytes32n[0] = bytes32[3];
-                        bytes32n[1] = bytes32[2];
-                        bytes32n[2] = bytes32[1];
-                        bytes32n[3] = bytes32[0];
-                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[3];
+                        orderedBytes[1] = rawBytes[2];
+                        orderedBytes[2] = rawBytes[1];
+                        orderedBytes[3] = rawBytes[0];
+                        tmpTag.Order = BitConverter.ToSingle(orderedBytes, 0).ToString();
                         break;
 
                     case "DCAB":
-                        bytes32n[0] = bytes32[3];
-                        bytes32n[1] = bytes32[2];
-                        bytes32n[2] = bytes32[0];
-                        bytes32n[3] = bytes32[1];
-                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[3];
+                        orderedBytes[1] = rawBytes[2];
+                        orderedBytes[2] = rawBytes[0];
+                        orderedBytes[3] = rawBytes[1];
+                        tmpTag.Order = BitConverter.ToSingle(orderedBytes, 0).ToString();
                         break;
 
                     case "CDAB":
-                        bytes32n[0] = bytes32[2];
-                        bytes32n[1] = bytes32[3];
-                        bytes32n[2] = bytes32[0];
-                        bytes32n[3] = bytes32[1];
-                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[2];
+                        orderedBytes[1] = rawBytes[3];
+                        orderedBytes[2] = rawBytes[0];
+                        orderedBytes[3] = rawBytes[1];
+                        tmpTag.Order = BitConverter.ToSingle(orderedBytes, 0).ToString();
                         break;
 
                     case "CDBA":
-                        bytes32n[0] = bytes32[2];
-                        bytes32n[1] = bytes32[3];
-                        bytes32n[2] = bytes32[1];
-                        bytes32n[3] = bytes32[0];
-                        tmpTag.Order = BitConverter.ToSingle(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[2];
+                        orderedBytes[1] = rawBytes[3];
+                        orderedBytes[2] = rawBytes[1];
+                        orderedBytes[3] = rawBytes[0];
+                        tmpTag.Order = BitConverter.ToSingle(orderedBytes, 0).ToString();
                         break;
                 }
                 //end of byte swap
@@ -657,67 +657,67 @@ namespace RalriTor
                 tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToDouble(myArray).ToString("G17"); //Byte to string
 
 
-                byte[] bytes32 = new byte[8];
-                byte[] bytes32n = new byte[8];
+                byte[] rawBytes = new byte[8];
+                byte[] orderedBytes = new byte[8];
 
                 double n = Convert.ToDouble(tmpTag.TagRawValue);
 
-                bytes32 = BitConverter.GetBytes(n);
+                rawBytes = BitConverter.GetBytes(n);
 
                 // Only ABCD, BADC, DCBA and CDAB are handled here. DCAB or CDBA leave Order as
                 // text, so double.Parse below throws and is logged.
                 switch (tmpTag.Order)
                 {
                     case "ABCD":
-                        bytes32n[0] = bytes32[0];
-                        bytes32n[1] = bytes32[1];
-                        bytes32n[2] = bytes32[2];
-                        bytes32n[3] = bytes32[3];
-                        bytes32n[4] = bytes32[4];
-                        bytes32n[5] = bytes32[5];
-                        bytes32n[6] = bytes32[6];
-                        bytes32n[7] = bytes32[7];
-                        tmpTag.Order = BitConverter.ToDouble(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[0];
+                        orderedBytes[1] = rawBytes[1];
+                        orderedBytes[2] = rawBytes[2];
+                        orderedBytes[3] = rawBytes[3];
+                        orderedBytes[4] = rawBytes[4];
+                        orderedBytes[5] = rawBytes[5];
+                        orderedBytes[6] = rawBytes[6];
+                        orderedBytes[7] = rawBytes[7];
+                        tmpTag.Order = BitConverter.ToDouble(orderedBytes, 0).ToString();
                         break;
 
                     case "BADC":
-                        bytes32n[0] = bytes32[1];
-                        bytes32n[1] = bytes32[0];
-                        bytes32n[2] = bytes32[3];
-                        bytes32n[3] = bytes32[2];
+                        orderedBytes[0] = rawBytes[1];
+                        orderedBytes[1] = rawBytes[0];
+                        orderedBytes[2] = rawBytes[3];
+                        orderedBytes[3] = rawBytes[2];
                         
-                        bytes32n[4] = bytes32[5];
-                        bytes32n[5] = bytes32[4];
-                        bytes32n[6] = bytes32[7];
-                        bytes32n[7] = bytes32[6];
-                        tmpTag.Order = BitConverter.ToDouble(bytes32n, 0).ToString();
+                        orderedBytes[4] = rawBytes[5];
+                        orderedBytes[5] = rawBytes[4];
+                        orderedBytes[6] = rawBytes[7];
+                        orderedBytes[7] = rawBytes[6];
+                        tmpTag.Order = BitConverter.ToDouble(orderedBytes, 0).ToString();
                         break;
 
                     case "DCBA":
-                        bytes32n[0] = bytes32[7];
-                        bytes32n[1] = bytes32[6];
-                        bytes32n[2] = bytes32[5];
-                        bytes32n[3] = bytes32[4];                        
-                        bytes32n[4] = bytes32[3];
-                        bytes32n[5] = bytes32[2];
-                        bytes32n[6] = bytes32[1];
-                        bytes32n[7] = bytes32[0];
+                        orderedBytes[0] = rawBytes[7];
+                        orderedBytes[1] = rawBytes[6];
+                        orderedBytes[2] = rawBytes[5];
+                        orderedBytes[3] = rawBytes[4];                        
+                        orderedBytes[4] = rawBytes[3];
+                        orderedBytes[5] = rawBytes[2];
+                        orderedBytes[6] = rawBytes[1];
+                        orderedBytes[7] = rawBytes[0];
 
-                        tmpTag.Order = BitConverter.ToDouble(bytes32n, 0).ToString();
+                        tmpTag.Order = BitConverter.ToDouble(orderedBytes, 0).ToString();
                         break;
 
                     
 
                     case "CDAB":
-                        bytes32n[0] = bytes32[6];
-                        bytes32n[1] = bytes32[7];
-                        bytes32n[2] = bytes32[4];
-                        bytes32n[3] = bytes32[5];
-                        bytes32n[4] = bytes32[2];
-                        bytes32n[5] = bytes32[3];
-                        bytes32n[6] = bytes32[0];
-                        bytes32n[7] = bytes32[1];
-                        tmpTag.Order = BitConverter.ToDouble(bytes32n, 0).ToString();
+                        orderedBytes[0] = rawBytes[6];
+                        orderedBytes[1] = rawBytes[7];
+                        orderedBytes[2] = rawBytes[4];
+                        orderedBytes[3] = rawBytes[5];
+                        orderedBytes[4] = rawBytes[2];
+                        orderedBytes[5] = rawBytes[3];
+                        orderedBytes[6] = rawBytes[0];
+                        orderedBytes[7] = rawBytes[1];
+                        tmpTag.Order = BitConverter.ToDouble(orderedBytes, 0).ToString();
                         break;
 
                    
