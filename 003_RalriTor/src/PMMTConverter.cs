@@ -75,11 +75,11 @@ namespace RalriTor
 
                 byte[] rawBytes = new byte[3];
                 byte[] orderedBytes = new byte[3];
-                int n = Convert.ToInt16(tmpTag.TagRawValue);
+                int rawValue = Convert.ToInt16(tmpTag.TagRawValue);
                 // GetBytes on an int returns four bytes and replaces the three-byte array. On a
                 // little-endian machine the low byte comes first, so only [0] and [1] feed the
                 // 16-bit result.
-                rawBytes = BitConverter.GetBytes(n);
+                rawBytes = BitConverter.GetBytes(rawValue);
 
 
 
@@ -136,16 +136,16 @@ namespace RalriTor
         {
 
 
-            Int16[] tmpArr = new Int16[2];
+            Int16[] shortRegisters = new Int16[2];
 
             // Registers needs at least two entries. This runs outside the try, so a shorter array
             // throws to the caller.
-            tmpArr[1] = Registers[0]; //Hi
-            tmpArr[0] = Registers[1];    //Low
+            shortRegisters[1] = Registers[0]; //Hi
+            shortRegisters[0] = Registers[1];    //Low
 
-            int[] myArray;
-            myArray = new int[2];
-            myArray = tmpArr.Select(x => (int)x).ToArray();
+            int[] intRegisters;
+            intRegisters = new int[2];
+            intRegisters = shortRegisters.Select(x => (int)x).ToArray();
 
             try
             {
@@ -153,18 +153,18 @@ namespace RalriTor
                 // LowHigh.
                 if (tmpTag.LW == "1") //Little
                 {
-                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.HighLow).ToString(); //Byte to string
+                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(intRegisters, ModbusClient.RegisterOrder.HighLow).ToString(); //Byte to string
                 }
                 else //Big
                 {
-                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
+                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(intRegisters, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
                 }
 
 
                 byte[] rawBytes = new byte[4];
                 byte[] orderedBytes = new byte[4];
-                int n = Convert.ToInt32(tmpTag.TagRawValue);
-                rawBytes = BitConverter.GetBytes(n);
+                int rawValue = Convert.ToInt32(tmpTag.TagRawValue);
+                rawBytes = BitConverter.GetBytes(rawValue);
 
                 // Example for 0x11223344 (bytes 44 33 22 11): ABCD keeps it, BADC gives
                 // 0x22114433, DCBA gives 0x44332211, and CDAB gives 0x33441122.
@@ -234,8 +234,8 @@ namespace RalriTor
                 byte[] rawBytes = new byte[3];
                 byte[] orderedBytes = new byte[3];
                 // Accepts -32768..32767, which every Int16 register text satisfies.
-                int n = Convert.ToInt16(tmpTag.TagRawValue);
-                rawBytes = BitConverter.GetBytes(n);
+                int rawValue = Convert.ToInt16(tmpTag.TagRawValue);
+                rawBytes = BitConverter.GetBytes(rawValue);
 
 
 
@@ -301,8 +301,8 @@ namespace RalriTor
                 byte[] orderedBytes = new byte[3];
                 // The register text is signed, so it is parsed as Int16 and cast to UInt16: 0xFFFF
                 // read as -1 gives 65535.
-                int n = (UInt16)Convert.ToInt16(tmpTag.TagRawValue);
-                rawBytes = BitConverter.GetBytes(n);
+                int rawValue = (UInt16)Convert.ToInt16(tmpTag.TagRawValue);
+                rawBytes = BitConverter.GetBytes(rawValue);
 
                 switch (tmpTag.Order)
                 {
@@ -352,31 +352,31 @@ namespace RalriTor
         {
 
 
-            Int16[] tmpArr = new Int16[2];
+            Int16[] shortRegisters = new Int16[2];
 
-            tmpArr[1] = Registers[0];
-            tmpArr[0] = Registers[1];
+            shortRegisters[1] = Registers[0];
+            shortRegisters[0] = Registers[1];
 
-            int[] myArray;
-            myArray = new int[2];
-            myArray = tmpArr.Select(x => (int)x).ToArray();
+            int[] intRegisters;
+            intRegisters = new int[2];
+            intRegisters = shortRegisters.Select(x => (int)x).ToArray();
 
             try
             {
                 // LW "1" selects HighLow, and any other value selects LowHigh.
                 if (tmpTag.LW == "1")
                 {
-                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.HighLow).ToString(); //Byte to string
+                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(intRegisters, ModbusClient.RegisterOrder.HighLow).ToString(); //Byte to string
                 }
                 else
                 {
-                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
+                    tmpTag.TagRawValue = ModbusClient.ConvertRegistersToInt(intRegisters, ModbusClient.RegisterOrder.LowHigh).ToString(); //Byte to string
                 }
 
                 byte[] rawBytes = new byte[4];
                 byte[] orderedBytes = new byte[4];
-                int n = Convert.ToInt32(tmpTag.TagRawValue);
-                rawBytes = BitConverter.GetBytes(n);
+                int rawValue = Convert.ToInt32(tmpTag.TagRawValue);
+                rawBytes = BitConverter.GetBytes(rawValue);
 
                 // Same byte mapping as TagReadBitfield32, so 0x11223344 with CDAB becomes
                 // 0x33441122.
@@ -438,41 +438,41 @@ namespace RalriTor
         public static void TagReadUInt32(Tag tmpTag, Int16[] Registers)
         {
 
-            Int16[] tmpArr = new Int16[2];
+            Int16[] shortRegisters = new Int16[2];
 
-            tmpArr[0] = Registers[0];
-            tmpArr[1] = Registers[1];
+            shortRegisters[0] = Registers[0];
+            shortRegisters[1] = Registers[1];
 
-            int[] myArray;
-            myArray = new int[2];
-            myArray = tmpArr.Select(x => (int)x).ToArray();
+            int[] intRegisters;
+            intRegisters = new int[2];
+            intRegisters = shortRegisters.Select(x => (int)x).ToArray();
 
             try
             {
 
-                int myInt;
+                int rawValue;
 
                 if (tmpTag.LW == "1")
                 {
-                    myInt = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.HighLow);
+                    rawValue = ModbusClient.ConvertRegistersToInt(intRegisters, ModbusClient.RegisterOrder.HighLow);
                 }
                 else
                 {
-                    myInt = ModbusClient.ConvertRegistersToInt(myArray, ModbusClient.RegisterOrder.LowHigh);
+                    rawValue = ModbusClient.ConvertRegistersToInt(intRegisters, ModbusClient.RegisterOrder.LowHigh);
                 }
 
 
                 // Formatting as hex and parsing back reinterprets the int's bits as unsigned: -2
                 // becomes "FFFFFFFE" and then 4294967294.
-                tmpTag.TagRawValue = (Convert.ToUInt32(myInt.ToString("X"), 16)).ToString(); //Byte to string
+                tmpTag.TagRawValue = (Convert.ToUInt32(rawValue.ToString("X"), 16)).ToString(); //Byte to string
 
 
                 byte[] rawBytes = new byte[4];
                 byte[] orderedBytes = new byte[4];
                 // The cast back to int is unchecked by default, so values above int.MaxValue keep
                 // their bit pattern instead of throwing.
-                myInt = (int)Convert.ToUInt32(tmpTag.TagRawValue);
-                rawBytes = BitConverter.GetBytes(myInt);
+                rawValue = (int)Convert.ToUInt32(tmpTag.TagRawValue);
+                rawBytes = BitConverter.GetBytes(rawValue);
 
                 // Same mapping as TagReadInt32, but read back with ToUInt32, so results stay
                 // within 0..4294967295.
@@ -534,24 +534,24 @@ namespace RalriTor
         public static void TagReadFloat32(Tag tmpTag, Int16[] Registers)
         {
 
-            Int16[] tmpArr = new Int16[2];
+            Int16[] shortRegisters = new Int16[2];
 
-            tmpArr[0] = Registers[0];
-            tmpArr[1] = Registers[1];
+            shortRegisters[0] = Registers[0];
+            shortRegisters[1] = Registers[1];
 
-            int[] myArray;
-            myArray = new int[2];
-            myArray = tmpArr.Select(x => (int)x).ToArray();
+            int[] intRegisters;
+            intRegisters = new int[2];
+            intRegisters = shortRegisters.Select(x => (int)x).ToArray();
 
             try
             {
                 if (tmpTag.LW == "1") //Little
                 {
-                    tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.HighLow).ToString("R"); //Byte to string
+                    tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToFloat(intRegisters, ModbusClient.RegisterOrder.HighLow).ToString("R"); //Byte to string
                 }
                 else //Big
                 {
-                    tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToFloat(myArray, ModbusClient.RegisterOrder.LowHigh).ToString("R"); //Byte to string
+                    tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToFloat(intRegisters, ModbusClient.RegisterOrder.LowHigh).ToString("R"); //Byte to string
                 }
 
 
@@ -559,8 +559,8 @@ namespace RalriTor
                 byte[] orderedBytes = new byte[4];
                 // The round-trip format "R" keeps every bit of the float, and both directions use
                 // the current culture, so this parse restores the decoded value.
-                float n = Convert.ToSingle(tmpTag.TagRawValue);
-                rawBytes = BitConverter.GetBytes(n);
+                float rawValue = Convert.ToSingle(tmpTag.TagRawValue);
+                rawBytes = BitConverter.GetBytes(rawValue);
 
                 // Six orders are accepted here. CDAB swaps the two 16-bit words, so the bits of
                 // 1.0f (0x3F800000) become 0x00003F80.
@@ -639,30 +639,30 @@ namespace RalriTor
         public static void TagReadFloat64(Tag tmpTag, Int16[] Registers)
         {
 
-            Int16[] tmpArr = new Int16[4];
+            Int16[] shortRegisters = new Int16[4];
 
-            tmpArr[0] = Registers[0];
-            tmpArr[1] = Registers[1];
-            tmpArr[2] = Registers[2];
-            tmpArr[3] = Registers[3];
+            shortRegisters[0] = Registers[0];
+            shortRegisters[1] = Registers[1];
+            shortRegisters[2] = Registers[2];
+            shortRegisters[3] = Registers[3];
 
 
-            int[] myArray;
-            myArray = new int[2];
-            myArray = tmpArr.Select(x => (int)x).ToArray();
+            int[] intRegisters;
+            intRegisters = new int[2];
+            intRegisters = shortRegisters.Select(x => (int)x).ToArray();
 
             try
             {
                 // "G17" keeps every bit of the double; on .NET Framework "R" can lose the last one.
-                tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToDouble(myArray).ToString("G17"); //Byte to string
+                tmpTag.TagRawValue = EasyModbusCore.ModbusClient.ConvertRegistersToDouble(intRegisters).ToString("G17"); //Byte to string
 
 
                 byte[] rawBytes = new byte[8];
                 byte[] orderedBytes = new byte[8];
 
-                double n = Convert.ToDouble(tmpTag.TagRawValue);
+                double rawValue = Convert.ToDouble(tmpTag.TagRawValue);
 
-                rawBytes = BitConverter.GetBytes(n);
+                rawBytes = BitConverter.GetBytes(rawValue);
 
                 // Only ABCD, BADC, DCBA and CDAB are handled here. DCAB or CDBA leave Order as
                 // text, so double.Parse below throws and is logged.
