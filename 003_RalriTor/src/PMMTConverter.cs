@@ -265,16 +265,16 @@ namespace RalriTor
                 }
                 //end of byte swap
 
-                float orderZ = float.Parse(tmpTag.Order);
+                float orderedValue = float.Parse(tmpTag.Order);
                 // ScaleX and ScaleY are parsed with the current culture, so the decimal separator
                 // must match the machine settings. A null or non-numeric scale throws and is
                 // logged after Order has already been replaced.
-                float scaleXZ = float.Parse(tmpTag.ScaleX);
-                float scaleYZ = float.Parse(tmpTag.ScaleY);
+                float scaleX = float.Parse(tmpTag.ScaleX);
+                float scaleY = float.Parse(tmpTag.ScaleY);
 
                 // Example: raw 2305 with ScaleY "1" and ScaleX "10" gives 230.5. ScaleX "0" does
                 // not throw, because float division yields an infinity or NaN text.
-                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.TagScaleValue = ((orderedValue * scaleY) / scaleX).ToString();
                 tmpTag.Value = tmpTag.TagScaleValue;
 
             }
@@ -328,11 +328,11 @@ namespace RalriTor
                 }
                 //end of byte swap
 
-                float orderZ = float.Parse(tmpTag.Order);
-                float scaleXZ = float.Parse(tmpTag.ScaleX);
-                float scaleYZ = float.Parse(tmpTag.ScaleY);
+                float orderedValue = float.Parse(tmpTag.Order);
+                float scaleX = float.Parse(tmpTag.ScaleX);
+                float scaleY = float.Parse(tmpTag.ScaleY);
 
-                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.TagScaleValue = ((orderedValue * scaleY) / scaleX).ToString();
                 tmpTag.Value = tmpTag.TagScaleValue;
 
 
@@ -416,11 +416,11 @@ namespace RalriTor
                 }
                 //end of byte swap
 
-                double orderZ = double.Parse(tmpTag.Order);
-                double scaleXZ = double.Parse(tmpTag.ScaleX);
-                double scaleYZ = double.Parse(tmpTag.ScaleY);
+                double orderedValue = double.Parse(tmpTag.Order);
+                double scaleX = double.Parse(tmpTag.ScaleX);
+                double scaleY = double.Parse(tmpTag.ScaleY);
 
-                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.TagScaleValue = ((orderedValue * scaleY) / scaleX).ToString();
                 tmpTag.Value = tmpTag.TagScaleValue;
 
             }
@@ -512,11 +512,11 @@ namespace RalriTor
                 }
                 //end of byte swap
 
-                double orderZ = double.Parse(tmpTag.Order);
-                double scaleXZ = double.Parse(tmpTag.ScaleX);
-                double scaleYZ = double.Parse(tmpTag.ScaleY);
+                double orderedValue = double.Parse(tmpTag.Order);
+                double scaleX = double.Parse(tmpTag.ScaleX);
+                double scaleY = double.Parse(tmpTag.ScaleY);
 
-                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.TagScaleValue = ((orderedValue * scaleY) / scaleX).ToString();
                 tmpTag.Value = tmpTag.TagScaleValue;
 
             }
@@ -616,11 +616,11 @@ namespace RalriTor
                 }
                 //end of byte swap
 
-                float orderZ = float.Parse(tmpTag.Order);
-                float scaleXZ = float.Parse(tmpTag.ScaleX);
-                float scaleYZ = float.Parse(tmpTag.ScaleY);
+                float orderedValue = float.Parse(tmpTag.Order);
+                float scaleX = float.Parse(tmpTag.ScaleX);
+                float scaleY = float.Parse(tmpTag.ScaleY);
 
-                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.TagScaleValue = ((orderedValue * scaleY) / scaleX).ToString();
                 tmpTag.Value = tmpTag.TagScaleValue;
 
             }
@@ -724,11 +724,11 @@ namespace RalriTor
                 }
                 //end of byte swap
 
-                double orderZ = double.Parse(tmpTag.Order);
-                double scaleXZ = double.Parse(tmpTag.ScaleX);
-                double scaleYZ = double.Parse(tmpTag.ScaleY);
+                double orderedValue = double.Parse(tmpTag.Order);
+                double scaleX = double.Parse(tmpTag.ScaleX);
+                double scaleY = double.Parse(tmpTag.ScaleY);
 
-                tmpTag.TagScaleValue = ((orderZ * scaleYZ) / scaleXZ).ToString();
+                tmpTag.TagScaleValue = ((orderedValue * scaleY) / scaleX).ToString();
                 tmpTag.Value = tmpTag.TagScaleValue;
 
             }
