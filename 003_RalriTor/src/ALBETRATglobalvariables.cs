@@ -254,8 +254,7 @@ namespace RalriTor
                 case null: throw new ArgumentNullException(nameof(input));
                 case "": throw new ArgumentException($"{nameof(input)} cannot be empty", nameof(input));
                 default:
-                    string output = input.First().ToString().ToUpper() + input.Substring(1);
-                    return output;
+                    return input.First().ToString().ToUpper() + input.Substring(1);
             }
         }
     }
