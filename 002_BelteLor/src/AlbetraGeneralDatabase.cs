@@ -626,10 +626,10 @@ namespace BelteLor
         /// <returns></returns>
         public string CyvilioReadOneValue(string SQLQuery)
         {
-            string k;
+            string value;
             if (DbType == DbTypes.MySQL)
             {
-                k = "";
+                value = "";
                 using (MySqlConnection conn = new MySqlConnection(conText))
                 {
                     try
@@ -644,7 +644,7 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = Convert.ToString(dr01.GetValue(0));
+                            value = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
@@ -658,7 +658,7 @@ namespace BelteLor
             }
             else if (DbType == DbTypes.SqlServer)
             {
-                k = "";
+                value = "";
                 SqlDataReader dr01;
                 using (SqlConnection conn = new SqlConnection(conText))
                 {
@@ -674,7 +674,7 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = Convert.ToString(dr01.GetValue(0));
+                            value = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
@@ -688,7 +688,7 @@ namespace BelteLor
             }
             else if (DbType == DbTypes.SQLite)
             {
-                k = "";
+                value = "";
                 SQLiteDataReader dr01;
                 using (SQLiteConnection conn = new SQLiteConnection(conText))
                 {
@@ -704,7 +704,7 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = Convert.ToString(dr01.GetValue(0));
+                            value = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
@@ -718,7 +718,7 @@ namespace BelteLor
             }
             else if (DbType == DbTypes.MariaDB)
             {
-                k = "";
+                value = "";
                 MySqlDataReader dr01;
                 using (MySqlConnection conn = new MySqlConnection(conText))
                 {
@@ -734,7 +734,7 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = Convert.ToString(dr01.GetValue(0));
+                            value = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
@@ -748,7 +748,7 @@ namespace BelteLor
             }
             else throw new Exception("Data base type not defined or not support.");
 
-            return k;
+            return value;
         }
         /// <summary>
         /// Read from DataBase to DataTable
@@ -858,7 +858,7 @@ namespace BelteLor
         /// <returns>sql Query Return Value</returns>
         public int CyvilioExcuteSQL(string SQLText)
         {
-            int k;
+            int result;
             SqlResult = 0;
             if (DbType == DbTypes.MySQL)
             {
@@ -879,7 +879,7 @@ namespace BelteLor
                     }
                     finally { conn27.Close(); conn27.Dispose(); }//Close base server connection.
 
-                    k = SqlResult;
+                    result = SqlResult;
                 };
             }
             else if (DbType == DbTypes.SqlServer)
@@ -901,7 +901,7 @@ namespace BelteLor
                     }
                     finally { conn27.Close(); conn27.Dispose(); }//Close base server connection.
 
-                    k = SqlResult;
+                    result = SqlResult;
                 };
             }
             else if (DbType == DbTypes.SQLite)
@@ -923,7 +923,7 @@ namespace BelteLor
                     }
                     finally { conn27.Close(); conn27.Dispose(); }//Close base server connection.
 
-                    k = SqlResult;
+                    result = SqlResult;
                 };
             }
             else if (DbType == DbTypes.MariaDB)
@@ -945,12 +945,12 @@ namespace BelteLor
                     }
                     finally { conn27.Close(); conn27.Dispose(); }//Close base server connection.
 
-                    k = SqlResult;
+                    result = SqlResult;
                 };
             }
             else throw new Exception("Data base type not defined or not support.");
 
-            return k;
+            return result;
         }
         /// <summary>
         /// Transfers the data from Sql query result to XML file.
@@ -1515,14 +1515,14 @@ namespace BelteLor
         /// <param name="Condition">Saving setting: Data "name"</param>
         public string ReadFromDataBase(string TableName, string ColmnName, string ColmnValue, string FeildName, string Condition = "")
         {
-            string k="";
+            string value="";
             if (Condition != "")
                 Condition = " And " + Condition;
             var feildParameter = new KeyValuePair<string, string>("@FeildName", FeildName);
             if (DbType == DbTypes.SqlServer)
-                k = ReadOneValueWithParameters("Select " + ColmnName + " from " + TableName + " Where " + ColmnValue + "=@FeildName" + Condition, feildParameter);
-            else k = ReadOneValueWithParameters("Select " + ColmnName + " from " + TableName + " Where `" + ColmnValue + "`=@FeildName" + Condition, feildParameter);
-            return k;
+                value = ReadOneValueWithParameters("Select " + ColmnName + " from " + TableName + " Where " + ColmnValue + "=@FeildName" + Condition, feildParameter);
+            else value = ReadOneValueWithParameters("Select " + ColmnName + " from " + TableName + " Where `" + ColmnValue + "`=@FeildName" + Condition, feildParameter);
+            return value;
         }
 
         private string ReadOneValueWithParameters(string SQLQuery, params KeyValuePair<string, string>[] Parameters)
@@ -1667,18 +1667,18 @@ namespace BelteLor
         /// <returns>Setting Value</returns>
         public string ReadSettingsFromdb(string SettingGroup, string SettingKey)
         {
-            string k;
+            string value;
             var groupParameter = new KeyValuePair<string, string>("@SettingGroup", SettingGroup);
             var keyParameter = new KeyValuePair<string, string>("@SettingKey", SettingKey);
             if (DbType == DbTypes.SqlServer)
-                k = ReadOneValueWithParameters("Select value from " + SettingTableName + " Where group=@SettingGroup and name=@SettingKey;", groupParameter, keyParameter);
-            else k = ReadOneValueWithParameters("Select value from " + SettingTableName + " Where `group`=@SettingGroup and `name`=@SettingKey;", groupParameter, keyParameter);
-            if (k == "" || k == null)
+                value = ReadOneValueWithParameters("Select value from " + SettingTableName + " Where group=@SettingGroup and name=@SettingKey;", groupParameter, keyParameter);
+            else value = ReadOneValueWithParameters("Select value from " + SettingTableName + " Where `group`=@SettingGroup and `name`=@SettingKey;", groupParameter, keyParameter);
+            if (value == "" || value == null)
             {
                 SaveSettingToDB(SettingGroup, SettingKey, "0");
-                k = "0";
+                value = "0";
             }
-            return k;
+            return value;
         }
 
         /// <summary>
