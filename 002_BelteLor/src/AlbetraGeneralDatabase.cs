@@ -1106,20 +1106,20 @@ namespace BelteLor
         }
         public void DataTable2CSV_2(DataTable table, string filename, string sepChar)
         {
-            string s = "";
+            string output = "";
             string sTest = filename;
             foreach (DataRow row in table.Rows)
             {
-                string strValue = "";
+                string line = "";
                 foreach (DataColumn column in table.Columns)
                 {
-                    strValue = strValue + sepChar + row[column.ColumnName].ToString();  //outputs the colum that are needed.              
+                    line = line + sepChar + row[column.ColumnName].ToString();  //outputs the colum that are needed.              
                 }
-                s = s + strValue.Substring(sepChar.Length) + Environment.NewLine;
+                output = output + line.Substring(sepChar.Length) + Environment.NewLine;
             }
             using (StreamWriter sw = new StreamWriter(sTest))
             {
-                sw.WriteLine(s);
+                sw.WriteLine(output);
             }
         }
 
@@ -1280,11 +1280,11 @@ namespace BelteLor
         /// <returns>true or false!</returns>
         public bool CheckifColomnExist(string colmnnName, string tableName)
         {
-            bool check = false;
+            bool exists = false;
             var dt = CyvilioReadMyDBtoDatatable("Select * from " + tableName + " limit 5");
-            if (dt.Columns.IndexOf(colmnnName) == -1) { check = false; }
-            else { check = true; }
-            return check;
+            if (dt.Columns.IndexOf(colmnnName) == -1) { exists = false; }
+            else { exists = true; }
+            return exists;
         }
 
         /// <summary>
