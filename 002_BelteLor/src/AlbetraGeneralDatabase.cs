@@ -650,8 +650,7 @@ namespace BelteLor
                     }
                     catch (Exception ex)
                     {
-                        var timelog = DateTime.Now;
-                        LogAlarms(timelog.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
+                        LogAlarms(DateTime.Now.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
                     }
                     if (conn.State == ConnectionState.Open) { conn.Close(); conn.Dispose(); }
                 };
@@ -680,8 +679,7 @@ namespace BelteLor
                     }
                     catch (Exception ex)
                     {
-                        var timelog = DateTime.Now;
-                        LogAlarms(timelog.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
+                        LogAlarms(DateTime.Now.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
                     }
                     if (conn.State == ConnectionState.Open) { conn.Close(); conn.Dispose(); }
                 };
@@ -710,8 +708,7 @@ namespace BelteLor
                     }
                     catch (Exception ex)
                     {
-                        var timelog = DateTime.Now;
-                        LogAlarms(timelog.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
+                        LogAlarms(DateTime.Now.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
                     }
                     if (conn.State == ConnectionState.Open) { conn.Close(); conn.Dispose(); }
                 };
@@ -740,8 +737,7 @@ namespace BelteLor
                     }
                     catch (Exception ex)
                     {
-                        var timelog = DateTime.Now;
-                        LogAlarms(timelog.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
+                        LogAlarms(DateTime.Now.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
                     }
                     if (conn.State == ConnectionState.Open) { conn.Close(); conn.Dispose(); }
                 };
@@ -1107,7 +1103,6 @@ namespace BelteLor
         public void DataTable2CSV_2(DataTable table, string filename, string sepChar)
         {
             string output = "";
-            string sTest = filename;
             foreach (DataRow row in table.Rows)
             {
                 string line = "";
@@ -1117,7 +1112,7 @@ namespace BelteLor
                 }
                 output = output + line.Substring(sepChar.Length) + Environment.NewLine;
             }
-            using (StreamWriter sw = new StreamWriter(sTest))
+            using (StreamWriter sw = new StreamWriter(filename))
             {
                 sw.WriteLine(output);
             }
@@ -1330,8 +1325,7 @@ namespace BelteLor
             }
             catch (Exception ex)
             {
-                var timelog = DateTime.Now;
-                LogAlarms(timelog.ToString(), " ClearAndLogTofile 2 : " + ex.Message, "FAULT", "Active", "5010");
+                LogAlarms(DateTime.Now.ToString(), " ClearAndLogTofile 2 : " + ex.Message, "FAULT", "Active", "5010");
             }
         }
         /// <summary>
@@ -1351,8 +1345,7 @@ namespace BelteLor
             }
             catch (Exception ex)
             {
-                var timelog = DateTime.Now;
-                LogAlarms(timelog.ToString(), " ClearAndLogTofile 2 : " + ex.Message, "FAULT", "Active", "5010");
+                LogAlarms(DateTime.Now.ToString(), " ClearAndLogTofile 2 : " + ex.Message, "FAULT", "Active", "5010");
             }
         }
         /// <summary>
