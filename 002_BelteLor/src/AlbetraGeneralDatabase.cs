@@ -474,7 +474,7 @@ namespace BelteLor
             }
             catch (Exception e1) {
                 LogAlarms(GetSqltime(), "AlbetraCreatDataBase 3 : sql suntax error :" + e1.Message + " /" + SqlString, "FAULT", "Active", "5003");
-                CreationResult = e1.Message.ToString();
+                CreationResult = e1.Message;
                 }
             return CreationResult;
         }
