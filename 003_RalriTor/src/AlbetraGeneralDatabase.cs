@@ -1393,17 +1393,17 @@ namespace RalriTor
 		//برای جلوگیری از استفاده مجدد استفاده می شود
 		public bool CheckifColomnExist(string colmnnName, string tableName)
 		{
-			bool temp = false;
+			bool exists = false;
 
 			System.Data.DataTable dt = CyvilioReadMyDBtoDatatable("Select * from " + tableName + " limit 5");
 
 			int index = dt.Columns.IndexOf(colmnnName);
 			if (index == -1)
-				temp = false;
+				exists = false;
 			else
-				temp = true;
+				exists = true;
 
-			return temp;
+			return exists;
 		}
 		public string GetSqltime()
 		{
