@@ -93,10 +93,9 @@ namespace RalriTor
 							DatabaseName = DsSplit[0];
 							sqlst = sqlst.Replace("AlbetraTemplate", DatabaseName);
 						}
-						string sqlstext = sqlst;
 						int SqlResult = 0;
 						con.Open();
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						cmd.Connection = con;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
@@ -126,10 +125,9 @@ namespace RalriTor
 							sqlst = File.ReadAllText(TemplatePath);
 							sqlst = sqlst.Replace("AlbetraTemplate", DatabaseName);
 						}
-						string sqlstext = sqlst;
 						int SqlResult = 0;
 						con.Open();
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						cmd.Connection = con;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
@@ -175,10 +173,9 @@ namespace RalriTor
 						{
 							sqlst = File.ReadAllText(TemplatePath);
 						}
-						string sqlstext = sqlst;
 						int SqlResult = 0;
 						con.Open();
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						cmd.Connection = con;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
@@ -208,8 +205,7 @@ namespace RalriTor
 					else Port = "3306";
 				}
 
-				string InitialCatalog = "server=localhost;user id=root;password=YOUR_PASSWORD;port=" + Port + ";database=";
-				using (var con = new MySql.Data.MySqlClient.MySqlConnection(InitialCatalog))
+				using (var con = new MySql.Data.MySqlClient.MySqlConnection("server=localhost;user id=root;password=YOUR_PASSWORD;port=" + Port + ";database="))
 				{
 					var cmd = new MySql.Data.MySqlClient.MySqlCommand();
 					string sqlst = "";
@@ -222,10 +218,9 @@ namespace RalriTor
 							sqlst = sqlst.Replace("AlbetraTemplate", DatabaseName);
 						}
 
-						string sqlstext = sqlst;
 						int SqlResult = 0;
 						con.Open();
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						cmd.Connection = con;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
@@ -268,13 +263,12 @@ namespace RalriTor
 				{
 					string sqlst = BuildingString;
 					int SqlResult;
-					string sqlstext = sqlst;
 					try
 					{
 						if (con.State == System.Data.ConnectionState.Closed)
 							con.Open();
 						cmd.Connection = con;
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
 						if (SqlResult == 0) Console.WriteLine("No Database Created!");
@@ -299,12 +293,11 @@ namespace RalriTor
 				{
 					string sqlst = BuildingString;
 					int SqlResult;
-					string sqlstext = sqlst;
 					try
 					{
 						con.Open();
 						cmd.Connection = con;
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
 						if (SqlResult == 0) Console.WriteLine("No Database Created!");
@@ -347,12 +340,11 @@ namespace RalriTor
 				{
 					string sqlst = BuildingString;
 					int SqlResult;
-					string sqlstext = sqlst;
 					try
 					{
 						con.Open();
 						cmd.Connection = con;
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
 					}
@@ -389,10 +381,9 @@ namespace RalriTor
 					{
 						string sqlst = BuildingString;
 						int SqlResult;
-						string sqlstext = sqlst;
 						if (con.State == System.Data.ConnectionState.Closed)
 							con.Open();
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						cmd.Connection = con;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
@@ -429,14 +420,13 @@ namespace RalriTor
 					albetraDatabaseFile = System.IO.File.ReadAllText("templatemysql.txt");
 					albetraDatabaseFile = albetraDatabaseFile.Replace("PMMOPCDB", DataBaseName);
 					int SqlResult;
-					string sqlstext = albetraDatabaseFile;
 					try
 					{
 						using (var mysqlconn = new MySql.Data.MySqlClient.MySqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";port=" + Port + ";database="))
 						{
 							mysqlconn.Open();
 							cmd.Connection = mysqlconn;
-							cmd.CommandText = sqlstext;
+							cmd.CommandText = albetraDatabaseFile;
 
 							// Execute the Query via the command object.
 							SqlResult = cmd.ExecuteNonQuery();
@@ -456,14 +446,13 @@ namespace RalriTor
 					albetraDatabaseFile = System.IO.File.ReadAllText("templatemysql.txt");
 					albetraDatabaseFile = albetraDatabaseFile.Replace("PMMOPCDB", DataBaseName);
 					int SqlResult;
-					string sqlstext = albetraDatabaseFile;
 					try
 					{
 						using (var con = new System.Data.SqlClient.SqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";database="))
 						{
 							con.Open();
 							cmd.Connection = con;
-							cmd.CommandText = sqlstext;
+							cmd.CommandText = albetraDatabaseFile;
 
 							// Execute the Query via the command object.
 							SqlResult = cmd.ExecuteNonQuery();
@@ -488,7 +477,6 @@ namespace RalriTor
 					}
 					else throw new Exception("The DataBaseName is Null or Empty, Please specify the DataBaseName structure according to the documentation");
 					int SqlResult;
-					string sqlstext = albetraDatabaseFile;
 					string Path = DsSplit[0] + DsSplit[1] + DsSplit[2];
 					try
 					{
@@ -500,7 +488,7 @@ namespace RalriTor
 						{
 							con.Open();
 							cmd.Connection = con;
-							cmd.CommandText = sqlstext;
+							cmd.CommandText = albetraDatabaseFile;
 
 							// Execute the Query via the command object.
 							SqlResult = cmd.ExecuteNonQuery();
@@ -519,14 +507,13 @@ namespace RalriTor
 					albetraDatabaseFile = System.IO.File.ReadAllText("templatemysql.txt");
 					albetraDatabaseFile = albetraDatabaseFile.Replace("PMMOPCDB", DataBaseName);
 					int SqlResult;
-					string sqlstext = albetraDatabaseFile;
 					try
 					{
 						using (var mysqlconn = new MySql.Data.MySqlClient.MySqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";port=" + Port + ";database="))
 						{
 							mysqlconn.Open();
 							cmd.Connection = mysqlconn;
-							cmd.CommandText = sqlstext;
+							cmd.CommandText = albetraDatabaseFile;
 
 							// Execute the Query via the command object.
 							SqlResult = cmd.ExecuteNonQuery();
