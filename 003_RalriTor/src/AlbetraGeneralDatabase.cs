@@ -1159,7 +1159,6 @@ namespace RalriTor
 		public void DataTable2CSV_2(System.Data.DataTable table, string filename, string sepChar)
 		{
 			string output = "";
-			string sFilePath = filename;
 			foreach (System.Data.DataRow row in table.Rows)
 			{
 				string line = "";
@@ -1170,7 +1169,7 @@ namespace RalriTor
 
 				output = output + line.Substring(sepChar.Length) + Environment.NewLine;
 			}
-			using (System.IO.StreamWriter writer = new System.IO.StreamWriter(sFilePath))
+			using (System.IO.StreamWriter writer = new System.IO.StreamWriter(filename))
 			{
 				writer.WriteLine(output);
 			}
@@ -1384,8 +1383,7 @@ namespace RalriTor
 
 			System.Data.DataTable dt = CyvilioReadMyDBtoDatatable("Select * from " + tableName + " limit 5");
 
-			int index = dt.Columns.IndexOf(colmnnName);
-			if (index == -1)
+			if (dt.Columns.IndexOf(colmnnName) == -1)
 				exists = false;
 			else
 				exists = true;
