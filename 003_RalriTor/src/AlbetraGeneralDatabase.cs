@@ -533,7 +533,7 @@ namespace RalriTor
 			catch (Exception ex)
 			{
 				LogAlarms(GetSqltime(), "AlbetraCreatDataBase 3 : sql suntax error :" + ex.Message + " /" + SqlString, "FAULT", "Active", "5003");
-				CreationResult = ex.Message.ToString();
+				CreationResult = ex.Message;
 			}
 			return CreationResult;
 		}
@@ -1371,7 +1371,7 @@ namespace RalriTor
 				catch (Exception ex)
 				{
 					LogAlarms(GetSqltime(), "AddColomnToDataTable : sql suntax error :" + ex.Message + " /" + SqlString, "FAULT", "Active", "5003");
-					output = ex.Message.ToString();
+					output = ex.Message;
 				}
 			}
 		}
