@@ -474,7 +474,7 @@ namespace BelteLor
             }
             catch (Exception e1) {
                 LogAlarms(GetSqltime(), "AlbetraCreatDataBase 3 : sql suntax error :" + e1.Message + " /" + SqlString, "FAULT", "Active", "5003");
-                CreationResult = e1.Message.ToString();
+                CreationResult = e1.Message;
                 }
             return CreationResult;
         }
@@ -626,10 +626,10 @@ namespace BelteLor
         /// <returns></returns>
         public string CyvilioReadOneValue(string SQLQuery)
         {
-            string k;
+            string value;
             if (DbType == DbTypes.MySQL)
             {
-                k = "";
+                value = "";
                 using (MySqlConnection conn = new MySqlConnection(conText))
                 {
                     try
@@ -644,21 +644,20 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = Convert.ToString(dr01.GetValue(0));
+                            value = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
                     catch (Exception ex)
                     {
-                        var timelog = DateTime.Now;
-                        LogAlarms(timelog.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
+                        LogAlarms(DateTime.Now.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
                     }
                     if (conn.State == ConnectionState.Open) { conn.Close(); conn.Dispose(); }
                 };
             }
             else if (DbType == DbTypes.SqlServer)
             {
-                k = "";
+                value = "";
                 SqlDataReader dr01;
                 using (SqlConnection conn = new SqlConnection(conText))
                 {
@@ -674,21 +673,20 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = Convert.ToString(dr01.GetValue(0));
+                            value = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
                     catch (Exception ex)
                     {
-                        var timelog = DateTime.Now;
-                        LogAlarms(timelog.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
+                        LogAlarms(DateTime.Now.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
                     }
                     if (conn.State == ConnectionState.Open) { conn.Close(); conn.Dispose(); }
                 };
             }
             else if (DbType == DbTypes.SQLite)
             {
-                k = "";
+                value = "";
                 SQLiteDataReader dr01;
                 using (SQLiteConnection conn = new SQLiteConnection(conText))
                 {
@@ -704,21 +702,20 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = Convert.ToString(dr01.GetValue(0));
+                            value = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
                     catch (Exception ex)
                     {
-                        var timelog = DateTime.Now;
-                        LogAlarms(timelog.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
+                        LogAlarms(DateTime.Now.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
                     }
                     if (conn.State == ConnectionState.Open) { conn.Close(); conn.Dispose(); }
                 };
             }
             else if (DbType == DbTypes.MariaDB)
             {
-                k = "";
+                value = "";
                 MySqlDataReader dr01;
                 using (MySqlConnection conn = new MySqlConnection(conText))
                 {
@@ -734,21 +731,20 @@ namespace BelteLor
 
                         while (dr01.Read())
                         {
-                            k = Convert.ToString(dr01.GetValue(0));
+                            value = Convert.ToString(dr01.GetValue(0));
                         }
                         dr01.Close();
                     }
                     catch (Exception ex)
                     {
-                        var timelog = DateTime.Now;
-                        LogAlarms(timelog.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
+                        LogAlarms(DateTime.Now.ToString(), "CyvilioReadOneValue : " + ex.Message, "FAULT", "Active", "5004");
                     }
                     if (conn.State == ConnectionState.Open) { conn.Close(); conn.Dispose(); }
                 };
             }
             else throw new Exception("Data base type not defined or not support.");
 
-            return k;
+            return value;
         }
         /// <summary>
         /// Read from DataBase to DataTable
@@ -858,7 +854,7 @@ namespace BelteLor
         /// <returns>sql Query Return Value</returns>
         public int CyvilioExcuteSQL(string SQLText)
         {
-            int k;
+            int result;
             SqlResult = 0;
             if (DbType == DbTypes.MySQL)
             {
@@ -879,7 +875,7 @@ namespace BelteLor
                     }
                     finally { conn27.Close(); conn27.Dispose(); }//Close base server connection.
 
-                    k = SqlResult;
+                    result = SqlResult;
                 };
             }
             else if (DbType == DbTypes.SqlServer)
@@ -901,7 +897,7 @@ namespace BelteLor
                     }
                     finally { conn27.Close(); conn27.Dispose(); }//Close base server connection.
 
-                    k = SqlResult;
+                    result = SqlResult;
                 };
             }
             else if (DbType == DbTypes.SQLite)
@@ -923,7 +919,7 @@ namespace BelteLor
                     }
                     finally { conn27.Close(); conn27.Dispose(); }//Close base server connection.
 
-                    k = SqlResult;
+                    result = SqlResult;
                 };
             }
             else if (DbType == DbTypes.MariaDB)
@@ -945,12 +941,12 @@ namespace BelteLor
                     }
                     finally { conn27.Close(); conn27.Dispose(); }//Close base server connection.
 
-                    k = SqlResult;
+                    result = SqlResult;
                 };
             }
             else throw new Exception("Data base type not defined or not support.");
 
-            return k;
+            return result;
         }
         /// <summary>
         /// Transfers the data from Sql query result to XML file.
@@ -1106,20 +1102,19 @@ namespace BelteLor
         }
         public void DataTable2CSV_2(DataTable table, string filename, string sepChar)
         {
-            string s = "";
-            string sTest = filename;
+            string output = "";
             foreach (DataRow row in table.Rows)
             {
-                string strValue = "";
+                string line = "";
                 foreach (DataColumn column in table.Columns)
                 {
-                    strValue = strValue + sepChar + row[column.ColumnName].ToString();  //outputs the colum that are needed.              
+                    line = line + sepChar + row[column.ColumnName].ToString();  //outputs the colum that are needed.              
                 }
-                s = s + strValue.Substring(sepChar.Length) + Environment.NewLine;
+                output = output + line.Substring(sepChar.Length) + Environment.NewLine;
             }
-            using (StreamWriter sw = new StreamWriter(sTest))
+            using (StreamWriter sw = new StreamWriter(filename))
             {
-                sw.WriteLine(s);
+                sw.WriteLine(output);
             }
         }
 
@@ -1280,11 +1275,11 @@ namespace BelteLor
         /// <returns>true or false!</returns>
         public bool CheckifColomnExist(string colmnnName, string tableName)
         {
-            bool check = false;
+            bool exists = false;
             var dt = CyvilioReadMyDBtoDatatable("Select * from " + tableName + " limit 5");
-            if (dt.Columns.IndexOf(colmnnName) == -1) { check = false; }
-            else { check = true; }
-            return check;
+            if (dt.Columns.IndexOf(colmnnName) == -1) { exists = false; }
+            else { exists = true; }
+            return exists;
         }
 
         /// <summary>
@@ -1330,8 +1325,7 @@ namespace BelteLor
             }
             catch (Exception ex)
             {
-                var timelog = DateTime.Now;
-                LogAlarms(timelog.ToString(), " ClearAndLogTofile 2 : " + ex.Message, "FAULT", "Active", "5010");
+                LogAlarms(DateTime.Now.ToString(), " ClearAndLogTofile 2 : " + ex.Message, "FAULT", "Active", "5010");
             }
         }
         /// <summary>
@@ -1351,8 +1345,7 @@ namespace BelteLor
             }
             catch (Exception ex)
             {
-                var timelog = DateTime.Now;
-                LogAlarms(timelog.ToString(), " ClearAndLogTofile 2 : " + ex.Message, "FAULT", "Active", "5010");
+                LogAlarms(DateTime.Now.ToString(), " ClearAndLogTofile 2 : " + ex.Message, "FAULT", "Active", "5010");
             }
         }
         /// <summary>
@@ -1515,14 +1508,14 @@ namespace BelteLor
         /// <param name="Condition">Saving setting: Data "name"</param>
         public string ReadFromDataBase(string TableName, string ColmnName, string ColmnValue, string FeildName, string Condition = "")
         {
-            string k="";
+            string value="";
             if (Condition != "")
                 Condition = " And " + Condition;
             var feildParameter = new KeyValuePair<string, string>("@FeildName", FeildName);
             if (DbType == DbTypes.SqlServer)
-                k = ReadOneValueWithParameters("Select " + ColmnName + " from " + TableName + " Where " + ColmnValue + "=@FeildName" + Condition, feildParameter);
-            else k = ReadOneValueWithParameters("Select " + ColmnName + " from " + TableName + " Where `" + ColmnValue + "`=@FeildName" + Condition, feildParameter);
-            return k;
+                value = ReadOneValueWithParameters("Select " + ColmnName + " from " + TableName + " Where " + ColmnValue + "=@FeildName" + Condition, feildParameter);
+            else value = ReadOneValueWithParameters("Select " + ColmnName + " from " + TableName + " Where `" + ColmnValue + "`=@FeildName" + Condition, feildParameter);
+            return value;
         }
 
         private string ReadOneValueWithParameters(string SQLQuery, params KeyValuePair<string, string>[] Parameters)
@@ -1667,18 +1660,18 @@ namespace BelteLor
         /// <returns>Setting Value</returns>
         public string ReadSettingsFromdb(string SettingGroup, string SettingKey)
         {
-            string k;
+            string value;
             var groupParameter = new KeyValuePair<string, string>("@SettingGroup", SettingGroup);
             var keyParameter = new KeyValuePair<string, string>("@SettingKey", SettingKey);
             if (DbType == DbTypes.SqlServer)
-                k = ReadOneValueWithParameters("Select value from " + SettingTableName + " Where group=@SettingGroup and name=@SettingKey;", groupParameter, keyParameter);
-            else k = ReadOneValueWithParameters("Select value from " + SettingTableName + " Where `group`=@SettingGroup and `name`=@SettingKey;", groupParameter, keyParameter);
-            if (k == "" || k == null)
+                value = ReadOneValueWithParameters("Select value from " + SettingTableName + " Where group=@SettingGroup and name=@SettingKey;", groupParameter, keyParameter);
+            else value = ReadOneValueWithParameters("Select value from " + SettingTableName + " Where `group`=@SettingGroup and `name`=@SettingKey;", groupParameter, keyParameter);
+            if (value == "" || value == null)
             {
                 SaveSettingToDB(SettingGroup, SettingKey, "0");
-                k = "0";
+                value = "0";
             }
-            return k;
+            return value;
         }
 
         /// <summary>

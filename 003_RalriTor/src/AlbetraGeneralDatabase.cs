@@ -93,10 +93,9 @@ namespace RalriTor
 							DatabaseName = DsSplit[0];
 							sqlst = sqlst.Replace("AlbetraTemplate", DatabaseName);
 						}
-						string sqlstext = sqlst;
 						int SqlResult = 0;
 						con.Open();
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						cmd.Connection = con;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
@@ -126,10 +125,9 @@ namespace RalriTor
 							sqlst = File.ReadAllText(TemplatePath);
 							sqlst = sqlst.Replace("AlbetraTemplate", DatabaseName);
 						}
-						string sqlstext = sqlst;
 						int SqlResult = 0;
 						con.Open();
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						cmd.Connection = con;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
@@ -175,10 +173,9 @@ namespace RalriTor
 						{
 							sqlst = File.ReadAllText(TemplatePath);
 						}
-						string sqlstext = sqlst;
 						int SqlResult = 0;
 						con.Open();
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						cmd.Connection = con;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
@@ -208,8 +205,7 @@ namespace RalriTor
 					else Port = "3306";
 				}
 
-				string InitialCatalog = "server=localhost;user id=root;password=YOUR_PASSWORD;port=" + Port + ";database=";
-				using (var con = new MySql.Data.MySqlClient.MySqlConnection(InitialCatalog))
+				using (var con = new MySql.Data.MySqlClient.MySqlConnection("server=localhost;user id=root;password=YOUR_PASSWORD;port=" + Port + ";database="))
 				{
 					var cmd = new MySql.Data.MySqlClient.MySqlCommand();
 					string sqlst = "";
@@ -222,10 +218,9 @@ namespace RalriTor
 							sqlst = sqlst.Replace("AlbetraTemplate", DatabaseName);
 						}
 
-						string sqlstext = sqlst;
 						int SqlResult = 0;
 						con.Open();
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						cmd.Connection = con;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
@@ -268,13 +263,12 @@ namespace RalriTor
 				{
 					string sqlst = BuildingString;
 					int SqlResult;
-					string sqlstext = sqlst;
 					try
 					{
 						if (con.State == System.Data.ConnectionState.Closed)
 							con.Open();
 						cmd.Connection = con;
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
 						if (SqlResult == 0) Console.WriteLine("No Database Created!");
@@ -299,12 +293,11 @@ namespace RalriTor
 				{
 					string sqlst = BuildingString;
 					int SqlResult;
-					string sqlstext = sqlst;
 					try
 					{
 						con.Open();
 						cmd.Connection = con;
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
 						if (SqlResult == 0) Console.WriteLine("No Database Created!");
@@ -347,12 +340,11 @@ namespace RalriTor
 				{
 					string sqlst = BuildingString;
 					int SqlResult;
-					string sqlstext = sqlst;
 					try
 					{
 						con.Open();
 						cmd.Connection = con;
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
 					}
@@ -389,10 +381,9 @@ namespace RalriTor
 					{
 						string sqlst = BuildingString;
 						int SqlResult;
-						string sqlstext = sqlst;
 						if (con.State == System.Data.ConnectionState.Closed)
 							con.Open();
-						cmd.CommandText = sqlstext;
+						cmd.CommandText = sqlst;
 						cmd.Connection = con;
 						// Execute the Query via the command object.
 						SqlResult = cmd.ExecuteNonQuery();
@@ -429,14 +420,13 @@ namespace RalriTor
 					albetraDatabaseFile = System.IO.File.ReadAllText("templatemysql.txt");
 					albetraDatabaseFile = albetraDatabaseFile.Replace("PMMOPCDB", DataBaseName);
 					int SqlResult;
-					string sqlstext = albetraDatabaseFile;
 					try
 					{
 						using (var mysqlconn = new MySql.Data.MySqlClient.MySqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";port=" + Port + ";database="))
 						{
 							mysqlconn.Open();
 							cmd.Connection = mysqlconn;
-							cmd.CommandText = sqlstext;
+							cmd.CommandText = albetraDatabaseFile;
 
 							// Execute the Query via the command object.
 							SqlResult = cmd.ExecuteNonQuery();
@@ -456,14 +446,13 @@ namespace RalriTor
 					albetraDatabaseFile = System.IO.File.ReadAllText("templatemysql.txt");
 					albetraDatabaseFile = albetraDatabaseFile.Replace("PMMOPCDB", DataBaseName);
 					int SqlResult;
-					string sqlstext = albetraDatabaseFile;
 					try
 					{
 						using (var con = new System.Data.SqlClient.SqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";database="))
 						{
 							con.Open();
 							cmd.Connection = con;
-							cmd.CommandText = sqlstext;
+							cmd.CommandText = albetraDatabaseFile;
 
 							// Execute the Query via the command object.
 							SqlResult = cmd.ExecuteNonQuery();
@@ -488,7 +477,6 @@ namespace RalriTor
 					}
 					else throw new Exception("The DataBaseName is Null or Empty, Please specify the DataBaseName structure according to the documentation");
 					int SqlResult;
-					string sqlstext = albetraDatabaseFile;
 					string Path = DsSplit[0] + DsSplit[1] + DsSplit[2];
 					try
 					{
@@ -500,7 +488,7 @@ namespace RalriTor
 						{
 							con.Open();
 							cmd.Connection = con;
-							cmd.CommandText = sqlstext;
+							cmd.CommandText = albetraDatabaseFile;
 
 							// Execute the Query via the command object.
 							SqlResult = cmd.ExecuteNonQuery();
@@ -519,14 +507,13 @@ namespace RalriTor
 					albetraDatabaseFile = System.IO.File.ReadAllText("templatemysql.txt");
 					albetraDatabaseFile = albetraDatabaseFile.Replace("PMMOPCDB", DataBaseName);
 					int SqlResult;
-					string sqlstext = albetraDatabaseFile;
 					try
 					{
 						using (var mysqlconn = new MySql.Data.MySqlClient.MySqlConnection("server=localhost;user id=" + UserID + ";password=" + PassWord + ";port=" + Port + ";database="))
 						{
 							mysqlconn.Open();
 							cmd.Connection = mysqlconn;
-							cmd.CommandText = sqlstext;
+							cmd.CommandText = albetraDatabaseFile;
 
 							// Execute the Query via the command object.
 							SqlResult = cmd.ExecuteNonQuery();
@@ -546,7 +533,7 @@ namespace RalriTor
 			catch (Exception ex)
 			{
 				LogAlarms(GetSqltime(), "AlbetraCreatDataBase 3 : sql suntax error :" + ex.Message + " /" + SqlString, "FAULT", "Active", "5003");
-				CreationResult = ex.Message.ToString();
+				CreationResult = ex.Message;
 			}
 			return CreationResult;
 		}
@@ -1172,7 +1159,6 @@ namespace RalriTor
 		public void DataTable2CSV_2(System.Data.DataTable table, string filename, string sepChar)
 		{
 			string output = "";
-			string sFilePath = filename;
 			foreach (System.Data.DataRow row in table.Rows)
 			{
 				string line = "";
@@ -1183,7 +1169,7 @@ namespace RalriTor
 
 				output = output + line.Substring(sepChar.Length) + Environment.NewLine;
 			}
-			using (System.IO.StreamWriter writer = new System.IO.StreamWriter(sFilePath))
+			using (System.IO.StreamWriter writer = new System.IO.StreamWriter(filename))
 			{
 				writer.WriteLine(output);
 			}
@@ -1385,7 +1371,7 @@ namespace RalriTor
 				catch (Exception ex)
 				{
 					LogAlarms(GetSqltime(), "AddColomnToDataTable : sql suntax error :" + ex.Message + " /" + SqlString, "FAULT", "Active", "5003");
-					output = ex.Message.ToString();
+					output = ex.Message;
 				}
 			}
 		}
@@ -1393,17 +1379,16 @@ namespace RalriTor
 		//برای جلوگیری از استفاده مجدد استفاده می شود
 		public bool CheckifColomnExist(string colmnnName, string tableName)
 		{
-			bool temp = false;
+			bool exists = false;
 
 			System.Data.DataTable dt = CyvilioReadMyDBtoDatatable("Select * from " + tableName + " limit 5");
 
-			int index = dt.Columns.IndexOf(colmnnName);
-			if (index == -1)
-				temp = false;
+			if (dt.Columns.IndexOf(colmnnName) == -1)
+				exists = false;
 			else
-				temp = true;
+				exists = true;
 
-			return temp;
+			return exists;
 		}
 		public string GetSqltime()
 		{
