@@ -29,8 +29,8 @@ namespace RalriTor
                     string WFun = FunctionReadWrite.Substring(0, 2);
                     // The single-value functions 05 and 06 take their value (cell 6) and write
                     // mode (cell 5) from row 0 only, and write to the start address.
-                    DataGridViewCell c = MonitoringGridView.Rows[0].Cells[6];
-                    DataGridViewCell writecell = MonitoringGridView.Rows[0].Cells[5];
+                    DataGridViewCell writeValueCell = MonitoringGridView.Rows[0].Cells[6];
+                    DataGridViewCell writeModeCell = MonitoringGridView.Rows[0].Cells[5];
                     MainClasses.Function = WFun;
                     MainClasses.Address = Address;
                     MainClasses.Quantity = Quantity;
@@ -39,16 +39,16 @@ namespace RalriTor
                     if (WFun == "05")
                     {
                         ReadFun = "01";
-                        c = MonitoringGridView.Rows[0].Cells[6];
-                        writecell = MonitoringGridView.Rows[0].Cells[5];
+                        writeValueCell = MonitoringGridView.Rows[0].Cells[6];
+                        writeModeCell = MonitoringGridView.Rows[0].Cells[5];
 
                         // With a null or empty cell nothing is written this cycle, but ReadFun is
                         // already set, so the coil readback still runs.
-                        if (c.Value != null && c.Value.ToString().Trim() != string.Empty)
+                        if (writeValueCell.Value != null && writeValueCell.Value.ToString().Trim() != string.Empty)
                         {
                             // EditedFormattedValue includes text still being typed into the cell,
                             // so an entry counts before the user leaves the cell.
-                            if (c.EditedFormattedValue.ToString() == "0")
+                            if (writeValueCell.EditedFormattedValue.ToString() == "0")
                             {
                                 SingleCoilVal = false;
                             }
@@ -59,7 +59,7 @@ namespace RalriTor
                                 MonitoringGridView["WriteValue_col", 0].Value = "1";
                                 SingleCoilVal = true;
                             }
-                            if (writecell.EditedFormattedValue.ToString() == "Write")
+                            if (writeModeCell.EditedFormattedValue.ToString() == "Write")
                             {
                                 // Sends only when the value differs from the coil's state
                                 // last read back (or sent).
@@ -84,8 +84,8 @@ namespace RalriTor
                     if (WFun == "06")
                     {
                         ReadFun = "03";
-                        c = MonitoringGridView.Rows[0].Cells[6];
-                        if (c.Value != null && c.Value.ToString().Trim() != string.Empty)
+                        writeValueCell = MonitoringGridView.Rows[0].Cells[6];
+                        if (writeValueCell.Value != null && writeValueCell.Value.ToString().Trim() != string.Empty)
                         {
                             // Non-integer text throws, the catch logs it, and both the write and
                             // the readback are skipped for this cycle.
@@ -97,7 +97,7 @@ namespace RalriTor
                             // "Write" sends nothing.
                             SingleRegisterVal = MainClasses.SingleRegister;
                         }
-                        if (writecell.EditedFormattedValue.ToString() == "Write")
+                        if (writeModeCell.EditedFormattedValue.ToString() == "Write")
                         {
                             // Only a register value that differs from the one last read back
                             // (or sent) goes out.
@@ -123,7 +123,7 @@ namespace RalriTor
                         // One row per element, each with its value, write mode and address.
                         for (int i = 0; i < Quantity; i++)
                         {
-                            c = MonitoringGridView.Rows[i].Cells[6];
+                            writeValueCell = MonitoringGridView.Rows[i].Cells[6];
                             // An empty write cell keeps the last coil value sent for that row, so
                             // the block write with function 15 leaves untouched coils as they
                             // were. Cell 6 must be non-null on every row. A null value throws
@@ -137,13 +137,13 @@ namespace RalriTor
                                 RowsWriteMode[i] = MonitoringGridView.Rows[i].Cells[5].EditedFormattedValue.ToString();
                                 RowsAddress[i] = int.Parse(MonitoringGridView.Rows[i].Cells[0].EditedFormattedValue.ToString());
                             }
-                            else if (c.Value.ToString() == "0" && c.Value != null)
+                            else if (writeValueCell.Value.ToString() == "0" && writeValueCell.Value != null)
                             {
                                 RowsCoils[i] = false;
                                 RowsWriteMode[i] = MonitoringGridView.Rows[i].Cells[5].EditedFormattedValue.ToString();
                                 RowsAddress[i] = int.Parse(MonitoringGridView.Rows[i].Cells[0].EditedFormattedValue.ToString());
                             }
-                            else if (c.Value.ToString() != "0" && c.Value != null)
+                            else if (writeValueCell.Value.ToString() != "0" && writeValueCell.Value != null)
                             {
                                 // Any entry other than "0" counts as on. The cell is rewritten as
                                 // "1" so the grid shows the value actually sent; for example "7"
@@ -211,8 +211,8 @@ namespace RalriTor
                         // Collects one register value and write mode per row.
                         for (int i = 0; i < Quantity; i++)
                         {
-                            c = MonitoringGridView.Rows[i].Cells[6];
-                            if (c.Value != null && MonitoringGridView.Rows[i].Cells[6].Value.ToString().Trim() != string.Empty)
+                            writeValueCell = MonitoringGridView.Rows[i].Cells[6];
+                            if (writeValueCell.Value != null && MonitoringGridView.Rows[i].Cells[6].Value.ToString().Trim() != string.Empty)
                             {
                                 // int.Parse throws on text that is not a whole number, such as
                                 // "1.5", or on a value outside the int range. The catch logs it,
@@ -289,73 +289,73 @@ namespace RalriTor
                         for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
                         {
                             string selecteddataformat = MonitoringGridView.Rows[i].Cells[2].Value.ToString();
-                            string newval = string.Empty;
+                            string rawValue = string.Empty;
                             // Raw "True"/"False" become "1"/"0", so column 3 and the decoders only
                             // ever see numeric text.
                             if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "True")
                             {
-                                newval = "1";
+                                rawValue = "1";
                             }
                             else
                             {
                                 if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "False")
-                                    newval = "0";
+                                    rawValue = "0";
                                 else
-                                    newval = MainClasses.DataRowViewMonitoring[i].Rawvalue;
+                                    rawValue = MainClasses.DataRowViewMonitoring[i].Rawvalue;
                             }
                             // The raw value goes into column 3; the multi-row decoders below take
                             // the neighbouring words from this cycle's read.
-                            MonitoringGridView.Rows[i].Cells[3].Value = newval;
+                            MonitoringGridView.Rows[i].Cells[3].Value = rawValue;
 
-                            string val1 = newval;
-                            string val2 = "0";
-                            string val3 = "0";
-                            string val4 = "0";
-                            int qq = 4;
-                            // val2 to val4 collect the raw values of the next three rows for the
-                            // Double case, padded with "0" once past Quantity; qq ends as the
-                            // number of rows left from i, at most 4.
+                            string firstWord = rawValue;
+                            string secondWord = "0";
+                            string thirdWord = "0";
+                            string fourthWord = "0";
+                            int rowsLeft = 4;
+                            // secondWord to fourthWord collect the raw values of the next three rows
+                            // for the Double case, padded with "0" once past Quantity; rowsLeft ends
+                            // as the number of rows left from i, at most 4.
                             if (i + 1 < Quantity)
                             {
-                                val1 = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
-                                qq = 1;
+                                firstWord = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
+                                rowsLeft = 1;
                             }
                             else
                             {
-                                val1 = newval;
-                                qq = 1;
+                                firstWord = rawValue;
+                                rowsLeft = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                qq = 2;
+                                secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                rowsLeft = 2;
                             }
                             else
                             {
-                                val2 = "0";
+                                secondWord = "0";
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
-                                qq = 3;
+                                thirdWord = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
+                                rowsLeft = 3;
                             }
                             else
                             {
-                                val3 = "0";
+                                thirdWord = "0";
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
-                                qq = 4;
+                                fourthWord = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
+                                rowsLeft = 4;
                             }
                             else
                             {
-                                val4 = "0";
+                                fourthWord = "0";
                             }
                             // Single-row formats decode this row's raw value alone.
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
                             {
-                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(newval, selecteddataformat);
+                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(rawValue, selecteddataformat);
                             }
                             else if (selecteddataformat.Contains("Long") || selecteddataformat.Contains("Float"))
                             {
@@ -364,16 +364,16 @@ namespace RalriTor
                                 // On the last row the missing second word is taken as "0".
                                 if (i + 1 < Quantity)
                                 {
-                                    val1 = newval;
-                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
-                                    val1 = newval;
-                                    val2 = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = "0";
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                 }
                                 // Together with the loop's own increment this skips the partner
                                 // row. Example with Quantity 5: Float on row 0 decodes rows 0 and
@@ -383,13 +383,13 @@ namespace RalriTor
                             }
                             else if (selecteddataformat.Contains("Double"))
                             {
-                                // Double takes four rows. Row i shows the value built from val1 to
-                                // val4, rows past Quantity count as "0", and the consumed rows
-                                // show "--". Example: Double on row 0 of 8 decodes rows 0 to 3,
+                                // Double takes four rows. Row i shows the value built from firstWord
+                                // to fourthWord, rows past Quantity count as "0", and the consumed
+                                // rows show "--". Example: Double on row 0 of 8 decodes rows 0 to 3,
                                 // and the loop continues at row 4.
-                                if (qq == 4)
+                                if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
@@ -397,22 +397,22 @@ namespace RalriTor
                                     // consumed by this Double.
                                     i += 3;
                                 }
-                                if (qq == 3)
+                                if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
-                                if (qq == 2)
+                                if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
-                                if (qq == 1)
+                                if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
 
                             }
@@ -428,110 +428,110 @@ namespace RalriTor
                         for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
                         {
                             string selecteddataformat = MonitoringGridView.Rows[i].Cells[2].Value.ToString();
-                            string newval = string.Empty;
+                            string rawValue = string.Empty;
                             if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "True")
                             {
-                                newval = "1";
+                                rawValue = "1";
                             }
                             else
                             {
                                 if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "False")
-                                    newval = "0";
+                                    rawValue = "0";
                                 else
-                                    newval = MainClasses.DataRowViewMonitoring[i].Rawvalue;
+                                    rawValue = MainClasses.DataRowViewMonitoring[i].Rawvalue;
 
                             }
-                            MonitoringGridView.Rows[i].Cells[3].Value = newval;
+                            MonitoringGridView.Rows[i].Cells[3].Value = rawValue;
 
-                            string val1 = newval;
-                            string val2 = "0";
-                            string val3 = "0";
-                            string val4 = "0";
-                            int qq = 4;
+                            string firstWord = rawValue;
+                            string secondWord = "0";
+                            string thirdWord = "0";
+                            string fourthWord = "0";
+                            int rowsLeft = 4;
                             if (i + 1 < Quantity)
                             {
-                                val1 = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
-                                qq = 1;
+                                firstWord = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
+                                rowsLeft = 1;
                             }
                             else
                             {
-                                val1 = newval;
-                                qq = 1;
+                                firstWord = rawValue;
+                                rowsLeft = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                qq = 2;
+                                secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                rowsLeft = 2;
                             }
                             else
                             {
-                                val2 = "0";
+                                secondWord = "0";
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
-                                qq = 3;
+                                thirdWord = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
+                                rowsLeft = 3;
                             }
                             else
                             {
-                                val3 = "0";
+                                thirdWord = "0";
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
-                                qq = 4;
+                                fourthWord = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
+                                rowsLeft = 4;
                             }
                             else
                             {
-                                val4 = "0";
+                                fourthWord = "0";
                             }
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
                             {
-                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(newval, selecteddataformat);
+                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(rawValue, selecteddataformat);
                             }
                             else if (selecteddataformat.Contains("Long") || selecteddataformat.Contains("Float"))
                             {
                                 if (i + 1 < Quantity)
                                 {
-                                    val1 = newval;
-                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
-                                    val1 = newval;
-                                    val2 = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = "0";
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                 }
                                 i += 1;
                             }
                             else if (selecteddataformat.Contains("Double"))
                             {
-                                if (qq == 4)
+                                if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
                                     i += 3;
                                 }
-                                if (qq == 3)
+                                if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
-                                if (qq == 2)
+                                if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
-                                if (qq == 1)
+                                if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
 
                             }
@@ -554,8 +554,8 @@ namespace RalriTor
                     // Slave mode writes into the tool's own data table, chosen by function 01 to
                     // 04 (coils, discrete inputs, holding registers, input registers). It then
                     // reads the same table back for display.
-                    DataGridViewCell c = MonitoringGridView.Rows[0].Cells[6];
-                    DataGridViewCell funcell = MonitoringGridView.Rows[0].Cells[5];
+                    DataGridViewCell writeValueCell = MonitoringGridView.Rows[0].Cells[6];
+                    DataGridViewCell writeModeCell = MonitoringGridView.Rows[0].Cells[5];
                     // New arrays each cycle, for the same reason as at the top: the previous
                     // arrays stay with MainClasses as the baseline.
                     RowsCoils = new bool[Quantity];
@@ -570,7 +570,7 @@ namespace RalriTor
                     {
                         for (int i = 0; i < Quantity; i++)
                         {
-                            c = MonitoringGridView.Rows[i].Cells[6];
+                            writeValueCell = MonitoringGridView.Rows[i].Cells[6];
                             if (MonitoringGridView.Rows[i].Cells[6].Value.ToString().Trim() == string.Empty)
                             {
                                 // A blank cell keeps the last value stored for that slave coil, so
@@ -579,13 +579,13 @@ namespace RalriTor
                                 RowsWriteMode[i] = MonitoringGridView.Rows[i].Cells[5].EditedFormattedValue.ToString();
                                 RowsAddress[i] = int.Parse(MonitoringGridView.Rows[i].Cells[0].EditedFormattedValue.ToString());
                             }
-                            else if (c.Value.ToString() == "0" && c.Value != null)
+                            else if (writeValueCell.Value.ToString() == "0" && writeValueCell.Value != null)
                             {
                                 RowsCoils[i] = false;
                                 RowsWriteMode[i] = MonitoringGridView.Rows[i].Cells[5].EditedFormattedValue.ToString();
                                 RowsAddress[i] = int.Parse(MonitoringGridView.Rows[i].Cells[0].EditedFormattedValue.ToString());
                             }
-                            else if (c.Value.ToString() != "0" && c.Value != null)
+                            else if (writeValueCell.Value.ToString() != "0" && writeValueCell.Value != null)
                             {
                                 // Any entry other than "0" is stored as on and shown as "1".
                                 MonitoringGridView.Rows[i].Cells[6].Value = "1";
@@ -606,9 +606,8 @@ namespace RalriTor
                                     // right after, so it matches the table.
                                     if (RowsCoils[i] != MainClasses.MultipleCoilsSlave[i])
                                     {
-                                        int readadd = RowsAddress[i];
                                         // The address comes from cell 0 of this row.
-                                        MainClasses.WriteSingleCoils(readadd, RowsCoils[i]);
+                                        MainClasses.WriteSingleCoils(RowsAddress[i], RowsCoils[i]);
                                         MainClasses.MultipleCoilsSlave[i] = RowsCoils[i];
                                     }
                                     // Cleared to an empty string so the blank branch supplies the
@@ -617,8 +616,7 @@ namespace RalriTor
                                 }
                                 else
                                 {
-                                    int readadd = RowsAddress[i];
-                                    MainClasses.WriteSingleCoils(readadd, RowsCoils[i]);
+                                    MainClasses.WriteSingleCoils(RowsAddress[i], RowsCoils[i]);
                                 }
                             }
                             // This is the baseline until the readback below replaces it.
@@ -648,80 +646,80 @@ namespace RalriTor
                         for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
                         {
                             string selecteddataformat = MonitoringGridView.Rows[i].Cells[2].Value.ToString();
-                            string newval = string.Empty;
+                            string rawValue = string.Empty;
                             if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "True")
                             {
-                                newval = "1";
+                                rawValue = "1";
                             }
                             else
                             {
                                 if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "False")
-                                    newval = "0";
+                                    rawValue = "0";
                                 else
-                                    newval = MainClasses.DataRowViewMonitoring[i].Rawvalue;
+                                    rawValue = MainClasses.DataRowViewMonitoring[i].Rawvalue;
                             }
-                            MonitoringGridView.Rows[i].Cells[3].Value = newval;
+                            MonitoringGridView.Rows[i].Cells[3].Value = rawValue;
 
-                            string val1 = newval;
-                            string val2 = "0";
-                            string val3 = "0";
-                            string val4 = "0";
-                            int rg = 4;
+                            string firstWord = rawValue;
+                            string secondWord = "0";
+                            string thirdWord = "0";
+                            string fourthWord = "0";
+                            int rowsLeft = 4;
                             if (i + 1 < Quantity)
                             {
-                                val1 = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
-                                rg = 1;
+                                firstWord = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
+                                rowsLeft = 1;
                             }
                             else
                             {
-                                val1 = newval;
-                                rg = 1;
+                                firstWord = rawValue;
+                                rowsLeft = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                rg = 2;
+                                secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                rowsLeft = 2;
                             }
                             else
                             {
-                                val2 = "0";
+                                secondWord = "0";
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
-                                rg = 3;
+                                thirdWord = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
+                                rowsLeft = 3;
                             }
                             else
                             {
-                                val3 = "0";
+                                thirdWord = "0";
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
-                                rg = 4;
+                                fourthWord = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
+                                rowsLeft = 4;
                             }
                             else
                             {
-                                val4 = "0";
+                                fourthWord = "0";
                             }
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
                             {
-                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(newval, selecteddataformat);
+                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(rawValue, selecteddataformat);
                             }
                             else if (selecteddataformat.Contains("Long") || selecteddataformat.Contains("Float"))
                             {
                                 if (i + 1 < Quantity)
                                 {
-                                    val1 = newval;
-                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
-                                    val1 = newval;
-                                    val2 = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = "0";
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                 }
                                 // With the loop increment this skips the partner row of a two-row
                                 // value.
@@ -729,31 +727,31 @@ namespace RalriTor
                             }
                             else if (selecteddataformat.Contains("Double"))
                             {
-                                if (rg == 4)
+                                if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
                                     // Moves past the three rows consumed by the Double.
                                     i += 3;
                                 }
-                                if (rg == 3)
+                                if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
-                                if (rg == 2)
+                                if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
-                                if (rg == 1)
+                                if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
 
                             }
@@ -765,20 +763,20 @@ namespace RalriTor
                     {
                         for (int i = 0; i < Quantity; i++)
                         {
-                            c = MonitoringGridView.Rows[i].Cells[6];
+                            writeValueCell = MonitoringGridView.Rows[i].Cells[6];
                             if (MonitoringGridView.Rows[i].Cells[6].Value.ToString().Trim() == string.Empty)
                             {
                                 RowsCoils[i] = MainClasses.MultipleCoilsSlave[i];
                                 RowsWriteMode[i] = MonitoringGridView.Rows[i].Cells[5].EditedFormattedValue.ToString();
                                 RowsAddress[i] = int.Parse(MonitoringGridView.Rows[i].Cells[0].EditedFormattedValue.ToString());
                             }
-                            else if (c.Value.ToString() == "0" && c.Value != null)
+                            else if (writeValueCell.Value.ToString() == "0" && writeValueCell.Value != null)
                             {
                                 RowsCoils[i] = false;
                                 RowsWriteMode[i] = MonitoringGridView.Rows[i].Cells[5].EditedFormattedValue.ToString();
                                 RowsAddress[i] = int.Parse(MonitoringGridView.Rows[i].Cells[0].EditedFormattedValue.ToString());
                             }
-                            else if (c.Value.ToString() != "0" && c.Value != null)
+                            else if (writeValueCell.Value.ToString() != "0" && writeValueCell.Value != null)
                             {
                                 // Normalised to "1" so the grid shows the value stored.
                                 MonitoringGridView.Rows[i].Cells[6].Value = "1";
@@ -795,10 +793,9 @@ namespace RalriTor
                                 {
                                     if (RowsCoils[i] != MainClasses.MultipleCoilsSlave[i])
                                     {
-                                        int readadd = RowsAddress[i];
                                         // Written into the slave's discrete inputs at the address
                                         // from cell 0, only when changed.
-                                        MainClasses.WriteSinglediscreteInputs(readadd, RowsCoils[i]);
+                                        MainClasses.WriteSinglediscreteInputs(RowsAddress[i], RowsCoils[i]);
                                         MainClasses.MultipleCoilsSlave[i] = RowsCoils[i];
                                     }
                                     // Cleared so the entry is applied once.
@@ -806,8 +803,7 @@ namespace RalriTor
                                 }
                                 else
                                 {
-                                    int readadd = RowsAddress[i];
-                                    MainClasses.WriteSinglediscreteInputs(readadd, RowsCoils[i]);
+                                    MainClasses.WriteSinglediscreteInputs(RowsAddress[i], RowsCoils[i]);
                                 }
                             }
                         }
@@ -827,111 +823,111 @@ namespace RalriTor
                         for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
                         {
                             string selecteddataformat = MonitoringGridView.Rows[i].Cells[2].Value.ToString();
-                            string newval = string.Empty;
+                            string rawValue = string.Empty;
                             if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "True")
                             {
-                                newval = "1";
+                                rawValue = "1";
                             }
                             else
                             {
                                 if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "False")
-                                    newval = "0";
+                                    rawValue = "0";
                                 else
-                                    newval = MainClasses.DataRowViewMonitoring[i].Rawvalue;
+                                    rawValue = MainClasses.DataRowViewMonitoring[i].Rawvalue;
                             }
-                            MonitoringGridView.Rows[i].Cells[3].Value = newval;
+                            MonitoringGridView.Rows[i].Cells[3].Value = rawValue;
 
-                            string val1 = newval;
-                            string val2 = "0";
-                            string val3 = "0";
-                            string val4 = "0";
-                            int rp = 4;
+                            string firstWord = rawValue;
+                            string secondWord = "0";
+                            string thirdWord = "0";
+                            string fourthWord = "0";
+                            int rowsLeft = 4;
                             if (i + 1 < Quantity)
                             {
-                                val1 = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
-                                rp = 1;
+                                firstWord = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
+                                rowsLeft = 1;
                             }
                             else
                             {
-                                val1 = newval;
-                                rp = 1;
+                                firstWord = rawValue;
+                                rowsLeft = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                rp = 2;
+                                secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                rowsLeft = 2;
                             }
                             else
                             {
-                                val2 = "0";
+                                secondWord = "0";
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
-                                rp = 3;
+                                thirdWord = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
+                                rowsLeft = 3;
                             }
                             else
                             {
-                                val3 = "0";
+                                thirdWord = "0";
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
-                                rp = 4;
+                                fourthWord = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
+                                rowsLeft = 4;
                             }
                             else
                             {
-                                val4 = "0";
+                                fourthWord = "0";
                             }
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
                             {
-                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(newval, selecteddataformat);
+                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(rawValue, selecteddataformat);
                             }
                             else if (selecteddataformat.Contains("Long") || selecteddataformat.Contains("Float"))
                             {
                                 if (i + 1 < Quantity)
                                 {
-                                    val1 = newval;
-                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
-                                    val1 = newval;
-                                    val2 = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = "0";
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                 }
                                 // Skips the partner row consumed by a Long or Float.
                                 i += 1;
                             }
                             else if (selecteddataformat.Contains("Double"))
                             {
-                                if (rp == 4)
+                                if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
                                     // Moves past the three rows consumed by the Double.
                                     i += 3;
                                 }
-                                if (rp == 3)
+                                if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
-                                if (rp == 2)
+                                if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
-                                if (rp == 1)
+                                if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
 
                             }
@@ -943,8 +939,8 @@ namespace RalriTor
                     {
                         for (int i = 0; i < Quantity; i++)
                         {
-                            c = MonitoringGridView.Rows[i].Cells[6];
-                            if (c.Value != null && MonitoringGridView.Rows[i].Cells[6].Value.ToString().Trim() != string.Empty)
+                            writeValueCell = MonitoringGridView.Rows[i].Cells[6];
+                            if (writeValueCell.Value != null && MonitoringGridView.Rows[i].Cells[6].Value.ToString().Trim() != string.Empty)
                             {
                                 // Non-integer or out-of-range text throws, and the catch ends the
                                 // cycle.
@@ -969,8 +965,7 @@ namespace RalriTor
                                     // right after the write.
                                     if (RowsRegisters[i] != MainClasses.MultipleRegistersSlave[i])
                                     {
-                                        int readadd = RowsAddress[i];
-                                        MainClasses.WriteSingleHoldingRegisters(readadd, RowsRegisters[i]);
+                                        MainClasses.WriteSingleHoldingRegisters(RowsAddress[i], RowsRegisters[i]);
                                         MainClasses.MultipleRegistersSlave[i] = RowsRegisters[i];
                                     }
                                     // Cleared so the "Write" entry is applied once.
@@ -978,8 +973,7 @@ namespace RalriTor
                                 }
                                 else
                                 {
-                                    int readadd = RowsAddress[i];
-                                    MainClasses.WriteSingleHoldingRegisters(readadd, RowsRegisters[i]);
+                                    MainClasses.WriteSingleHoldingRegisters(RowsAddress[i], RowsRegisters[i]);
                                 }
                             }
                             // This is the baseline until the readback below replaces it.
@@ -1002,111 +996,111 @@ namespace RalriTor
                         for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
                         {
                             string selecteddataformat = MonitoringGridView.Rows[i].Cells[2].Value.ToString();
-                            string newval = string.Empty;
+                            string rawValue = string.Empty;
                             if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "True")
                             {
-                                newval = "1";
+                                rawValue = "1";
                             }
                             else
                             {
                                 if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "False")
-                                    newval = "0";
+                                    rawValue = "0";
                                 else
-                                    newval = MainClasses.DataRowViewMonitoring[i].Rawvalue;
+                                    rawValue = MainClasses.DataRowViewMonitoring[i].Rawvalue;
                             }
-                            MonitoringGridView.Rows[i].Cells[3].Value = newval;
+                            MonitoringGridView.Rows[i].Cells[3].Value = rawValue;
 
-                            string val1 = newval;
-                            string val2 = "0";
-                            string val3 = "0";
-                            string val4 = "0";
-                            int rc = 4;
+                            string firstWord = rawValue;
+                            string secondWord = "0";
+                            string thirdWord = "0";
+                            string fourthWord = "0";
+                            int rowsLeft = 4;
                             if (i + 1 < Quantity)
                             {
-                                val1 = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
-                                rc = 1;
+                                firstWord = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
+                                rowsLeft = 1;
                             }
                             else
                             {
-                                val1 = newval;
-                                rc = 1;
+                                firstWord = rawValue;
+                                rowsLeft = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                rc = 2;
+                                secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                rowsLeft = 2;
                             }
                             else
                             {
-                                val2 = "0";
+                                secondWord = "0";
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
-                                rc = 3;
+                                thirdWord = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
+                                rowsLeft = 3;
                             }
                             else
                             {
-                                val3 = "0";
+                                thirdWord = "0";
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
-                                rc = 4;
+                                fourthWord = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
+                                rowsLeft = 4;
                             }
                             else
                             {
-                                val4 = "0";
+                                fourthWord = "0";
                             }
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
                             {
-                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(newval, selecteddataformat);
+                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(rawValue, selecteddataformat);
                             }
                             else if (selecteddataformat.Contains("Long") || selecteddataformat.Contains("Float"))
                             {
                                 if (i + 1 < Quantity)
                                 {
-                                    val1 = newval;
-                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
-                                    val1 = newval;
-                                    val2 = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = "0";
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                 }
                                 // Skips the partner row consumed by a Long or Float.
                                 i += 1;
                             }
                             else if (selecteddataformat.Contains("Double"))
                             {
-                                if (rc == 4)
+                                if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
                                     // Moves past the three rows consumed by the Double.
                                     i += 3;
                                 }
-                                if (rc == 3)
+                                if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
-                                if (rc == 2)
+                                if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
-                                if (rc == 1)
+                                if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
                             }
                         }
@@ -1117,8 +1111,8 @@ namespace RalriTor
                     {
                         for (int i = 0; i < Quantity; i++)
                         {
-                            c = MonitoringGridView.Rows[i].Cells[6];
-                            if (c.Value != null && MonitoringGridView.Rows[i].Cells[6].Value.ToString().Trim() != string.Empty)
+                            writeValueCell = MonitoringGridView.Rows[i].Cells[6];
+                            if (writeValueCell.Value != null && MonitoringGridView.Rows[i].Cells[6].Value.ToString().Trim() != string.Empty)
                             {
                                 // Non-integer or out-of-range text throws, and the catch ends the
                                 // cycle.
@@ -1143,10 +1137,9 @@ namespace RalriTor
                                     // the stored slave register.
                                     if (RowsRegisters[i] != MainClasses.MultipleRegistersSlave[i])
                                     {
-                                        int readadd = RowsAddress[i];
                                         // Written into the slave's input registers at the address
                                         // from cell 0.
-                                        MainClasses.WriteSingleinputRegisters(readadd, RowsRegisters[i]);
+                                        MainClasses.WriteSingleinputRegisters(RowsAddress[i], RowsRegisters[i]);
                                         MainClasses.MultipleRegistersSlave[i] = RowsRegisters[i];
                                     }
                                     // Cleared so the entry is applied once.
@@ -1154,8 +1147,7 @@ namespace RalriTor
                                 }
                                 else
                                 {
-                                    int readadd = RowsAddress[i];
-                                    MainClasses.WriteSingleinputRegisters(readadd, RowsRegisters[i]);
+                                    MainClasses.WriteSingleinputRegisters(RowsAddress[i], RowsRegisters[i]);
                                 }
                             }
                         }
@@ -1175,111 +1167,111 @@ namespace RalriTor
                         for (int i = 0; i < MainClasses.DataRowViewMonitoring.Count; i++)
                         {
                             string selecteddataformat = MonitoringGridView.Rows[i].Cells[2].Value.ToString();
-                            string newval = string.Empty;
+                            string rawValue = string.Empty;
                             if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "True")
                             {
-                                newval = "1";
+                                rawValue = "1";
                             }
                             else
                             {
                                 if (MainClasses.DataRowViewMonitoring[i].Rawvalue == "False")
-                                    newval = "0";
+                                    rawValue = "0";
                                 else
-                                    newval = MainClasses.DataRowViewMonitoring[i].Rawvalue;
+                                    rawValue = MainClasses.DataRowViewMonitoring[i].Rawvalue;
                             }
-                            MonitoringGridView.Rows[i].Cells[3].Value = newval;
+                            MonitoringGridView.Rows[i].Cells[3].Value = rawValue;
 
-                            string val1 = newval;
-                            string val2 = "0";
-                            string val3 = "0";
-                            string val4 = "0";
-                            int rr = 4;
+                            string firstWord = rawValue;
+                            string secondWord = "0";
+                            string thirdWord = "0";
+                            string fourthWord = "0";
+                            int rowsLeft = 4;
                             if (i + 1 < Quantity)
                             {
-                                val1 = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
-                                rr = 1;
+                                firstWord = MonitoringGridView.Rows[i].Cells[3].Value.ToString();
+                                rowsLeft = 1;
                             }
                             else
                             {
-                                val1 = newval;
-                                rr = 1;
+                                firstWord = rawValue;
+                                rowsLeft = 1;
                             }
                             if (i + 1 < Quantity)
                             {
-                                val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                rr = 2;
+                                secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                rowsLeft = 2;
                             }
                             else
                             {
-                                val2 = "0";
+                                secondWord = "0";
                             }
                             if (i + 2 < Quantity)
                             {
-                                val3 = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
-                                rr = 3;
+                                thirdWord = MainClasses.DataRowViewMonitoring[i + 2].Rawvalue;
+                                rowsLeft = 3;
                             }
                             else
                             {
-                                val3 = "0";
+                                thirdWord = "0";
                             }
                             if (i + 3 < Quantity)
                             {
-                                val4 = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
-                                rr = 4;
+                                fourthWord = MainClasses.DataRowViewMonitoring[i + 3].Rawvalue;
+                                rowsLeft = 4;
                             }
                             else
                             {
-                                val4 = "0";
+                                fourthWord = "0";
                             }
                             if (selecteddataformat.Contains("Signed") || selecteddataformat.Contains("Unsigned") || selecteddataformat.Contains("HEX-ASCII") || selecteddataformat.Contains("Binary"))
                             {
-                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(newval, selecteddataformat);
+                                MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring(rawValue, selecteddataformat);
                             }
                             else if (selecteddataformat.Contains("Long") || selecteddataformat.Contains("Float"))
                             {
                                 if (i + 1 < Quantity)
                                 {
-                                    val1 = newval;
-                                    val2 = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
-                                    val1 = newval;
-                                    val2 = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(val1, val2, selecteddataformat);
+                                    firstWord = rawValue;
+                                    secondWord = "0";
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
                                 }
                                 // Skips the partner row consumed by a Long or Float.
                                 i += 1;
                             }
                             else if (selecteddataformat.Contains("Double"))
                             {
-                                if (rr == 4)
+                                if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
                                     // Moves past the three rows consumed by the Double.
                                     i += 3;
                                 }
-                                if (rr == 3)
+                                if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
-                                if (rr == 2)
+                                if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
-                                if (rr == 1)
+                                if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(val1, val2, val3, val4, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
                             }
                         }
