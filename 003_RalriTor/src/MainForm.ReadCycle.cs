@@ -27,7 +27,7 @@ namespace RalriTor
                 // Reading row 0 needs the grid to have at least one row. With an empty grid this
                 // throws, and the cycle goes straight to the catch. Both cells are reassigned per
                 // row in the loops below.
-                DataGridViewCell cellCoilsMode = MonitoringGridView.Rows[0].Cells[6];
+                DataGridViewCell cellWriteValue = MonitoringGridView.Rows[0].Cells[6];
                 DataGridViewCell cellWriteMode = MonitoringGridView.Rows[0].Cells[5];
                 // ConnectionType is compared exactly. Any value other than "Master" or "Slave"
                 // makes the cycle do nothing.
@@ -293,7 +293,7 @@ namespace RalriTor
                         // read.
                         for (int i = 0; i < Quantity; i++)
                         {
-                            cellCoilsMode = MonitoringGridView.Rows[i].Cells[6];
+                            cellWriteValue = MonitoringGridView.Rows[i].Cells[6];
                             if (
                                 MonitoringGridView.Rows[i]
                                     .Cells[6]
@@ -314,7 +314,7 @@ namespace RalriTor
                                         .EditedFormattedValue.ToString()
                                 );
                             }
-                            else if (cellCoilsMode.Value.ToString() == "0" && cellCoilsMode.Value != null)
+                            else if (cellWriteValue.Value.ToString() == "0" && cellWriteValue.Value != null)
                             {
                                 RowsCoils[i] = false;
                                 RowsWriteMode[i] = MonitoringGridView.Rows[i]
@@ -326,7 +326,7 @@ namespace RalriTor
                                         .EditedFormattedValue.ToString()
                                 );
                             }
-                            else if (cellCoilsMode.Value.ToString() != "0" && cellCoilsMode.Value != null)
+                            else if (cellWriteValue.Value.ToString() != "0" && cellWriteValue.Value != null)
                             {
                                 MonitoringGridView.Rows[i].Cells[6].Value = "1";
                                 RowsCoils[i] = true;
@@ -503,7 +503,7 @@ namespace RalriTor
                         case "01":
                             for (int i = 0; i < Quantity; i++)
                             {
-                                cellCoilsMode = MonitoringGridView.Rows[i].Cells[6];
+                                cellWriteValue = MonitoringGridView.Rows[i].Cells[6];
                                 if (
                                     MonitoringGridView.Rows[i]
                                         .Cells[6]
@@ -521,7 +521,7 @@ namespace RalriTor
                                             .EditedFormattedValue.ToString()
                                     );
                                 }
-                                else if (cellCoilsMode.Value.ToString() == "0" && cellCoilsMode.Value != null)
+                                else if (cellWriteValue.Value.ToString() == "0" && cellWriteValue.Value != null)
                                 {
                                     RowsCoils[i] = false;
                                     RowsWriteMode[i] = MonitoringGridView.Rows[i]
@@ -533,7 +533,7 @@ namespace RalriTor
                                             .EditedFormattedValue.ToString()
                                     );
                                 }
-                                else if (cellCoilsMode.Value.ToString() != "0" && cellCoilsMode.Value != null)
+                                else if (cellWriteValue.Value.ToString() != "0" && cellWriteValue.Value != null)
                                 {
                                     MonitoringGridView.Rows[i].Cells[6].Value = "1";
                                     RowsCoils[i] = true;
@@ -559,9 +559,8 @@ namespace RalriTor
                                         {
                                             // Slave writes use the address parsed earlier from the
                                             // edited text of column 0.
-                                            int address = RowsAddress[i];
                                             MainClasses.WriteSingleCoils(
-                                                address,
+                                                RowsAddress[i],
                                                 RowsCoils[i]
                                             );
                                             // The mirror is updated per changed row, so a later
@@ -573,9 +572,8 @@ namespace RalriTor
                                     }
                                     else
                                     {
-                                        int address = RowsAddress[i];
                                         MainClasses.WriteSingleCoils(
-                                            address,
+                                            RowsAddress[i],
                                             RowsCoils[i]
                                         );
                                     }
@@ -792,7 +790,7 @@ namespace RalriTor
                         case "02":
                             for (int i = 0; i < Quantity; i++)
                             {
-                                cellCoilsMode = MonitoringGridView.Rows[i].Cells[6];
+                                cellWriteValue = MonitoringGridView.Rows[i].Cells[6];
                                 if (
                                     MonitoringGridView.Rows[i]
                                         .Cells[6]
@@ -805,14 +803,14 @@ namespace RalriTor
                                         .Cells[5]
                                         .EditedFormattedValue.ToString();
                                 }
-                                else if (cellCoilsMode.Value.ToString() == "0" && cellCoilsMode.Value != null)
+                                else if (cellWriteValue.Value.ToString() == "0" && cellWriteValue.Value != null)
                                 {
                                     RowsCoils[i] = false;
                                     RowsWriteMode[i] = MonitoringGridView.Rows[i]
                                         .Cells[5]
                                         .EditedFormattedValue.ToString();
                                 }
-                                else if (cellCoilsMode.Value.ToString() != "0" && cellCoilsMode.Value != null)
+                                else if (cellWriteValue.Value.ToString() != "0" && cellWriteValue.Value != null)
                                 {
                                     MonitoringGridView.Rows[i].Cells[6].Value = "1";
                                     RowsCoils[i] = true;
@@ -1056,9 +1054,9 @@ namespace RalriTor
                             // integer, and an empty one keeps the stored value.
                             for (int i = 0; i < Quantity; i++)
                             {
-                                cellCoilsMode = MonitoringGridView.Rows[i].Cells[6];
+                                cellWriteValue = MonitoringGridView.Rows[i].Cells[6];
                                 if (
-                                    cellCoilsMode.Value != null
+                                    cellWriteValue.Value != null
                                     && MonitoringGridView.Rows[i]
                                         .Cells[6]
                                         .Value.ToString()
@@ -1322,9 +1320,9 @@ namespace RalriTor
                         case "04":
                             for (int i = 0; i < Quantity; i++)
                             {
-                                cellCoilsMode = MonitoringGridView.Rows[i].Cells[6];
+                                cellWriteValue = MonitoringGridView.Rows[i].Cells[6];
                                 if (
-                                    cellCoilsMode.Value != null
+                                    cellWriteValue.Value != null
                                     && MonitoringGridView.Rows[i]
                                         .Cells[6]
                                         .Value.ToString()
