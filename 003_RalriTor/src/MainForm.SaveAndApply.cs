@@ -107,7 +107,7 @@ namespace RalriTor
             {
                 if (Quantity_txt.Text != "")
                 {
-                    if (!int.TryParse(Quantity_txt.Text, out int QVAL) || QVAL > 1 || QVAL < 1)
+                    if (!int.TryParse(Quantity_txt.Text, out int quantity) || quantity > 1 || quantity < 1)
                     {
                         MessageBox.Show("Please Enter Integer equal 1");
                         Quantity_txt.Text = "1";
@@ -141,10 +141,10 @@ namespace RalriTor
         /// </summary>
         private void btn_Save_Com_Setup_Click_1(object sender, EventArgs e)
         {
-            string FileName = AppDirectory + "\\ModBusTester_Settings.xml";
+            string settingsFile = AppDirectory + "\\ModBusTester_Settings.xml";
 
             // A missing settings file is created before any node is written.
-            if (!File.Exists(FileName))
+            if (!File.Exists(settingsFile))
             {
                 MainClasses.SerializeXMLFile();
             }
@@ -187,22 +187,22 @@ namespace RalriTor
 
                 // Connection_ddl text goes under Type and ConnectionType_ddl text (Master or
                 // Slave) under ConnectionType.
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/Type", Connection_ddl.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/ConnectionType", ConnectionType_ddl.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/ResponseTimeout", ResponseTimeout_txt.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/DelayBetweenPolls", Delay_Between_Polls_txt.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/RTUSettings", Modebit);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/TCPSettings/IPAddressOrNodeName", IP_Address_txt.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/TCPSettings/ServerPort", Server_Port_txt.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/TCPSettings/ConnectTimeout", Connect_Timeout_txt.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/TCPSettings/InternetProtocolVersion", IPV);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/Type", Connection_ddl.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/ConnectionType", ConnectionType_ddl.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/ResponseTimeout", ResponseTimeout_txt.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/DelayBetweenPolls", Delay_Between_Polls_txt.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/RTUSettings", Modebit);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/TCPSettings/IPAddressOrNodeName", IP_Address_txt.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/TCPSettings/ServerPort", Server_Port_txt.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/TCPSettings/ConnectTimeout", Connect_Timeout_txt.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/TCPSettings/InternetProtocolVersion", IPV);
                 //=>Serial
 
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/SerialSettings/COM", COM_Name_ddl.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/SerialSettings/BaudRate", Baud_Rate_ddl.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/SerialSettings/DataBits", Data_Bits_ddl.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/SerialSettings/Parity", Parity_ddl.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettings + "/SerialSettings/StopBits", Stop_Bits_ddl.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/SerialSettings/COM", COM_Name_ddl.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/SerialSettings/BaudRate", Baud_Rate_ddl.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/SerialSettings/DataBits", Data_Bits_ddl.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/SerialSettings/Parity", Parity_ddl.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettings + "/SerialSettings/StopBits", Stop_Bits_ddl.Text);
 
 
                 //ReadWriteSettings
@@ -220,13 +220,13 @@ namespace RalriTor
                 // Stored as the text "True" or "False".
                 if (CB_PLC_Address.Checked) { PLCAddress = "True"; }
                 else { PLCAddress = "False"; }
-                MainClasses.WriteInXMLFile(FileName, NodeSettingsRW + "/SlaveID", SlaveID_txt.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettingsRW + "/Mode", Mode);
-                MainClasses.WriteInXMLFile(FileName, NodeSettingsRW + "/Quantity", Quantity_txt.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettingsRW + "/View/PLCAddress", PLCAddress);
-                MainClasses.WriteInXMLFile(FileName, NodeSettingsRW + "/Function", Functions_R_W_Definition.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettingsRW + "/Address", Address_RW_txt.Text);
-                MainClasses.WriteInXMLFile(FileName, NodeSettingsRW + "/ScanRate", ScanRate_txt.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettingsRW + "/SlaveID", SlaveID_txt.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettingsRW + "/Mode", Mode);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettingsRW + "/Quantity", Quantity_txt.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettingsRW + "/View/PLCAddress", PLCAddress);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettingsRW + "/Function", Functions_R_W_Definition.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettingsRW + "/Address", Address_RW_txt.Text);
+                MainClasses.WriteInXMLFile(settingsFile, NodeSettingsRW + "/ScanRate", ScanRate_txt.Text);
 
                 // Runs only after every value has been written.
                 GetModBusSettings();
@@ -390,7 +390,7 @@ namespace RalriTor
                     Mode = "HEX";
                 }
 
-                string ButtonText = string.Empty;
+                string connectionResult = string.Empty;
                 // Only "Serial Port" takes the serial path; every other connection type goes
                 // through the network path below.
                 if (Connection_ddl.Text == "Serial Port")
@@ -399,8 +399,8 @@ namespace RalriTor
                     MainClasses.DisonnectToClientSerial();
                     // Only this second call's result is checked; connecting goes ahead only when
                     // it reports "Disconnected".
-                    ButtonText = MainClasses.DisonnectToClientSerial();
-                    if (ButtonText == "Disconnected")
+                    connectionResult = MainClasses.DisonnectToClientSerial();
+                    if (connectionResult == "Disconnected")
                     {
                         // Status reads e.g. "Tx = 5 ; Err = 0 ; ID = 1 ; F = 03 ; SR = 1000ms".
                         ALBETRAStripStatusLabel.Text = "Tx = " + Tx.ToString() + " ; Err = " + Err.ToString() + " ; ID = " + SlaveID_txt.Text + " ; F = " + Functions_R_W_Definition.Text.Substring(0, 2) + " ; SR = " + ScanRate_txt.Text + "ms";
@@ -434,18 +434,18 @@ namespace RalriTor
                         MainClasses.ModeFormat = Mode;
                         MainClasses.DataFormat = GeneralFormat_ddl.Text;
                         MainClasses.Quantity = Quantity;
-                        // If the type is neither Master nor Slave, ButtonText stays "Disconnected"
-                        // and no connection or grid rebuild happens.
+                        // If the type is neither Master nor Slave, connectionResult stays
+                        // "Disconnected" and no connection or grid rebuild happens.
                         if (ConnectionType_ddl.Text == "Master")
                         {
-                            ButtonText = MainClasses.ConnectToClientSerial();
+                            connectionResult = MainClasses.ConnectToClientSerial();
                         }
                         else if (ConnectionType_ddl.Text == "Slave")
                         {
-                            ButtonText = MainClasses.ConnectToServerSerial();
+                            connectionResult = MainClasses.ConnectToServerSerial();
                         }
 
-                        if (ButtonText == "Connected")
+                        if (connectionResult == "Connected")
                         {
                             ALBETRAStripStatusLabel.Text = "Tx = " + Tx.ToString() + " ; Err = " + Err.ToString() + " ; ID = " + SlaveID_txt.Text + " ; F = " + Functions_R_W_Definition.Text.Substring(0, 2) + " ; SR = " + ScanRate_txt.Text + "ms";
                             ALBETRAStripStatusConLabel.Text = "Connected";
@@ -459,15 +459,15 @@ namespace RalriTor
 
                                 if (FunctionCode == "01" || FunctionCode == "02" || FunctionCode == "03" || FunctionCode == "04")
                                 {
-                                    int AddressNewW = Address;
+                                    int rowAddress = Address;
                                     // One row per item at consecutive addresses, e.g. address 100
                                     // and quantity 3 give rows 100, 101, 102 headed 1, 2, 3.
                                     MonitoringGridView.Rows.Clear();
                                     for (int i = 0; i < Quantity; i++)
                                     {
-                                        MonitoringGridView.Rows.Add(AddressNewW, "", "Signed", "", "", "Write", "", "False");
+                                        MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "", "", "Write", "", "False");
                                         MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
-                                        AddressNewW = (AddressNewW + 1);
+                                        rowAddress = (rowAddress + 1);
                                     }
                                     // Auto update hands reading to the background loop; otherwise
                                     // a single read runs now.
@@ -485,12 +485,12 @@ namespace RalriTor
                                 }
                                 else if (FunctionCode == "05" || FunctionCode == "06")
                                 {
-                                    int AddressNewW = Address;
+                                    int rowAddress = Address;
                                     MonitoringGridView.Rows.Clear();
                                     // Single writes get exactly one row.
-                                    MonitoringGridView.Rows.Add(AddressNewW, "", "Signed", "", "", "Write", "", "False");
+                                    MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "", "", "Write", "", "False");
                                     MonitoringGridView.Rows[0].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[0].Index + 1);
-                                    AddressNewW = (AddressNewW + 1);
+                                    rowAddress = (rowAddress + 1);
                                     if (CB_Auto_Update_Mon.Checked)
                                     {
                                         IsRunRead = false;
@@ -505,13 +505,13 @@ namespace RalriTor
                                 }
                                 else if (FunctionCode == "15" || FunctionCode == "16")
                                 {
-                                    int AddressNewW = Address;
+                                    int rowAddress = Address;
                                     MonitoringGridView.Rows.Clear();
                                     for (int i = 0; i < Quantity; i++)
                                     {
-                                        MonitoringGridView.Rows.Add(AddressNewW, "", "Signed", "", "", "Write", "", "False");
+                                        MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "", "", "Write", "", "False");
                                         MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
-                                        AddressNewW = (AddressNewW + 1);
+                                        rowAddress = (rowAddress + 1);
                                     }
                                     // Auto update hands writing to the background loop; otherwise
                                     // a single write runs now.
@@ -532,16 +532,16 @@ namespace RalriTor
                             }
                             else if (ConnectionType_ddl.Text == "Slave")
                             {
-                                int AddressNewS = Address;
+                                int rowAddress = Address;
                                 MonitoringGridView.Rows.Clear();
                                 for (int i = 0; i < Quantity; i++)
                                 {
                                     // Slave rows start with "0" in two value cells, where master
                                     // rows leave them blank.
-                                    MonitoringGridView.Rows.Add(AddressNewS, "", "Signed", "0", "0", "Write", "", "False");
-                                    MultipleAddress[i] = AddressNewS;
+                                    MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "0", "0", "Write", "", "False");
+                                    MultipleAddress[i] = rowAddress;
                                     MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
-                                    AddressNewS = (AddressNewS + 1);
+                                    rowAddress = (rowAddress + 1);
                                 }
                                 if (CB_Auto_Update_Mon.Checked)
                                 {
@@ -566,8 +566,8 @@ namespace RalriTor
                     // Only this second call's result is checked; connecting goes ahead only when
                     // it reports "Disconnected".
                     MainClasses.DisonnectToClientTCP();
-                    ButtonText = MainClasses.DisonnectToClientTCP();
-                    if (ButtonText == "Disconnected")
+                    connectionResult = MainClasses.DisonnectToClientTCP();
+                    if (connectionResult == "Disconnected")
                     {
                         ALBETRAStripStatusLabel.Text = "Tx = " + Tx.ToString() + " ; Err = " + Err.ToString() + " ; ID = " + SlaveID_txt.Text + " ; F = " + Functions_R_W_Definition.Text.Substring(0, 2) + " ; SR = " + ScanRate_txt.Text + "ms";
                         ALBETRAStripStatusConLabel.Text = "Disonnected";
@@ -601,13 +601,13 @@ namespace RalriTor
                         MainClasses.DataFormat = GeneralFormat_ddl.Text;
                         if (ConnectionType_ddl.Text == "Master")
                         {
-                            ButtonText = MainClasses.ConnectToClientTCP();
+                            connectionResult = MainClasses.ConnectToClientTCP();
                         }
                         else if (ConnectionType_ddl.Text == "Slave")
                         {
-                            ButtonText = MainClasses.ConnectToServerTCP();
+                            connectionResult = MainClasses.ConnectToServerTCP();
                         }
-                        if (ButtonText == "Connected")
+                        if (connectionResult == "Connected")
                         {
                             ALBETRAStripStatusLabel.Text = "Tx = " + Tx.ToString() + " ; Err = " + Err.ToString() + " ; ID = " + SlaveID_txt.Text + " ; F = " + Functions_R_W_Definition.Text.Substring(0, 2) + " ; SR = " + ScanRate_txt.Text + "ms";
                             ALBETRAStripStatusConLabel.Text = "Connected";
@@ -619,13 +619,13 @@ namespace RalriTor
                             {
                                 if (FunctionCode == "01" || FunctionCode == "02" || FunctionCode == "03" || FunctionCode == "04")
                                 {
-                                    int AddressNewW = Address;
+                                    int rowAddress = Address;
                                     MonitoringGridView.Rows.Clear();
                                     for (int i = 0; i < Quantity; i++)
                                     {
-                                        MonitoringGridView.Rows.Add(AddressNewW, "", "Signed", "", "", "Write", "", "False");
+                                        MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "", "", "Write", "", "False");
                                         MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
-                                        AddressNewW = (AddressNewW + 1);
+                                        rowAddress = (rowAddress + 1);
                                     }
                                     if (CB_Auto_Update_Mon.Checked)
                                     {
@@ -641,11 +641,11 @@ namespace RalriTor
                                 }
                                 else if (FunctionCode == "05" || FunctionCode == "06")
                                 {
-                                    int AddressNewW = Address;
+                                    int rowAddress = Address;
                                     MonitoringGridView.Rows.Clear();
-                                    MonitoringGridView.Rows.Add(AddressNewW, "", "Signed", "", "", "Write", "", "False");
+                                    MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "", "", "Write", "", "False");
                                     MonitoringGridView.Rows[0].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[0].Index + 1);
-                                    AddressNewW = (AddressNewW + 1);
+                                    rowAddress = (rowAddress + 1);
                                     if (CB_Auto_Update_Mon.Checked)
                                     {
                                         IsRunRead = false;
@@ -660,13 +660,13 @@ namespace RalriTor
                                 }
                                 else if (FunctionCode == "15" || FunctionCode == "16")
                                 {
-                                    int AddressNewW = Address;
+                                    int rowAddress = Address;
                                     MonitoringGridView.Rows.Clear();
                                     for (int i = 0; i < Quantity; i++)
                                     {
-                                        MonitoringGridView.Rows.Add(AddressNewW, "", "Signed", "", "", "Write", "", "False");
+                                        MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "", "", "Write", "", "False");
                                         MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
-                                        AddressNewW = (AddressNewW + 1);
+                                        rowAddress = (rowAddress + 1);
                                     }
                                     if (CB_Auto_Update_Mon.Checked)
                                     {
@@ -685,14 +685,14 @@ namespace RalriTor
                             }
                             else if (ConnectionType_ddl.Text == "Slave")
                             {
-                                int AddressNewS = Address;
+                                int rowAddress = Address;
                                 MonitoringGridView.Rows.Clear();
                                 for (int i = 0; i < Quantity; i++)
                                 {
-                                    MonitoringGridView.Rows.Add(AddressNewS, "", "Signed", "0", "0", "Write", "", "False");
-                                    MultipleAddress[i] = AddressNewS;
+                                    MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "0", "0", "Write", "", "False");
+                                    MultipleAddress[i] = rowAddress;
                                     MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
-                                    AddressNewS = (AddressNewS + 1);
+                                    rowAddress = (rowAddress + 1);
                                 }
                                 if (CB_Auto_Update_Mon.Checked)
                                 {

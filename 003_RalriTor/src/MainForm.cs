@@ -140,7 +140,7 @@ namespace RalriTor
             {
                 //------ Functions
                 FunctionCode = Functions_R_W_Definition.Text.Substring(0, 2);
-                string valueSend = string.Empty;
+                string connectionResult = string.Empty;
                 // Both the mode and the transport are stored in MainClasses before any connect
                 // call, so they are already set when the connection is opened.
                 MainClasses.ConnectionType = ConnectionType_ddl.Text;
@@ -222,11 +222,11 @@ namespace RalriTor
                                 }
                             }
 
-                            valueSend = MainClasses.ConnectToServerSerial();
+                            connectionResult = MainClasses.ConnectToServerSerial();
                             // The result is matched as an exact string. Only "Connected" and
                             // "connection timed out" get their own handling, and any other text is
                             // treated as a failed connection.
-                            if (valueSend == "Connected")
+                            if (connectionResult == "Connected")
                             {
                                 ALBETRAStripStatusLabel.Text = "Tx = " + Tx.ToString() + " ; Err = " + MainClasses.Errors + " ; ID = " +
                                 SlaveID_txt.Text + " ; F = " +
@@ -256,7 +256,7 @@ namespace RalriTor
                                 }
                                 WriteToConsole("Connected to -->" + COM_Name_ddl.Text);
                             }
-                            else if (valueSend == "connection timed out")
+                            else if (connectionResult == "connection timed out")
                             {
                                 ALBETRAStripStatusConLabel.Text = "Connection timed out";
                                 ALBETRAStripStatusConLabel.ForeColor = Color.Red;
@@ -326,8 +326,8 @@ namespace RalriTor
                                 }
                             }
 
-                            valueSend = MainClasses.ConnectToServerTCP();
-                            if (valueSend == "Connected")
+                            connectionResult = MainClasses.ConnectToServerTCP();
+                            if (connectionResult == "Connected")
                             {
                                 ALBETRAStripStatusLabel.Text = "Tx = " + Tx.ToString() + " ; Err = " + Err.ToString() + " ; ID = " +
                                 SlaveID_txt.Text + " ; F = " +
@@ -351,7 +351,7 @@ namespace RalriTor
                                 }
                                 WriteToConsole("Connected to -->" + Connection_ddl.Text + " " + IP_Address_txt.Text + ":" + Server_Port_txt.Text);
                             }
-                            else if (valueSend == "connection timed out")
+                            else if (connectionResult == "connection timed out")
                             {
                                 ALBETRAStripStatusConLabel.Text = "Connection timed out";
                                 ALBETRAStripStatusConLabel.ForeColor = Color.Red;
@@ -424,8 +424,8 @@ namespace RalriTor
                                 }
                             }
 
-                            valueSend = MainClasses.ConnectToClientSerial();
-                            if (valueSend == "Connected")
+                            connectionResult = MainClasses.ConnectToClientSerial();
+                            if (connectionResult == "Connected")
                             {
                                 ALBETRAStripStatusLabel.Text = "Tx = " + Tx.ToString() + " ; Err = " + MainClasses.Errors + " ; ID = " +
                                 SlaveID_txt.Text + " ; F = " +
@@ -448,7 +448,7 @@ namespace RalriTor
                                 }
                                 WriteToConsole("Connected to -->" + COM_Name_ddl.Text);
                             }
-                            else if (valueSend == "connection timed out")
+                            else if (connectionResult == "connection timed out")
                             {
                                 ALBETRAStripStatusConLabel.Text = "Connection timed out";
                                 ALBETRAStripStatusConLabel.ForeColor = Color.Red;
@@ -514,10 +514,10 @@ namespace RalriTor
                                 }
                             }
 
-                            valueSend = MainClasses.ConnectToClientTCP();
+                            connectionResult = MainClasses.ConnectToClientTCP();
                             // The table's starting address is taken after Address has been parsed.
                             int address = Address;
-                            if (valueSend == "Connected")
+                            if (connectionResult == "Connected")
                             {
                                 ALBETRAStripStatusLabel.Text = "Tx = " + Tx.ToString() + " ; Err = " + Err.ToString() + " ; ID = " +
                                 SlaveID_txt.Text + " ; F = " +
@@ -539,7 +539,7 @@ namespace RalriTor
                                 }
                                 WriteToConsole("Connected to -->" + Connection_ddl.Text + " " + IP_Address_txt.Text + ":" + Server_Port_txt.Text);
                             }
-                            else if (valueSend == "connection timed out")
+                            else if (connectionResult == "connection timed out")
                             {
                                 ALBETRAStripStatusConLabel.Text = "Connection timed out";
                                 ALBETRAStripStatusConLabel.ForeColor = Color.Red;
@@ -562,7 +562,7 @@ namespace RalriTor
                     // Polling starts and the log button is enabled only once a Connect branch
                     // has connected. It stays disabled again from disconnect until the next
                     // connect.
-                    if (valueSend == "Connected")
+                    if (connectionResult == "Connected")
                     {
                         StartReadWrite();
                         btn_StartStop_Log.Enabled = true;
@@ -579,11 +579,11 @@ namespace RalriTor
                         MainClasses.serial = COM_Name_ddl.Text;
                         MainClasses.DisonnectToClientSerial();
 
-                        valueSend = MainClasses.DisonnectToClientSerial();
+                        connectionResult = MainClasses.DisonnectToClientSerial();
                         // Only the exact string "Disconnected" returns the controls to the
                         // disconnected state. Any other result keeps the form showing a live
                         // connection.
-                        if (valueSend == "Disconnected")
+                        if (connectionResult == "Disconnected")
                         {
                             ALBETRAStripStatusLabel.Text = "Tx = " + Tx.ToString() + " ; Err = " + Err.ToString() + " ; ID = " +
                                 SlaveID_txt.Text + " ; F = " +
@@ -618,8 +618,8 @@ namespace RalriTor
                         MainClasses.Port = int.Parse(Server_Port_txt.Text);
 
                         MainClasses.DisonnectToClientTCP();
-                        valueSend = MainClasses.DisonnectToClientTCP();
-                        if (valueSend == "Disconnected")
+                        connectionResult = MainClasses.DisonnectToClientTCP();
+                        if (connectionResult == "Disconnected")
                         {
                             ALBETRAStripStatusLabel.Text = "Tx = " + Tx.ToString() + " ; Err = " + Err.ToString() + " ; ID = " +
                                 SlaveID_txt.Text + " ; F = " +
