@@ -219,18 +219,18 @@ namespace RalriTor
                 #region Variables
                 // When neither framing radio is checked, RTU is used. In the same way IPv4 is the
                 // default below, and anything other than DEC counts as HEX.
-                string mod = "";
+                string mode = "";
                 if (RB_RTU.Checked)
                 {
-                    mod = "RTU";
+                    mode = "RTU";
                 }
                 else if (RB_ASCII.Checked)
                 {
-                    mod = "ASCII";
+                    mode = "ASCII";
                 }
                 else
                 {
-                    mod = "RTU";
+                    mode = "RTU";
                 }
                 string ipv = "";
                 if (RB_IPV4.Checked)
@@ -245,14 +245,14 @@ namespace RalriTor
                 {
                     ipv = "IPV4";
                 }
-                string hex = string.Empty;
+                string modeFormat = string.Empty;
                 if (RB_DEC.Checked)
                 {
-                    hex = "DEC";
+                    modeFormat = "DEC";
                 }
                 else
                 {
-                    hex = "HEX";
+                    modeFormat = "HEX";
                 }
                 ConnectionType = ConnectionType_ddl.Text;
                 FunctionReadWrite = Functions_R_W_Definition.Text;
@@ -263,14 +263,14 @@ namespace RalriTor
 
                 // Grid rows are numbered from the start address. For example, address 100 with
                 // quantity 3 gives rows 100, 101 and 102.
-                int adrnum = Address;
-                string fun = Functions_R_W_Definition.Text.Substring(0, 2);
+                int rowAddress = Address;
+                string code = Functions_R_W_Definition.Text.Substring(0, 2);
                 // Quantity is capped per function: master coils at 2000, master registers at 125,
                 // and single writes at 1. For example, 3000 with function 01 gives 2000 grid rows
                 // while the arrays stay at 3000. Codes not listed keep the typed value.
                 if (ConnectionType_ddl.Text == "Master")
                 {
-                    if (fun == "01" || fun == "02" || fun == "15")
+                    if (code == "01" || code == "02" || code == "15")
                     {
                         Quantity = int.Parse(Quantity_txt.Text);
                         if (Quantity > 2000)
@@ -282,7 +282,7 @@ namespace RalriTor
                             Quantity = int.Parse(Quantity_txt.Text);
                         }
                     }
-                    else if (fun == "03" || fun == "04" || fun == "16")
+                    else if (code == "03" || code == "04" || code == "16")
                     {
                         Quantity = int.Parse(Quantity_txt.Text);
                         if (Quantity > 125)
@@ -294,7 +294,7 @@ namespace RalriTor
                             Quantity = int.Parse(Quantity_txt.Text);
                         }
                     }
-                    else if (fun == "05" || fun == "06")
+                    else if (code == "05" || code == "06")
                     {
                         Quantity = int.Parse(Quantity_txt.Text);
                         if (Quantity > 1)
@@ -309,7 +309,7 @@ namespace RalriTor
                 }
                 else if (ConnectionType_ddl.Text == "Slave")
                 {
-                    if (fun == "01" || fun == "02")
+                    if (code == "01" || code == "02")
                     {
                         Quantity = int.Parse(Quantity_txt.Text);
                         if (Quantity > 20000)
@@ -321,7 +321,7 @@ namespace RalriTor
                             Quantity = int.Parse(Quantity_txt.Text);
                         }
                     }
-                    else if (fun == "03" || fun == "04")
+                    else if (code == "03" || code == "04")
                     {
                         Quantity = int.Parse(Quantity_txt.Text);
                         if (Quantity > 10000)
@@ -346,29 +346,29 @@ namespace RalriTor
                 MainClasses.StopBit = int.Parse(Stop_Bits_ddl.Text);
                 MainClasses.Parity = Parity_ddl.Text;
 
-                MainClasses.Mode = mod;
+                MainClasses.Mode = mode;
                 MainClasses.ResponseTimeout = int.Parse(ResponseTimeout_txt.Text);
                 MainClasses.DelayBetweenPolls = int.Parse(Delay_Between_Polls_txt.Text);
                 MainClasses.SlaveID = int.Parse(SlaveID_txt.Text);
                 MainClasses.Function = Functions_R_W_Definition.Text.Substring(0, 2);
                 MainClasses.Address = int.Parse(Address_RW_txt.Text);
                 MainClasses.Quantity = Quantity;
-                MainClasses.ModeFormat = hex;
+                MainClasses.ModeFormat = modeFormat;
                 MainClasses.DataFormat = GeneralFormat_ddl.Text;
                 #endregion Variables
 
                 if (ConnectionType_ddl.Text == "Master")
                 {
-                    if (fun == "01" || fun == "02" || fun == "03" || fun == "04")
+                    if (code == "01" || code == "02" || code == "03" || code == "04")
                     {
                         MonitoringGridView.Rows.Clear();
                         for (int i = 0; i < Quantity; i++)
                         {
                             // Each row starts as address, empty name, "Signed" format, empty
                             // values, "Write" mode, empty write value and "False" log flag.
-                            MonitoringGridView.Rows.Add(adrnum, "", "Signed", "", "", "Write", "", "False");
+                            MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "", "", "Write", "", "False");
                             MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
-                            adrnum++;
+                            rowAddress++;
                         }
                         // With auto update on, a worker thread loops. Otherwise one cycle runs now
                         // on the UI thread.
@@ -384,13 +384,13 @@ namespace RalriTor
                             ReadCycleOnce();
                         }
                     }
-                    else if (fun == "05" || fun == "06")
+                    else if (code == "05" || code == "06")
                     {
                         // Single writes always get exactly one row, whatever the quantity.
                         MonitoringGridView.Rows.Clear();
-                        MonitoringGridView.Rows.Add(adrnum, "", "Signed", "", "", "Write", "", "False");
+                        MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "", "", "Write", "", "False");
                         MonitoringGridView.Rows[0].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[0].Index + 1);
-                        adrnum++;
+                        rowAddress++;
                         if (CB_Auto_Update_Mon.Checked)
                         {
                             IsRunRead = false;
@@ -403,14 +403,14 @@ namespace RalriTor
                             WriteCycleOnce();
                         }
                     }
-                    else if (fun == "15" || fun == "16")
+                    else if (code == "15" || code == "16")
                     {
                         MonitoringGridView.Rows.Clear();
                         for (int i = 0; i < Quantity; i++)
                         {
-                            MonitoringGridView.Rows.Add(adrnum, "", "Signed", "", "", "Write", "", "False");
+                            MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "", "", "Write", "", "False");
                             MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
-                            adrnum++;
+                            rowAddress++;
                         }
                         if (CB_Auto_Update_Mon.Checked)
                         {
@@ -431,9 +431,9 @@ namespace RalriTor
                     MonitoringGridView.Rows.Clear();
                     for (int i = 0; i < Quantity; i++)
                     {
-                        MonitoringGridView.Rows.Add(adrnum, "", "Signed", "", "", "Write", "", "False");
+                        MonitoringGridView.Rows.Add(rowAddress, "", "Signed", "", "", "Write", "", "False");
                         MonitoringGridView.Rows[i].HeaderCell.Value = string.Format("{0}", MonitoringGridView.Rows[i].Index + 1);
-                        adrnum++;
+                        rowAddress++;
                     }
                     if (CB_Auto_Update_Mon.Checked)
                     {
@@ -456,16 +456,16 @@ namespace RalriTor
                     // IsRunWrite is already false at this point, so a write loop that is still
                     // running ends after its current cycle and then clears its flag.
                     ReadThreadRunning = true;
-                    Thread RTDU = new Thread(ReadThread);
-                    RTDU.IsBackground = true;
-                    RTDU.Start();
+                    Thread thread = new Thread(ReadThread);
+                    thread.IsBackground = true;
+                    thread.Start();
                 }
                 else if (IsRunWrite && !WriteThreadRunning)
                 {
                     WriteThreadRunning = true;
-                    Thread RTDU = new Thread(WriteThread);
-                    RTDU.IsBackground = true;
-                    RTDU.Start();
+                    Thread thread = new Thread(WriteThread);
+                    thread.IsBackground = true;
+                    thread.Start();
                 }
 
                 // Removing the handler before adding it keeps exactly one subscription across
@@ -521,7 +521,7 @@ namespace RalriTor
                 if (Quantity_txt.Text != "")
                 {
                     // Text that is not an integer gets the same warning as any other quantity.
-                    if (!int.TryParse(Quantity_txt.Text, out int qu) || qu > 1 || qu < 1)
+                    if (!int.TryParse(Quantity_txt.Text, out int quantity) || quantity > 1 || quantity < 1)
                     {
                         MessageBox.Show("Please Enter Integer equal 1");
                         // Setting the text raises TextChanged again. That pass finds 1 and leaves
@@ -533,13 +533,12 @@ namespace RalriTor
         }
         private void MonitoringGridView_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
-            string fun = Functions_R_W_Definition.Text.Substring(0, 2);
+            string code = Functions_R_W_Definition.Text.Substring(0, 2);
             // For bit functions the write column holds only 0 or 1: any other non-empty entry is
             // stored as "1", and an emptied cell stays empty.
-            if (fun == "01" || fun == "02" || fun == "15" || fun == "05")
+            if (code == "01" || code == "02" || code == "15" || code == "05")
             {
-                int col = e.ColumnIndex;
-                if (col == 6) //Write Value column -Only Binary
+                if (e.ColumnIndex == 6) //Write Value column -Only Binary
                 {
                     string txt = MonitoringGridView[e.ColumnIndex, e.RowIndex].Value.ToString();
                     if (txt != "0" && txt.Trim() != string.Empty)
@@ -660,9 +659,9 @@ namespace RalriTor
             if (MainClasses.IsRun && !RunSRThreadRunning)
             {
                 RunSRThreadRunning = true;
-                Thread RTDU = new Thread(RunSRDataThread);
-                RTDU.IsBackground = true;
-                RTDU.Start();
+                Thread thread = new Thread(RunSRDataThread);
+                thread.IsBackground = true;
+                thread.Start();
             }
         }
 
@@ -672,21 +671,20 @@ namespace RalriTor
         private delegate void UpdateReceiveDataCallback();
         private void updateSendReciveTextBox()
         {
-            string txt = "";
+            string timestamp = "";
             if (CB_TimeStamp.Checked)
             {
-                txt = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ");
+                timestamp = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ");
             }
             else
             {
-                txt = "";
+                timestamp = "";
             }
             // Called from the traffic thread, this re-enters itself on the UI thread. Invoke
             // waits, so the worker does not sleep until the text has been appended.
             if (Com_Traffic_Console.InvokeRequired)
             {
-                UpdateReceiveDataCallback DataTextBoxSend = new UpdateReceiveDataCallback(updateSendReciveTextBox);
-                Invoke(DataTextBoxSend, new object[] { });
+                Invoke(new UpdateReceiveDataCallback(updateSendReciveTextBox), new object[] { });
             }
             else
             {
@@ -700,13 +698,13 @@ namespace RalriTor
                 // slave receives the request and then replies.
                 if (ConnectionType_ddl.Text == "Master")
                 {
-                    Com_Traffic_Console.AppendText(txt + MainClasses.txData);
-                    Com_Traffic_Console.AppendText(txt + MainClasses.rxData);
+                    Com_Traffic_Console.AppendText(timestamp + MainClasses.txData);
+                    Com_Traffic_Console.AppendText(timestamp + MainClasses.rxData);
                 }
                 else
                 {
-                    Com_Traffic_Console.AppendText(txt + MainClasses.rxData);
-                    Com_Traffic_Console.AppendText(txt + MainClasses.txData);
+                    Com_Traffic_Console.AppendText(timestamp + MainClasses.rxData);
+                    Com_Traffic_Console.AppendText(timestamp + MainClasses.txData);
                 }
             }
         }
@@ -734,16 +732,16 @@ namespace RalriTor
 
                     // The file is opened for appending, so each press adds the whole current
                     // console text again, including lines saved before.
-                    string Lcsv = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + @"\Downloads";
-                    string Lcsv1 = Lcsv + @"\Communication log.txt";
-                    if (!Directory.Exists(Lcsv)) Directory.CreateDirectory(Lcsv);
-                    using (StreamWriter writer = new StreamWriter(Lcsv1, true))
+                    string downloadFolder = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + @"\Downloads";
+                    string logFilePath = downloadFolder + @"\Communication log.txt";
+                    if (!Directory.Exists(downloadFolder)) Directory.CreateDirectory(downloadFolder);
+                    using (StreamWriter writer = new StreamWriter(logFilePath, true))
                     {
-                        string buf;
-                        StringReader nes = new StringReader(Com_Traffic_Console.Text);
-                        while ((buf = nes.ReadLine()) != null)
+                        string line;
+                        StringReader reader = new StringReader(Com_Traffic_Console.Text);
+                        while ((line = reader.ReadLine()) != null)
                         {
-                            writer.WriteLine(buf);
+                            writer.WriteLine(line);
                         }
                     }                  
                 }
