@@ -360,7 +360,7 @@ namespace RalriTor
                     if (result == DialogResult.OK && !string.IsNullOrWhiteSpace(fbd.SelectedPath))
                     {
                         folders = Directory.GetDirectories(fbd.SelectedPath);
-                        LogFolder = fbd.SelectedPath.ToString();
+                        LogFolder = fbd.SelectedPath;
 
                         BrowserLogFolder_txt.Text = LogFolder;
                     }
@@ -420,8 +420,8 @@ namespace RalriTor
                 }
 
                 LogFile = name;
-                FileInfo df = new FileInfo(name);
-                long fileSize = df.Length;
+                FileInfo logFileInfo = new FileInfo(name);
+                long fileSize = logFileInfo.Length;
                 LogTime = Int32.Parse(LogTime_txt.Text);
                 // The log interval is held to a minimum of 500 ms.
                 if (LogTime < 500)
@@ -444,8 +444,8 @@ namespace RalriTor
                     }
                     else
                     {
-                        df = new FileInfo(lastFile.ToString());
-                        fileSize = df.Length;
+                        logFileInfo = new FileInfo(lastFile.ToString());
+                        fileSize = logFileInfo.Length;
                         if (fileSize < 500 * 1024)
                         {
                             btn_StartStop_Log.Text = "Stop";
@@ -454,14 +454,15 @@ namespace RalriTor
                         }
                         else
                         {
-                            int d = 0;
+                            int fileNumber = 0;
                             string NewFilePath = LogFolder + "\\ALBETRA2001Log";
                             dir = new DirectoryInfo(NewFilePath);
                             Files = dir.GetFiles(Date + "*");
                             // The next number is one more than today's file count. Example: with
-                            // only the base file present, d = 2 and the new file is "-2.csv".
-                            d = Files.Length + 1;
-                            NewFilePath = NewFilePath + "\\" + Date + "-" + d.ToString() + ".csv";
+                            // only the base file present, fileNumber = 2 and the new file is
+                            // "-2.csv".
+                            fileNumber = Files.Length + 1;
+                            NewFilePath = NewFilePath + "\\" + Date + "-" + fileNumber.ToString() + ".csv";
                             File.WriteAllText(NewFilePath, content);
                             btn_StartStop_Log.Text = "Stop";
                             FileName = NewFilePath;
@@ -507,8 +508,8 @@ namespace RalriTor
                 string content = "";
                 content = content + cName + Environment.NewLine;
 
-                FileInfo df = new FileInfo(FileName);
-                long fileSize = df.Length;
+                FileInfo logFileInfo = new FileInfo(FileName);
+                long fileSize = logFileInfo.Length;
                 // One line per grid row. This local count leaves the form's Quantity, which the
                 // polling uses, untouched.
                 int Quantity = MonitoringGridView.Rows.Count;
@@ -535,14 +536,14 @@ namespace RalriTor
                     // Logging is paused while the next numbered file is created, and resumed once
                     // the current snapshot has been written to it.
                     IsLogToFile = false;
-                    int d = 0;
+                    int fileNumber = 0;
                     string FilePath = LogFolder + "\\ALBETRA2001Log";
                     DirectoryInfo dir = new DirectoryInfo(FilePath);
                     FileInfo[] Files = dir.GetFiles(Date + "*");
                     // Same numbering as at start. Example: the base file and "-2" exist, so the
                     // new file is "-3".
-                    d = Files.Length + 1;
-                    FilePath = FilePath + "\\" + Date + "-" + d.ToString() + ".csv";
+                    fileNumber = Files.Length + 1;
+                    FilePath = FilePath + "\\" + Date + "-" + fileNumber.ToString() + ".csv";
                     // The header is followed by a blank line here.
                     var header = content + Environment.NewLine;
                     File.WriteAllText(FilePath, header);
@@ -691,10 +692,10 @@ namespace RalriTor
         {
             // The table check runs before truncating, and truncation happens only when the check
             // reports success.
-            FunResult = CheckTables();
+            TableCheckResult = CheckTables();
             try
             {
-                if (FunResult == "success")
+                if (TableCheckResult == "success")
                 {
                     TableName = ddl_TableName.Text;
                     albetraGeneral.conText = ConnectionString;
@@ -717,10 +718,10 @@ namespace RalriTor
         }
         private void btn_Build_DB_Click(object sender, EventArgs e)
         {
-            FunResult = CheckTables();
+            TableCheckResult = CheckTables();
             try
             {
-                if (FunResult == "success")
+                if (TableCheckResult == "success")
                 {
                     WriteToConsole("Table it's exist");
                 }
@@ -737,9 +738,9 @@ namespace RalriTor
         }
         private void btn_StartStop_LogDB_Click(object sender, EventArgs e)
         {
-            // The table check runs on every click, including Stop, and its result in FunResult is
-            // what the logging thread reads.
-            FunResult = CheckTables();
+            // The table check runs on every click, including Stop, and its result in
+            // TableCheckResult is what the logging thread reads.
+            TableCheckResult = CheckTables();
             if (btn_StartStop_LogDB.Text == "Start")
             {
                 btn_StartStop_LogDB.Text = "Stop";
@@ -786,7 +787,7 @@ namespace RalriTor
         }
         private string CheckTables()
         {
-            string res = "";
+            string result = "";
             try
             {
                 string createTableCommand = "";
@@ -823,30 +824,30 @@ namespace RalriTor
                 }
 
 
-                string createDbCommand = "SELECT SCHEMA_NAME as 'ProjectName' FROM INFORMATION_SCHEMA.SCHEMATA WHERE SCHEMA_NAME = " + QuoteLiteral(DBName) + ";";
+                string schemaCommand = "SELECT SCHEMA_NAME as 'ProjectName' FROM INFORMATION_SCHEMA.SCHEMATA WHERE SCHEMA_NAME = " + QuoteLiteral(DBName) + ";";
 
                 albetraGeneral.conText = conText;
-                dt = new DataTable();
+                QueryResult = new DataTable();
                 if (DBType == "MySQL")
                 {
 
 
-                    dt = albetraGeneral.CyvilioReadMyDBtoDatatable(createDbCommand);
+                    QueryResult = albetraGeneral.CyvilioReadMyDBtoDatatable(schemaCommand);
                 }
                 else if (DBType == "SQLite")
                 {
-                    dt = albetraGeneral.CyvilioReadMyDBtoDatatable(createDbCommand);
+                    QueryResult = albetraGeneral.CyvilioReadMyDBtoDatatable(schemaCommand);
                 }
 
 
                 // When no schema row comes back, the database and all three tables are created in
                 // one pass, over the connection typed in the box (conText). Each table starts with
                 // only id and TimeStamp; value columns are added later, one per logged address.
-                if (dt.Rows.Count <= 0)
+                if (QueryResult.Rows.Count <= 0)
                 {
                     albetraGeneral.conText = conText;
-                    createDbCommand = "CREATE DATABASE IF NOT EXISTS " + QuoteIdentifier(DBName) + " DEFAULT CHARACTER SET utf8;";
-                    albetraGeneral.AlbetraCreatDataBase(createDbCommand, "", conText);
+                    schemaCommand = "CREATE DATABASE IF NOT EXISTS " + QuoteIdentifier(DBName) + " DEFAULT CHARACTER SET utf8;";
+                    albetraGeneral.AlbetraCreatDataBase(schemaCommand, "", conText);
 
 
                     createTableCommand = "CREATE TABLE IF NOT EXISTS " + QuoteIdentifier(DBName) + ".`pmmlog_read` (`id` INT NOT NULL AUTO_INCREMENT,`TimeStamp` DATETIME NULL,PRIMARY KEY (`id`), UNIQUE INDEX `id_UNIQUE` (`id` ASC))ENGINE = InnoDB;";
@@ -865,12 +866,12 @@ namespace RalriTor
                     // Listing tables uses the full string that still names the database, unlike
                     // the schema check above, which uses the string with the name removed.
                     albetraGeneral.conText = ConnectionString;
-                    createDbCommand = "SELECT table_name as 'Tables' from information_schema.tables where table_schema like " + QuoteLiteral(DBName) + ";";
-                    dt = albetraGeneral.CyvilioReadMyDBtoDatatable(createDbCommand);
-                    string[] AllTables = new string[dt.Rows.Count];
-                    for (int i = 0; i < dt.Rows.Count; i++)
+                    schemaCommand = "SELECT table_name as 'Tables' from information_schema.tables where table_schema like " + QuoteLiteral(DBName) + ";";
+                    QueryResult = albetraGeneral.CyvilioReadMyDBtoDatatable(schemaCommand);
+                    string[] AllTables = new string[QueryResult.Rows.Count];
+                    for (int i = 0; i < QueryResult.Rows.Count; i++)
                     {
-                        AllTables[i] = dt.Rows[i][0].ToString();
+                        AllTables[i] = QueryResult.Rows[i][0].ToString();
                     }
                     if (!AllTables.Contains("pmmlog_raw"))
                     {
@@ -900,40 +901,40 @@ namespace RalriTor
                 LogTimeDB = Int32.Parse(LogTimeDB_txt.Text);
                 ConnectionString = ConString_txt.Text;
 
-                res = "success";
+                result = "success";
 
             }
             catch (Exception ex)
             {
-                res = "faild";
+                result = "faild";
                 MainClasses.AlarmsLogTofile(DateTime.Now.ToString() + " : CheckTables // " + ex.Message);
             }
             // Callers compare only against "success", so any other result counts as failure and
             // stops DB logging.
-            return res;
+            return result;
         }
         private void StartLogDB()
         {
             try
             {
-                string[] LiveString = null;
-                if (FunResult == "success")
+                string[] logFlags = null;
+                if (TableCheckResult == "success")
                 {
 
                     albetraGeneral.conText = ConnectionString;
                     string command = "SHOW COLUMNS FROM " + QuoteIdentifier(TableName) + ";";
-                    dt = albetraGeneral.CyvilioReadMyDBtoDatatable(command);
-                    AllColumns = new string[dt.Rows.Count];
-                    for (int i = 0; i < dt.Rows.Count; i++)
+                    QueryResult = albetraGeneral.CyvilioReadMyDBtoDatatable(command);
+                    AllColumns = new string[QueryResult.Rows.Count];
+                    for (int i = 0; i < QueryResult.Rows.Count; i++)
                     {
-                        AllColumns[i] = dt.Rows[i][0].ToString();
+                        AllColumns[i] = QueryResult.Rows[i][0].ToString();
                     }
 
 
                     ColumnLog = new int[Quantity];
                     DataColumnLog = new int[Quantity];
-                    LiveString = new string[Quantity];
-                    var chklog = MonitoringGridView.Rows[0].Cells[7].Value.ToString();
+                    logFlags = new string[Quantity];
+                    var logFlag = MonitoringGridView.Rows[0].Cells[7].Value.ToString();
 
                     // Picks which grid column feeds the table: pmmlog_read takes cell 4 (Value),
                     // pmmlog_raw takes cell 3 (Raw Value) and pmmlog_write takes cell 6 (Write
@@ -956,9 +957,9 @@ namespace RalriTor
 
                         // Cell 7 holds the per-row log flag as text, so it is compared with the
                         // string "True".
-                        chklog = MonitoringGridView.Rows[i].Cells[7].Value.ToString();
-                        LiveString[i] = chklog;
-                        if (chklog == "True")
+                        logFlag = MonitoringGridView.Rows[i].Cells[7].Value.ToString();
+                        logFlags[i] = logFlag;
+                        if (logFlag == "True")
                         {
                             // Both cells must parse as integers. One non-numeric value in a
                             // flagged row throws, and the whole insert for this tick is skipped
@@ -969,7 +970,7 @@ namespace RalriTor
                     }
                     // The insert runs only when at least one row is flagged; with none, the table
                     // is left untouched for this tick.
-                    if (LiveString.Contains("True"))
+                    if (logFlags.Contains("True"))
                     {
                         string command_add_column = "";
 
@@ -978,7 +979,7 @@ namespace RalriTor
                             // Each flagged address gets its own INT(11) column, named by the
                             // address itself. Example: address 100 becomes column `100`. Columns
                             // already listed by SHOW COLUMNS are not added again.
-                            if (LiveString[i] == "True" && !AllColumns.Contains(ColumnLog[i].ToString()))
+                            if (logFlags[i] == "True" && !AllColumns.Contains(ColumnLog[i].ToString()))
                             {
                                 command_add_column = "ALTER TABLE " + QuoteIdentifier(TableName) + " ADD COLUMN `" + ColumnLog[i].ToString() + "` INT(11);";
                                 albetraGeneral.CyvilioExcuteSQL(command_add_column);
@@ -989,8 +990,8 @@ namespace RalriTor
                         string insertCommand = "INSERT INTO " + QuoteIdentifier(TableName) + " (`TimeStamp`,";
                         for (int i = 0; i < Quantity; i++)
                         {
-                            chklog = MonitoringGridView.Rows[i].Cells[7].Value.ToString();
-                            if (chklog == "True")
+                            logFlag = MonitoringGridView.Rows[i].Cells[7].Value.ToString();
+                            if (logFlag == "True")
                             {
                                 ColName = MonitoringGridView.Rows[i].Cells[0].EditedFormattedValue.ToString();
                                 insertCommand = insertCommand + QuoteIdentifier(ColName) + ",";
@@ -1005,8 +1006,8 @@ namespace RalriTor
                         insertCommand = insertCommand + ") VALUES ('" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',";
                         for (int i = 0; i < Quantity; i++)
                         {
-                            chklog = MonitoringGridView.Rows[i].Cells[7].Value.ToString();
-                            if (chklog == "True")
+                            logFlag = MonitoringGridView.Rows[i].Cells[7].Value.ToString();
+                            if (logFlag == "True")
                             {
                                 ColValue = MonitoringGridView.Rows[i].Cells[cellData].EditedFormattedValue.ToString();
 

@@ -56,7 +56,7 @@ namespace RalriTor
         string DBName = "";
         string DBType = "";
         string TableName = "";
-        string FunResult = "";
+        string TableCheckResult = "";
         string ColName = "";
         string ColValue = "";
         bool IfConnectDB = false;
@@ -67,7 +67,7 @@ namespace RalriTor
         int[] ColumnLog;
         int[] DataColumnLog;
         string[] AllColumns;
-        System.Data.DataTable dt;
+        System.Data.DataTable QueryResult;
         #endregion
 
         public MainForm()
