@@ -19,8 +19,8 @@ namespace RalriTor
                         // least eight semicolon-separated fields.
                         for (int i = 1; i < readText.Length; ++i)
                         {
-                            string[] Allrow = readText[i].Split(';');
-                            MonitoringGridView.Rows.Add(Allrow[0], Allrow[1], Allrow[2], Allrow[3], Allrow[4], Allrow[5], Allrow[6], Allrow[7]);
+                            string[] fields = readText[i].Split(';');
+                            MonitoringGridView.Rows.Add(fields[0], fields[1], fields[2], fields[3], fields[4], fields[5], fields[6], fields[7]);
                             MonitoringGridView.Rows[i - 1].HeaderCell.Value = string.Format("{0}", (MonitoringGridView.Rows[i - 1].Index + 1));
                         }
                         WriteToConsole("Import csv file successfully");
