@@ -894,7 +894,7 @@ namespace RalriTor
                             {
                                 case "01":
                                     {
-                                        Span<byte> rBool = RTUclient.ReadCoils((int)SlaveID, Address, Quantity);
+                                        Span<byte> rBool = RTUclient.ReadCoils(SlaveID, Address, Quantity);
                                         byte[] rByte = rBool.ToArray();
                                         List<string> binaryList = new List<string>();
 
@@ -922,7 +922,7 @@ namespace RalriTor
                                         // 16 bits, and only the first 10 are kept.
                                         for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                         {
-                                            if (convertedBool[b].ToString() == "0")
+                                            if (convertedBool[b] == "0")
                                             {
                                                 boolRawValues[b] = false;
                                             }
@@ -938,7 +938,7 @@ namespace RalriTor
 
                                 case "02":
                                     {
-                                        Span<byte> rBool = RTUclient.ReadDiscreteInputs((int)SlaveID, Address, Quantity);
+                                        Span<byte> rBool = RTUclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                         byte[] rByte = rBool.ToArray();
                                         List<string> binaryList2 = new List<string>();
 
@@ -957,7 +957,7 @@ namespace RalriTor
 
                                         for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                         {
-                                            if (convertedBool[b].ToString() == "0")
+                                            if (convertedBool[b] == "0")
                                             {
                                                 boolRawValues[b] = false;
                                             }
@@ -1025,7 +1025,7 @@ namespace RalriTor
                                     {
                                         case "01":
                                             {
-                                                Span<byte> rBool = RTUclient.ReadCoils((int)SlaveID, Address, Quantity);
+                                                Span<byte> rBool = RTUclient.ReadCoils(SlaveID, Address, Quantity);
                                                 byte[] rByte = rBool.ToArray();
                                                 List<string> binaryList = new List<string>();
 
@@ -1044,7 +1044,7 @@ namespace RalriTor
 
                                                 for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                                 {
-                                                    if (convertedBool[b].ToString() == "0")
+                                                    if (convertedBool[b] == "0")
                                                     {
                                                         boolRawValues[b] = false;
                                                     }
@@ -1060,7 +1060,7 @@ namespace RalriTor
 
                                         case "02":
                                             {
-                                                Span<byte> rBool = RTUclient.ReadDiscreteInputs((int)SlaveID, Address, Quantity);
+                                                Span<byte> rBool = RTUclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                                 byte[] rByte = rBool.ToArray();
                                                 List<string> binaryList2 = new List<string>();
 
@@ -1079,7 +1079,7 @@ namespace RalriTor
 
                                                 for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                                 {
-                                                    if (convertedBool[b].ToString() == "0")
+                                                    if (convertedBool[b] == "0")
                                                     {
                                                         boolRawValues[b] = false;
                                                     }
@@ -1158,7 +1158,7 @@ namespace RalriTor
                                 {
                                     // Same bit unpacking as the serial branch: the first coil
                                     // comes from bit 0 of the first byte.
-                                    Span<byte> rBool = TCPclient.ReadCoils((int)SlaveID, Address, Quantity);
+                                    Span<byte> rBool = TCPclient.ReadCoils(SlaveID, Address, Quantity);
                                     byte[] rByte = rBool.ToArray();
                                     List<string> binaryList = new List<string>();
 
@@ -1177,7 +1177,7 @@ namespace RalriTor
 
                                     for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                     {
-                                        if (convertedBool[b].ToString() == "0")
+                                        if (convertedBool[b] == "0")
                                         {
                                             boolRawValues[b] = false;
                                         }
@@ -1193,7 +1193,7 @@ namespace RalriTor
 
                             case "02":
                                 {
-                                    Span<byte> rBool = TCPclient.ReadDiscreteInputs((int)SlaveID, Address, Quantity);
+                                    Span<byte> rBool = TCPclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                     byte[] rByte = rBool.ToArray();
                                     List<string> binaryList2 = new List<string>();
 
@@ -1212,7 +1212,7 @@ namespace RalriTor
 
                                     for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                     {
-                                        if (convertedBool[b].ToString() == "0")
+                                        if (convertedBool[b] == "0")
                                         {
                                             boolRawValues[b] = false;
                                         }
@@ -1270,7 +1270,7 @@ namespace RalriTor
                                 {
                                     case "01":
                                         {
-                                            Span<byte> rBool = TCPclient.ReadCoils((int)SlaveID, Address, Quantity);
+                                            Span<byte> rBool = TCPclient.ReadCoils(SlaveID, Address, Quantity);
                                             byte[] rByte = rBool.ToArray();
                                             List<string> binaryList = new List<string>();
 
@@ -1289,7 +1289,7 @@ namespace RalriTor
 
                                             for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                             {
-                                                if (convertedBool[b].ToString() == "0")
+                                                if (convertedBool[b] == "0")
                                                 {
                                                     boolRawValues[b] = false;
                                                 }
@@ -1305,7 +1305,7 @@ namespace RalriTor
 
                                     case "02":
                                         {
-                                            Span<byte> rBool = TCPclient.ReadDiscreteInputs((int)SlaveID, Address, Quantity);
+                                            Span<byte> rBool = TCPclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                             byte[] rByte = rBool.ToArray();
                                             List<string> binaryList2 = new List<string>();
 
@@ -1324,7 +1324,7 @@ namespace RalriTor
 
                                             for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                             {
-                                                if (convertedBool[b].ToString() == "0")
+                                                if (convertedBool[b] == "0")
                                                 {
                                                     boolRawValues[b] = false;
                                                 }
@@ -1484,11 +1484,11 @@ namespace RalriTor
                             {
                                 case "05":
                                     // Bool, single coil writing FC:05 04
-                                    RTUclient.WriteSingleCoil((int)SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                    RTUclient.WriteSingleCoil(SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                     break;
                                 case "06":
                                     //INT, single regitster writing FC:06 04
-                                    RTUclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
+                                    RTUclient.WriteSingleRegister(SlaveID, WriteAddress, (short)SingleRegister);
                                     break;
                                    
                                 case "15":
@@ -1501,7 +1501,7 @@ namespace RalriTor
                                         for (int i = 0; i < MultipleCoils.Length; i++)
                                         {
                                             // Bool, single coil writing FC:05 04
-                                            RTUclient.WriteSingleCoil((int)SlaveID, MultipleAddress[i], MultipleCoils[i]);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                            RTUclient.WriteSingleCoil(SlaveID, MultipleAddress[i], MultipleCoils[i]);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                         }
                                         break;
                                     }
@@ -1540,11 +1540,11 @@ namespace RalriTor
                                     {
                                         case "05":
                                             // Bool, single coil writing FC:05 04
-                                            RTUclient.WriteSingleCoil((int)SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                            RTUclient.WriteSingleCoil(SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                             break;
                                         case "06":
                                             //INT, single regitster writing FC:06 04
-                                            RTUclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
+                                            RTUclient.WriteSingleRegister(SlaveID, WriteAddress, (short)SingleRegister);
                                             break;
                                         case "15":
                                             // Bool, multiple coil writing FC:05 0F
@@ -1552,7 +1552,7 @@ namespace RalriTor
                                                 for (int i = 0; i < MultipleCoils.Length; i++)
                                                 {
                                                     // Bool, single coil writing FC:05 04
-                                                    RTUclient.WriteSingleCoil((int)SlaveID, MultipleAddress[i], MultipleCoils[i]);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                                    RTUclient.WriteSingleCoil(SlaveID, MultipleAddress[i], MultipleCoils[i]);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                                 }
                                                 break;
                                             }
@@ -1610,11 +1610,11 @@ namespace RalriTor
                             {
                                 case "05":
                                     // Bool, single coil writing FC:05 04
-                                    TCPclient.WriteSingleCoil((int)SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                    TCPclient.WriteSingleCoil(SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                     break;
                                 case "06":
                                     //INT, single regitster writing FC:06 04
-                                    TCPclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
+                                    TCPclient.WriteSingleRegister(SlaveID, WriteAddress, (short)SingleRegister);
                                     break;
                                 case "15":
                                     // Bool, multiple coil writing FC:05 0F
@@ -1624,7 +1624,7 @@ namespace RalriTor
                                         for (int i = 0; i < MultipleCoils.Length; i++)
                                         {
                                             // Bool, single coil writing FC:05 04
-                                            TCPclient.WriteSingleCoil((int)SlaveID, MultipleAddress[i], MultipleCoils[i]);
+                                            TCPclient.WriteSingleCoil(SlaveID, MultipleAddress[i], MultipleCoils[i]);
                                         }
                                         break;
                                     }
@@ -1660,11 +1660,11 @@ namespace RalriTor
                                     {
                                         case "05":
                                             // Bool, single coil writing FC:05 04
-                                            TCPclient.WriteSingleCoil((int)SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                            TCPclient.WriteSingleCoil(SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                             break;
                                         case "06":
                                             //INT, single regitster writing FC:06 04
-                                            TCPclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
+                                            TCPclient.WriteSingleRegister(SlaveID, WriteAddress, (short)SingleRegister);
                                             break;
                                         case "15":
                                             // Bool, multiple coil writing FC:05 0F
@@ -1672,7 +1672,7 @@ namespace RalriTor
                                                 for(int i = 0; i < MultipleCoils.Length; i++)
                                                 {
                                                     // Bool, single coil writing FC:05 04
-                                                    TCPclient.WriteSingleCoil((int)SlaveID, MultipleAddress[i], MultipleCoils[i]);
+                                                    TCPclient.WriteSingleCoil(SlaveID, MultipleAddress[i], MultipleCoils[i]);
                                                 }
                                                 break;
                                             }
