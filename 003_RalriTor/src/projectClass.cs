@@ -900,8 +900,7 @@ namespace RalriTor
 
                                         for (int idx = 0; idx < rByte.Length; idx++)
                                         {
-                                            var item0 = rByte[idx];
-                                            var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                            var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
                                             // Convert.ToString puts the most significant bit
                                             // first, so walking the string backwards emits bit 0
@@ -909,9 +908,9 @@ namespace RalriTor
                                             // bit 0. Example: byte 0x05 gives "00000101", read
                                             // back as 1,0,1,0,0,0,0,0, so the coils at Address and
                                             // Address+2 are on.
-                                            for (int i = data0.Length - 1; i >= 0; i--)
+                                            for (int i = bits.Length - 1; i >= 0; i--)
                                             {
-                                                binaryList.Add(data0[i].ToString());
+                                                binaryList.Add(bits[i].ToString());
                                             }
                                         }
 
@@ -940,20 +939,19 @@ namespace RalriTor
                                     {
                                         Span<byte> rBool = RTUclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                         byte[] rByte = rBool.ToArray();
-                                        List<string> binaryList2 = new List<string>();
+                                        List<string> binaryList = new List<string>();
 
                                         for (int idx = 0; idx < rByte.Length; idx++)
                                         {
-                                            var item0 = rByte[idx];
-                                            var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                            var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                            for (int i = data0.Length - 1; i >= 0; i--)
+                                            for (int i = bits.Length - 1; i >= 0; i--)
                                             {
-                                                binaryList2.Add(data0[i].ToString());
+                                                binaryList.Add(bits[i].ToString());
                                             }
                                         }
 
-                                        var convertedBool = binaryList2.ToArray();
+                                        var convertedBool = binaryList.ToArray();
 
                                         for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                         {
@@ -1031,12 +1029,11 @@ namespace RalriTor
 
                                                 for (int idx = 0; idx < rByte.Length; idx++)
                                                 {
-                                                    var item0 = rByte[idx];
-                                                    var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                                    var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                                    for (int i = data0.Length - 1; i >= 0; i--)
+                                                    for (int i = bits.Length - 1; i >= 0; i--)
                                                     {
-                                                        binaryList.Add(data0[i].ToString());
+                                                        binaryList.Add(bits[i].ToString());
                                                     }
                                                 }
 
@@ -1062,20 +1059,19 @@ namespace RalriTor
                                             {
                                                 Span<byte> rBool = RTUclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                                 byte[] rByte = rBool.ToArray();
-                                                List<string> binaryList2 = new List<string>();
+                                                List<string> binaryList = new List<string>();
 
                                                 for (int idx = 0; idx < rByte.Length; idx++)
                                                 {
-                                                    var item0 = rByte[idx];
-                                                    var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                                    var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                                    for (int i = data0.Length - 1; i >= 0; i--)
+                                                    for (int i = bits.Length - 1; i >= 0; i--)
                                                     {
-                                                        binaryList2.Add(data0[i].ToString());
+                                                        binaryList.Add(bits[i].ToString());
                                                     }
                                                 }
 
-                                                var convertedBool = binaryList2.ToArray();
+                                                var convertedBool = binaryList.ToArray();
 
                                                 for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                                 {
@@ -1164,12 +1160,11 @@ namespace RalriTor
 
                                     for (int idx = 0; idx < rByte.Length; idx++)
                                     {
-                                        var item0 = rByte[idx];
-                                        var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                        var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                        for (int i = data0.Length - 1; i >= 0; i--)
+                                        for (int i = bits.Length - 1; i >= 0; i--)
                                         {
-                                            binaryList.Add(data0[i].ToString());
+                                            binaryList.Add(bits[i].ToString());
                                         }
                                     }
 
@@ -1195,20 +1190,19 @@ namespace RalriTor
                                 {
                                     Span<byte> rBool = TCPclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                     byte[] rByte = rBool.ToArray();
-                                    List<string> binaryList2 = new List<string>();
+                                    List<string> binaryList = new List<string>();
 
                                     for (int idx = 0; idx < rByte.Length; idx++)
                                     {
-                                        var item0 = rByte[idx];
-                                        var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                        var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                        for (int i = data0.Length - 1; i >= 0; i--)
+                                        for (int i = bits.Length - 1; i >= 0; i--)
                                         {
-                                            binaryList2.Add(data0[i].ToString());
+                                            binaryList.Add(bits[i].ToString());
                                         }
                                     }
 
-                                    var convertedBool = binaryList2.ToArray();
+                                    var convertedBool = binaryList.ToArray();
 
                                     for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                     {
@@ -1276,12 +1270,11 @@ namespace RalriTor
 
                                             for (int idx = 0; idx < rByte.Length; idx++)
                                             {
-                                                var item0 = rByte[idx];
-                                                var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                                var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                                for (int i = data0.Length - 1; i >= 0; i--)
+                                                for (int i = bits.Length - 1; i >= 0; i--)
                                                 {
-                                                    binaryList.Add(data0[i].ToString());
+                                                    binaryList.Add(bits[i].ToString());
                                                 }
                                             }
 
@@ -1307,20 +1300,19 @@ namespace RalriTor
                                         {
                                             Span<byte> rBool = TCPclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                             byte[] rByte = rBool.ToArray();
-                                            List<string> binaryList2 = new List<string>();
+                                            List<string> binaryList = new List<string>();
 
                                             for (int idx = 0; idx < rByte.Length; idx++)
                                             {
-                                                var item0 = rByte[idx];
-                                                var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                                var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                                for (int i = data0.Length - 1; i >= 0; i--)
+                                                for (int i = bits.Length - 1; i >= 0; i--)
                                                 {
-                                                    binaryList2.Add(data0[i].ToString());
+                                                    binaryList.Add(bits[i].ToString());
                                                 }
                                             }
 
-                                            var convertedBool = binaryList2.ToArray();
+                                            var convertedBool = binaryList.ToArray();
 
                                             for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                             {
