@@ -980,13 +980,13 @@ namespace RalriTor
                                         // Each register is a signed 16-bit value widened into int,
                                         // so a raw 0xFFFF is stored as -1 and the range is
                                         // -32768..32767.
-                                        short[] rByte = rInt.ToArray();
+                                        short[] registers = rInt.ToArray();
                                         // Copies exactly Quantity values. A reply with fewer
                                         // registers throws here, and the cycle ends through the
                                         // catch with the remaining entries left at zero.
                                         for (int i = 0; i < Quantity; i++)
                                         {
-                                            intRawValues[i] = rByte[i];
+                                            intRawValues[i] = registers[i];
                                         }
                                         result = "";
 
@@ -997,11 +997,11 @@ namespace RalriTor
                                     {
                                         Span<short> rInt = RTUclient.ReadInputRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                        short[] rByte = rInt.ToArray();
+                                        short[] registers = rInt.ToArray();
 
                                         for (int i = 0; i < Quantity; i++)
                                         {
-                                            intRawValues[i] = rByte[i];
+                                            intRawValues[i] = registers[i];
                                         }
                                         result = "";
 
@@ -1093,10 +1093,10 @@ namespace RalriTor
                                             {
                                                 Span<short> rInt = RTUclient.ReadHoldingRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                                short[] rByte = rInt.ToArray();
+                                                short[] registers = rInt.ToArray();
                                                 for (int i = 0; i < Quantity; i++)
                                                 {
-                                                    intRawValues[i] = rByte[i];
+                                                    intRawValues[i] = registers[i];
                                                 }
                                                 result = "";
 
@@ -1107,11 +1107,11 @@ namespace RalriTor
                                             {
                                                 Span<short> rInt = RTUclient.ReadInputRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                                short[] rByte = rInt.ToArray();
+                                                short[] registers = rInt.ToArray();
 
                                                 for (int i = 0; i < Quantity; i++)
                                                 {
-                                                    intRawValues[i] = rByte[i];
+                                                    intRawValues[i] = registers[i];
                                                 }
                                                 result = "";
 
@@ -1225,10 +1225,10 @@ namespace RalriTor
                                     // Same signed widening into int as the serial branch.
                                     Span<short> rInt = TCPclient.ReadHoldingRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                    short[] rByte = rInt.ToArray();
+                                    short[] registers = rInt.ToArray();
                                     for (int i = 0; i < Quantity; i++)
                                     {
-                                        intRawValues[i] = rByte[i];
+                                        intRawValues[i] = registers[i];
                                     }
                                     result = "";
 
@@ -1239,11 +1239,11 @@ namespace RalriTor
                                 {
                                     Span<short> rInt = TCPclient.ReadInputRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                    short[] rByte = rInt.ToArray();
+                                    short[] registers = rInt.ToArray();
 
                                     for (int i = 0; i < Quantity; i++)
                                     {
-                                        intRawValues[i] = rByte[i];
+                                        intRawValues[i] = registers[i];
                                     }
                                     result = "";
 
@@ -1334,10 +1334,10 @@ namespace RalriTor
                                         {
                                             Span<short> rInt = TCPclient.ReadHoldingRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                            short[] rByte = rInt.ToArray();
+                                            short[] registers = rInt.ToArray();
                                             for (int i = 0; i < Quantity; i++)
                                             {
-                                                intRawValues[i] = rByte[i];
+                                                intRawValues[i] = registers[i];
                                             }
                                             result = "";
 
@@ -1348,11 +1348,11 @@ namespace RalriTor
                                         {
                                             Span<short> rInt = TCPclient.ReadInputRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                            short[] rByte = rInt.ToArray();
+                                            short[] registers = rInt.ToArray();
 
                                             for (int i = 0; i < Quantity; i++)
                                             {
-                                                intRawValues[i] = rByte[i];
+                                                intRawValues[i] = registers[i];
                                             }
                                             result = "";
 
