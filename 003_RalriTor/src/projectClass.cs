@@ -1466,10 +1466,10 @@ namespace RalriTor
                         {
                             // The cast keeps only the low 16 bits of each value: 40000 (0x9C40)
                             // becomes -25536, which still yields the bytes 0x9C and 0x40 below.
-                            int[] intArray = new int[MultipleRegisters.Length];
+                            int[] registerValues = new int[MultipleRegisters.Length];
                             for (int i = 0; i < MultipleRegisters.Length; i++)
                             {
-                                intArray[i] = (short)MultipleRegisters[i];
+                                registerValues[i] = (short)MultipleRegisters[i];
                             }
 
                             switch (Function)
@@ -1499,15 +1499,15 @@ namespace RalriTor
                                     }
                                 case "16":
                                     // INT, Multiple register writing FC:06 10
-                                    byte[] byteArray = new byte[intArray.Length * 2];//16-bit integer = 2 bytes!;
-                                    for (int i = 0; i < intArray.Length; i++)
+                                    byte[] registerBytes = new byte[registerValues.Length * 2];//16-bit integer = 2 bytes!;
+                                    for (int i = 0; i < registerValues.Length; i++)
                                     {
-                                        byteArray[i * 2] = (byte)(intArray[i] >> 8);
-                                        byteArray[i * 2 + 1] = (byte)intArray[i];
+                                        registerBytes[i * 2] = (byte)(registerValues[i] >> 8);
+                                        registerBytes[i * 2 + 1] = (byte)registerValues[i];
                                     }
                                     // Convert.ToUInt16 rejects a negative Address or one above
                                     // 65535 before anything is sent.
-                                    RTUclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), byteArray);//----------------- done
+                                    RTUclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), registerBytes);//----------------- done
                                     break;
                             }
 
@@ -1522,10 +1522,10 @@ namespace RalriTor
                             {
                                 if (RTUclient.IsConnected == true)
                                 {
-                                    int[] intArray = new int[MultipleRegisters.Length];
+                                    int[] registerValues = new int[MultipleRegisters.Length];
                                     for (int i = 0; i < MultipleRegisters.Length; i++)
                                     {
-                                        intArray[i] = (short)MultipleRegisters[i];
+                                        registerValues[i] = (short)MultipleRegisters[i];
                                     }
 
                                     switch (Function)
@@ -1550,13 +1550,13 @@ namespace RalriTor
                                             }
                                         case "16":
                                             // INT, Multiple register writing FC:06 10
-                                            byte[] byteArray = new byte[intArray.Length * 2];//16-bit integer = 2 bytes!;
-                                            for (int i = 0; i < intArray.Length; i++)
+                                            byte[] registerBytes = new byte[registerValues.Length * 2];//16-bit integer = 2 bytes!;
+                                            for (int i = 0; i < registerValues.Length; i++)
                                             {
-                                                byteArray[i * 2] = (byte)(intArray[i] >> 8);
-                                                byteArray[i * 2 + 1] = (byte)intArray[i];
+                                                registerBytes[i * 2] = (byte)(registerValues[i] >> 8);
+                                                registerBytes[i * 2 + 1] = (byte)registerValues[i];
                                             }
-                                            RTUclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), byteArray);//----------------- done
+                                            RTUclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), registerBytes);//----------------- done
                                             break;
                                     }
 
@@ -1592,10 +1592,10 @@ namespace RalriTor
                         {
                             // Same 16-bit truncation and high-byte-first packing as the serial
                             // branch.
-                            int[] intArray = new int[MultipleRegisters.Length];
+                            int[] registerValues = new int[MultipleRegisters.Length];
                             for (int i = 0; i < MultipleRegisters.Length; i++)
                             {
-                                intArray[i] = (short)MultipleRegisters[i];
+                                registerValues[i] = (short)MultipleRegisters[i];
                             }
 
                             switch (Function)
@@ -1622,13 +1622,13 @@ namespace RalriTor
                                     }
                                 case "16":
                                     // INT, Multiple register writing FC:06 10
-                                    byte[] byteArray = new byte[intArray.Length * 2];//16-bit integer = 2 bytes!;
-                                    for (int i = 0; i < intArray.Length; i++)
+                                    byte[] registerBytes = new byte[registerValues.Length * 2];//16-bit integer = 2 bytes!;
+                                    for (int i = 0; i < registerValues.Length; i++)
                                     {
-                                        byteArray[i * 2] = (byte)(intArray[i] >> 8);
-                                        byteArray[i * 2 + 1] = (byte)intArray[i];
+                                        registerBytes[i * 2] = (byte)(registerValues[i] >> 8);
+                                        registerBytes[i * 2 + 1] = (byte)registerValues[i];
                                     }
-                                    TCPclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), byteArray);//----------------- done
+                                    TCPclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), registerBytes);//----------------- done
                                     break;
                             }
 
@@ -1642,10 +1642,10 @@ namespace RalriTor
                             {
                                 if (TCPclient.IsConnected == true)
                                 {
-                                    int[] intArray = new int[MultipleRegisters.Length];
+                                    int[] registerValues = new int[MultipleRegisters.Length];
                                     for (int i = 0; i < MultipleRegisters.Length; i++)
                                     {
-                                        intArray[i] = (short)MultipleRegisters[i];
+                                        registerValues[i] = (short)MultipleRegisters[i];
                                     }
 
                                     switch (Function)
@@ -1670,13 +1670,13 @@ namespace RalriTor
                                             }
                                         case "16":
                                             // INT, Multiple register writing FC:06 10
-                                            byte[] byteArray = new byte[intArray.Length * 2];//16-bit integer = 2 bytes!;
-                                            for (int i = 0; i < intArray.Length; i++)
+                                            byte[] registerBytes = new byte[registerValues.Length * 2];//16-bit integer = 2 bytes!;
+                                            for (int i = 0; i < registerValues.Length; i++)
                                             {
-                                                byteArray[i * 2] = (byte)(intArray[i] >> 8);
-                                                byteArray[i * 2 + 1] = (byte)intArray[i];
+                                                registerBytes[i * 2] = (byte)(registerValues[i] >> 8);
+                                                registerBytes[i * 2 + 1] = (byte)registerValues[i];
                                             }
-                                            TCPclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), byteArray);//----------------- done
+                                            TCPclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), registerBytes);//----------------- done
                                             break;
                                     }
 
