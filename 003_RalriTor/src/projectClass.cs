@@ -471,10 +471,10 @@ namespace RalriTor
 
                 if (xmlnode != null)
                 {
-                    XmlNode toERASE = doc.SelectSingleNode(NodeSelect);
+                    XmlNode currNode = doc.SelectSingleNode(NodeSelect);
                     // NodeData is parsed as markup. Text holding '<' or '&' must be escaped,
                     // otherwise the assignment throws and the file is not saved.
-                    toERASE.InnerXml = NodeData;
+                    currNode.InnerXml = NodeData;
                 }
 
                 doc.Save(XMLFilePath);
@@ -512,9 +512,9 @@ namespace RalriTor
                 xmlnode = root.SelectSingleNode(NodeName);
                 if (xmlnode != null)
                 {
-                    XmlNode toERASE = doc.SelectSingleNode(NodeName);
+                    XmlNode currNode = doc.SelectSingleNode(NodeName);
 
-                    result = toERASE.InnerXml;
+                    result = currNode.InnerXml;
                 }
                 else
                 {
@@ -548,9 +548,9 @@ namespace RalriTor
                 xmlnode = root.SelectSingleNode(NodeName);
                 if (xmlnode != null)
                 {
-                    XmlNode toERASE = doc.SelectSingleNode(NodeName);
+                    XmlNode currNode = doc.SelectSingleNode(NodeName);
 
-                    result = toERASE.InnerXml;
+                    result = currNode.InnerXml;
                 }
                 else
                 {
@@ -2217,8 +2217,8 @@ namespace RalriTor
 
                 if (xmlnode != null)
                 {
-                    XmlNode toERASE = doc.SelectSingleNode(NodeSelect);
-                    toERASE.InnerXml = NodeData;
+                    XmlNode currNode = doc.SelectSingleNode(NodeSelect);
+                    currNode.InnerXml = NodeData;
                 }
 
                 doc.Save(XMLFilePath);
