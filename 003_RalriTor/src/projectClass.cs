@@ -2130,17 +2130,17 @@ namespace RalriTor
                     //insert new node above root builder
                     Doc.InsertBefore(xmldecl, root1);
 
-                    XmlElement rootSlave2 = Doc.CreateElement(string.Empty, "SlaveSettings", string.Empty);
-                    Doc.AppendChild(rootSlave2);
+                    XmlElement rootSlave = Doc.CreateElement(string.Empty, "SlaveSettings", string.Empty);
+                    Doc.AppendChild(rootSlave);
 
                     XmlElement BaseAddress = Doc.CreateElement(string.Empty, "BaseAddress", string.Empty);
-                    rootSlave2.AppendChild(BaseAddress);
+                    rootSlave.AppendChild(BaseAddress);
 
                     XmlElement Quant = Doc.CreateElement(string.Empty, "Quantity", string.Empty);
-                    rootSlave2.AppendChild(Quant);
+                    rootSlave.AppendChild(Quant);
 
-                    XmlElement Values2 = Doc.CreateElement(string.Empty, "Values", string.Empty);
-                    rootSlave2.AppendChild(Values2);
+                    XmlElement Values = Doc.CreateElement(string.Empty, "Values", string.Empty);
+                    rootSlave.AppendChild(Values);
 
                     ////Base Address & Quantity Slave XML ini.
 
@@ -2159,24 +2159,24 @@ namespace RalriTor
 
                     for (int idx = 1; idx <= 128; idx++)
                     {
-                        XmlElement BoolSlaveVal2 = Doc.CreateElement(string.Empty, "Slave" + idx.ToString(), string.Empty);
-                        Values2.AppendChild(BoolSlaveVal2);
+                        XmlElement SlaveEntry = Doc.CreateElement(string.Empty, "Slave" + idx.ToString(), string.Empty);
+                        Values.AppendChild(SlaveEntry);
 
                         XmlElement _bAddress = Doc.CreateElement(string.Empty, "Address", string.Empty);                        
                         XmlElement _bVal = Doc.CreateElement(string.Empty, "value", string.Empty);
 
-                        BoolSlaveVal2.AppendChild(_bAddress);
-                        BoolSlaveVal2.AppendChild(_bVal);
+                        SlaveEntry.AppendChild(_bAddress);
+                        SlaveEntry.AppendChild(_bVal);
 
                         // This "0" goes into the value element; the address text is set on the
                         // next line.
-                        XmlText _bAddressText = Doc.CreateTextNode("0"); //Initial value
-                        _bVal.AppendChild(_bAddressText);
+                        XmlText _bValText = Doc.CreateTextNode("0"); //Initial value
+                        _bVal.AppendChild(_bValText);
 
                         // Entries get consecutive addresses from the current Address field, which
                         // stays as it is: with Address 0 they run from 0 to 127.
-                        XmlText _bValText = Doc.CreateTextNode((Address + idx - 1).ToString());
-                        _bAddress.AppendChild(_bValText);
+                        XmlText _bAddressText = Doc.CreateTextNode((Address + idx - 1).ToString());
+                        _bAddress.AppendChild(_bAddressText);
                     }
 
 
