@@ -329,7 +329,7 @@ namespace RalriTor
                     XmlElement ScanRate = Doc.CreateElement(string.Empty, "ScanRate", string.Empty);
                     XmlElement DisablePollingSettings = Doc.CreateElement(string.Empty, "Disable", string.Empty);
                     XmlElement Monitor = Doc.CreateElement(string.Empty, "View", string.Empty);
-                    XmlElement Response = Doc.CreateElement(string.Empty, "Request", string.Empty);
+                    XmlElement Request = Doc.CreateElement(string.Empty, "Request", string.Empty);
                     ReadWriteCycle.AppendChild(SlaveID);
                     ReadWriteCycle.AppendChild(Function);
                     ReadWriteCycle.AppendChild(Mode2);
@@ -338,7 +338,7 @@ namespace RalriTor
                     ReadWriteCycle.AppendChild(ScanRate);
                     ReadWriteCycle.AppendChild(DisablePollingSettings);
                     ReadWriteCycle.AppendChild(Monitor);
-                    ReadWriteCycle.AppendChild(Response);
+                    ReadWriteCycle.AppendChild(Request);
 
                     XmlElement ReadWriteDisabled = Doc.CreateElement(string.Empty, "ReadWriteDisabled", string.Empty);
                     XmlElement DisableOnError = Doc.CreateElement(string.Empty, "DisableOnError", string.Empty);
@@ -358,8 +358,8 @@ namespace RalriTor
 
                     XmlElement RTU = Doc.CreateElement(string.Empty, "RTU", string.Empty);
                     XmlElement ASCII = Doc.CreateElement(string.Empty, "ASCII", string.Empty);
-                    Response.AppendChild(RTU);
-                    Response.AppendChild(ASCII);
+                    Request.AppendChild(RTU);
+                    Request.AppendChild(ASCII);
 
 
 
