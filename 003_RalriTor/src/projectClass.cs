@@ -2252,31 +2252,31 @@ namespace RalriTor
                     }
 
 
-                    Span<byte> abc = RTUserver.GetCoils(0); // id
+                    Span<byte> Coils = RTUserver.GetCoils(0); // id
                     //Write the bools to the Modbus data model
                     for (int i = 0; i < Quantity; i++)
                     {
                         // MultipleAddress and MultipleCoilsSlave must each hold at least Quantity
                         // entries. A shorter array throws and the loop stops with the earlier
                         // entries already set.
-                        abc.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
+                        Coils.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
                         boolSlaveValue = MultipleCoilsSlave[i];
                         // Reading back keeps MultipleCoilsSlave equal to what the server will
                         // answer. boolSlaveValue ends holding the last value written.
-                        this.MultipleCoilsSlave[i] = abc.Get(MultipleAddress[i]);
+                        this.MultipleCoilsSlave[i] = Coils.Get(MultipleAddress[i]);
                     }
 
 
                 }
                 else
                 {
-                    Span<byte> tcpAbc = TCPserver.GetCoils(0); // id
+                    Span<byte> TCPCoils = TCPserver.GetCoils(0); // id
                     //Write the bools to the Modbus data model
                     for (int i = 0; i < Quantity; i++)
                     {
-                        tcpAbc.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
+                        TCPCoils.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
                         boolSlaveValue = MultipleCoilsSlave[i];
-                        this.MultipleCoilsSlave[i] = tcpAbc.Get(MultipleAddress[i]);
+                        this.MultipleCoilsSlave[i] = TCPCoils.Get(MultipleAddress[i]);
                     }
                 }
             }
@@ -2302,9 +2302,9 @@ namespace RalriTor
                     }
 
 
-                    Span<byte> abc = RTUserver.GetCoils(0); // id
+                    Span<byte> Coils = RTUserver.GetCoils(0); // id
 
-                    abc.Set(idx, slaveValue);
+                    Coils.Set(idx, slaveValue);
 
                     // idx is the coil address; its row in MultipleCoilsSlave is counted from
                     // Address.
@@ -2312,9 +2312,9 @@ namespace RalriTor
                 }
                 else
                 {
-                    Span<byte> tcpAbc = TCPserver.GetCoils(0); // id
+                    Span<byte> TCPCoils = TCPserver.GetCoils(0); // id
 
-                    tcpAbc.Set(idx, slaveValue);
+                    TCPCoils.Set(idx, slaveValue);
                 }
             }
             catch (Exception er)
@@ -2345,10 +2345,10 @@ namespace RalriTor
                     // throws, Errors is incremented and the rows built so far are returned.
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        Span<byte> abc = RTUserver.GetCoils(0); // id
+                        Span<byte> Coils = RTUserver.GetCoils(0); // id
                         //Read all bools from the Modbus data model
 
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = abc.Get(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = Coils.Get(i).ToString() });
                         idx++;
                     }
                 }
@@ -2359,10 +2359,10 @@ namespace RalriTor
                     int idx = Address;
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        Span<byte> abc = TCPserver.GetCoils(0); // id
+                        Span<byte> TCPCoils = TCPserver.GetCoils(0); // id
                         //Read all bools from the Modbus data model
 
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = abc.Get(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = TCPCoils.Get(i).ToString() });
                         idx++;
                     }
 
@@ -2395,14 +2395,14 @@ namespace RalriTor
                         RTUserver.Start(serial);
                     }
 
-                    Span<short> abc = RTUserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
+                    Span<short> HoldingRegisters = RTUserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
                     for (int i = 0; i < Quantity; i++)
                     {
                         // SetBigEndian stores the value in Modbus wire order, so a master reads it
                         // back unchanged. The cast keeps 16 bits: 40000 is stored as -25536, and a
                         // master treating the register as unsigned reads 40000. intSlaveValue ends
                         // holding the last value written.
-                        abc.SetBigEndian(MultipleAddress[i] , (short)MultipleRegistersSlave[i]);
+                        HoldingRegisters.SetBigEndian(MultipleAddress[i] , (short)MultipleRegistersSlave[i]);
                         intSlaveValue = MultipleRegistersSlave[i];
                     }
 
@@ -2410,10 +2410,10 @@ namespace RalriTor
                 }
                 else
                 {
-                    Span<short> tcpAbc = TCPserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
+                    Span<short> TCPHoldingRegisters = TCPserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
                     for (int i = 0; i < Quantity; i++)
                     {
-                        tcpAbc.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
+                        TCPHoldingRegisters.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
                         intSlaveValue = MultipleRegistersSlave[i];
                     }
                 }
@@ -2436,15 +2436,15 @@ namespace RalriTor
                         RTUserver.Start(serial);
                     }
 
-                    Span<short> abc = RTUserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
+                    Span<short> HoldingRegisters = RTUserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
                     //Write single register
-                    abc.SetBigEndian(idx, (short)slaveValue);
+                    HoldingRegisters.SetBigEndian(idx, (short)slaveValue);
                 }
                 else
                 {
-                    Span<short> tcpAbc = TCPserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
+                    Span<short> TCPHoldingRegisters = TCPserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
 
-                    tcpAbc.SetBigEndian(idx, (short)slaveValue);
+                    TCPHoldingRegisters.SetBigEndian(idx, (short)slaveValue);
 
                 }
             }
@@ -2518,24 +2518,24 @@ namespace RalriTor
                     }
 
 
-                    Span<byte> abc = RTUserver.GetDiscreteInputs(0); // id
+                    Span<byte> DiscreteInputs = RTUserver.GetDiscreteInputs(0); // id
                     //Write the bools to the Modbus data model
                     for (int i = 0; i < Quantity; i++)
                     {
                         // MultipleAddress and MultipleCoilsSlave must each hold at least Quantity
                         // entries, as for the coils.
-                        abc.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
+                        DiscreteInputs.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
                     }
 
 
                 }
                 else
                 {
-                    Span<byte> tcpAbc = TCPserver.GetDiscreteInputs(0); // id
+                    Span<byte> TCPDiscreteInputs = TCPserver.GetDiscreteInputs(0); // id
                     //Write the bools to the Modbus data model
                     for (int i = 0; i < Quantity; i++)
                     {
-                        tcpAbc.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
+                        TCPDiscreteInputs.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
                     }
                 }
             }
@@ -2560,15 +2560,15 @@ namespace RalriTor
                     }
 
 
-                    Span<byte> abc = RTUserver.GetDiscreteInputs(0); // id
+                    Span<byte> DiscreteInputs = RTUserver.GetDiscreteInputs(0); // id
 
-                    abc.Set(idx, slaveValue);
+                    DiscreteInputs.Set(idx, slaveValue);
                 }
                 else
                 {
-                    Span<byte> tcpAbc = TCPserver.GetDiscreteInputs(0); // id
+                    Span<byte> TCPDiscreteInputs = TCPserver.GetDiscreteInputs(0); // id
 
-                    tcpAbc.Set(idx, slaveValue);
+                    TCPDiscreteInputs.Set(idx, slaveValue);
                 }
             }
             catch (Exception er)
@@ -2597,10 +2597,10 @@ namespace RalriTor
                     int idx = Address;
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        Span<byte> abc = RTUserver.GetDiscreteInputs(0); // id
+                        Span<byte> DiscreteInputs = RTUserver.GetDiscreteInputs(0); // id
                                                                          //Read all bools from the Modbus data model
 
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = abc.Get(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = DiscreteInputs.Get(i).ToString() });
                         idx++;
                     }
                 }
@@ -2611,10 +2611,10 @@ namespace RalriTor
                     int idx = Address;
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        Span<byte> abc = TCPserver.GetDiscreteInputs(0); // id
+                        Span<byte> TCPDiscreteInputs = TCPserver.GetDiscreteInputs(0); // id
                                                                          //Read all bools from the Modbus data model
 
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = abc.Get(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = TCPDiscreteInputs.Get(i).ToString() });
                         idx++;
                     }
 
@@ -2648,12 +2648,12 @@ namespace RalriTor
                         RTUserver.Start(serial);
                     }
 
-                    Span<short> abc = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> InputRegisters = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
                     for (int i = 0; i < Quantity; i++)
                     {
                         // Same storage rules as the holding registers: wire order, 16 bits kept,
                         // intSlaveValue ends with the last value.
-                        abc.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
+                        InputRegisters.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
                         intSlaveValue = MultipleRegistersSlave[i];
                     }
 
@@ -2661,10 +2661,10 @@ namespace RalriTor
                 }
                 else
                 {
-                    Span<short> tcpAbc = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> TCPInputRegisters = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
                     for (int i = 0; i < Quantity; i++)
                     {
-                        tcpAbc.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
+                        TCPInputRegisters.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
                         intSlaveValue = MultipleRegistersSlave[i];
                     }
                 }
@@ -2687,15 +2687,15 @@ namespace RalriTor
                         RTUserver.Start(serial);
                     }
 
-                    Span<short> abc = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> InputRegisters = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
                     //Write single register
-                    abc.SetBigEndian(idx, (short)slaveValue);
+                    InputRegisters.SetBigEndian(idx, (short)slaveValue);
                 }
                 else
                 {
-                    Span<short> tcpAbc = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> TCPInputRegisters = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
 
-                    tcpAbc.SetBigEndian(idx, (short)slaveValue);
+                    TCPInputRegisters.SetBigEndian(idx, (short)slaveValue);
 
                 }
             }
@@ -2713,28 +2713,28 @@ namespace RalriTor
             {
                 if (ConType.Contains("Serial"))
                 {
-                    Span<short> HoldingRegisters = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> InputRegisters = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
 
                     DataRowViewMonitoring.Clear();
 
                     int idx = Address;
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = HoldingRegisters.GetBigEndian(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = InputRegisters.GetBigEndian(i).ToString() });
                         idx++;
                     }
 
                 }
                 else
                 {
-                    Span<short> TCPHoldingRegisters = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> TCPInputRegisters = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
 
                     DataRowViewMonitoring.Clear();
 
                     int idx = Address;
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = TCPHoldingRegisters.GetBigEndian(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = TCPInputRegisters.GetBigEndian(i).ToString() });
                         idx++;
                     }
 
