@@ -1332,8 +1332,7 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                     // Encoding.Default is UTF-8 on .NET 5, so this shows the codes of the
                     // characters, not the number. For example, 12 gives 31-32.
                     case "HEX-ASCII":
-                        byte[] tmpBytearray = Encoding.Default.GetBytes(Rval);
-                        Result =  BitConverter.ToString(tmpBytearray);
+                        Result =  BitConverter.ToString(Encoding.Default.GetBytes(Rval));
                         break;
                         case "Binary":
                         // This converts the characters, not the number, so 5 gives 00110101. ASCII

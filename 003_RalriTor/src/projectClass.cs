@@ -1838,21 +1838,18 @@ namespace RalriTor
                     case "Signed":
                         // Rval must be decimal text in -32768..32767. "40000" throws, and the
                         // catch returns an empty string.
-                        short val0 = Convert.ToInt16(Rval);
-                        result = (val0).ToString();
+                        result = Convert.ToInt16(Rval).ToString();
                         break;
                     case "Unsigned":
                         // The raw value is signed register text; its 16 bits are shown unsigned,
                         // so "-1" gives 65535 and "-25536" gives 40000.
-                        ushort val1 = (ushort)Convert.ToInt16(Rval);
-                        result = (val1).ToString();
+                        result = ((ushort)Convert.ToInt16(Rval)).ToString();
                     
                         break;
                     case "HEX-ASCII":
                         // Converts the characters of the text, not the number: on .NET 5
                         // Encoding.Default is UTF-8, so "12" gives "31-32".
-                        byte[] ConValue = Encoding.Default.GetBytes(Rval);
-                        result = BitConverter.ToString(ConValue);
+                        result = BitConverter.ToString(Encoding.Default.GetBytes(Rval));
                    
                         break;
                     case "Binary":
