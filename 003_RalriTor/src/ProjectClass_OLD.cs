@@ -1305,9 +1305,9 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                 byte[] ArraByte3 = new byte[8];
                 byte[] ArraByte4 = new byte[8];
 
-                long A;
-                float B;
-                double C;
+                long longValue;
+                float floatValue;
+                double doubleValue;
 
                 switch (Format)
                 {
@@ -1317,11 +1317,11 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                         break;
 
                     case "Unsigned":
-                        int D1 = int.Parse(Rval);
-                        if (D1 < 0)
+                        int registerValue = int.Parse(Rval);
+                        if (registerValue < 0)
                         {
-                            D1 = D1 + 65536;
-                            Result = D1.ToString();
+                            registerValue = registerValue + 65536;
+                            Result = registerValue.ToString();
                         }
                         else
                         {
@@ -1344,10 +1344,10 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                     // values outside the Int32 range wrap. For example, 4294967297 gives 1.
                     case "Long AB CD":
 
-                        A = Int64.Parse(Rval);
+                        longValue = Int64.Parse(Rval);
                         // BitConverter returns the least significant byte first on a little-endian
                         // machine, so 1 gives 01 00 00 00 00 00 00 00.
-                        ArraByte1 = BitConverter.GetBytes(A);
+                        ArraByte1 = BitConverter.GetBytes(longValue);
                         ArraByte2[0] = ArraByte1[0];
                         ArraByte2[1] = ArraByte1[1];
                         ArraByte2[2] = ArraByte1[2];
@@ -1359,8 +1359,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Long CD AB":
 
-                        A = Int64.Parse(Rval);
-                        ArraByte1 = BitConverter.GetBytes(A);
+                        longValue = Int64.Parse(Rval);
+                        ArraByte1 = BitConverter.GetBytes(longValue);
                         // Swaps the two 16-bit halves. 1 becomes bytes 00 00 01 00, which reads
                         // back as 65536.
                         ArraByte2[0] = ArraByte1[2];
@@ -1374,8 +1374,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Long BA DC":
 
-                        A = Int64.Parse(Rval);
-                        ArraByte1 = BitConverter.GetBytes(A);
+                        longValue = Int64.Parse(Rval);
+                        ArraByte1 = BitConverter.GetBytes(longValue);
                         // Swaps the bytes inside each 16-bit half. 1 becomes 00 01 00 00, which
                         // reads back as 256.
                         ArraByte2[0] = ArraByte1[1];
@@ -1389,8 +1389,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Long DC BA":
 
-                        A = Int64.Parse(Rval);
-                        ArraByte1 = BitConverter.GetBytes(A);
+                        longValue = Int64.Parse(Rval);
+                        ArraByte1 = BitConverter.GetBytes(longValue);
                         // Reverses all four bytes. 1 becomes 00 00 00 01, which reads back as
                         // 16777216.
                         ArraByte2[0] = ArraByte1[3];
@@ -1407,8 +1407,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                         // Convert.ToSingle and the later ToString both use the current culture, so
                         // the decimal separator follows the system settings. 1.0 is 00 00 80 3F in
                         // BitConverter order.
-                        B = Convert.ToSingle(Rval);
-                        ArraByte1 = BitConverter.GetBytes(B);
+                        floatValue = Convert.ToSingle(Rval);
+                        ArraByte1 = BitConverter.GetBytes(floatValue);
                         ArraByte2[0] = ArraByte1[0];
                         ArraByte2[1] = ArraByte1[1];
                         ArraByte2[2] = ArraByte1[2];
@@ -1420,8 +1420,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Float CD AB":
 
-                        B = Convert.ToSingle(Rval);
-                        ArraByte1 = BitConverter.GetBytes(B);
+                        floatValue = Convert.ToSingle(Rval);
+                        ArraByte1 = BitConverter.GetBytes(floatValue);
                         // Half swap: 1.0 turns into 80 3F 00 00, which reads back as a very small
                         // denormal value.
                         ArraByte2[0] = ArraByte1[2];
@@ -1435,8 +1435,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Float BA DC":
 
-                        B = Convert.ToSingle(Rval);
-                        ArraByte1 = BitConverter.GetBytes(B);
+                        floatValue = Convert.ToSingle(Rval);
+                        ArraByte1 = BitConverter.GetBytes(floatValue);
                         ArraByte2[0] = ArraByte1[1];
                         ArraByte2[1] = ArraByte1[0];
                         ArraByte2[2] = ArraByte1[3];
@@ -1448,8 +1448,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Float DC BA":
 
-                        B = Convert.ToSingle(Rval);
-                        ArraByte1 = BitConverter.GetBytes(B);
+                        floatValue = Convert.ToSingle(Rval);
+                        ArraByte1 = BitConverter.GetBytes(floatValue);
                         ArraByte2[0] = ArraByte1[3];
                         ArraByte2[1] = ArraByte1[2];
                         ArraByte2[2] = ArraByte1[1];
@@ -1466,8 +1466,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                         // Parsed and converted back unchanged, so the result differs from Rval
                         // only in number formatting; 1.50 comes back as 1.5. Parsing follows the
                         // current culture.
-                        C = Convert.ToDouble(Rval);
-                        ArraByte3 = BitConverter.GetBytes(C);
+                        doubleValue = Convert.ToDouble(Rval);
+                        ArraByte3 = BitConverter.GetBytes(doubleValue);
                         ArraByte3[0] = ArraByte3[0];
                         ArraByte3[1] = ArraByte3[1];
                         ArraByte3[2] = ArraByte3[2];
@@ -1483,8 +1483,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Double GH EF CD AB":
 
-                        C = Convert.ToDouble(Rval);
-                        ArraByte3 = BitConverter.GetBytes(C);
+                        doubleValue = Convert.ToDouble(Rval);
+                        ArraByte3 = BitConverter.GetBytes(doubleValue);
                         // Reverses the order of the four 16-bit words while keeping the two bytes
                         // inside each word in place.
                         ArraByte4[0] = ArraByte3[6];
@@ -1502,8 +1502,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Double BA DC FE HG":
 
-                        C = Convert.ToDouble(Rval);
-                        ArraByte3 = BitConverter.GetBytes(C);
+                        doubleValue = Convert.ToDouble(Rval);
+                        ArraByte3 = BitConverter.GetBytes(doubleValue);
                         // Swaps the two bytes inside each 16-bit word while keeping the word
                         // order.
                         ArraByte4[0] = ArraByte3[1];
@@ -1521,8 +1521,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Double HG FE DC BA":
 
-                        C = Convert.ToDouble(Rval);
-                        ArraByte3 = BitConverter.GetBytes(C);
+                        doubleValue = Convert.ToDouble(Rval);
+                        ArraByte3 = BitConverter.GetBytes(doubleValue);
                         // Reverses all eight bytes.
                         ArraByte4[0] = ArraByte3[7];
                         ArraByte4[1] = ArraByte3[6];
