@@ -200,8 +200,7 @@ namespace RalriTor
             try
             {
                 // Any failure, including no entry assembly, is logged and gives an empty string.
-                Version tempVersion = Assembly.GetEntryAssembly().GetName().Version;
-                result = tempVersion.ToString();
+                result = Assembly.GetEntryAssembly().GetName().Version.ToString();
             }
             catch (Exception er)
             {
