@@ -110,7 +110,7 @@ namespace RalriTor
                     TCPSettings.AppendChild(InternetProtocolVersion);
                     XmlText typeText = XMLDoc.CreateTextNode("ModBus TCP/IP");
                     XmlText ConnectionTypeText = XMLDoc.CreateTextNode("Master");
-                    XmlText RTUText = XMLDoc.CreateTextNode("RTU");
+                    XmlText RTUSettingsText = XMLDoc.CreateTextNode("RTU");
                     XmlText ResponseTimeoutText = XMLDoc.CreateTextNode("1000");
                     XmlText DelayBetweenPollsText = XMLDoc.CreateTextNode("20");
                     XmlText IPAddressOrNodeNameText = XMLDoc.CreateTextNode("127.0.0.1");
@@ -121,7 +121,7 @@ namespace RalriTor
 
                     Type.AppendChild(typeText);
                     ConnectionType.AppendChild(ConnectionTypeText);
-                    RTUSettings.AppendChild(RTUText);
+                    RTUSettings.AppendChild(RTUSettingsText);
                     ResponseTimeout.AppendChild(ResponseTimeoutText);
                     DelayBetweenPolls.AppendChild(DelayBetweenPollsText);
                     IPAddressOrNodeName.AppendChild(IPAddressOrNodeNameText);
@@ -221,7 +221,7 @@ namespace RalriTor
                     XmlText AddressInCellText = XMLDoc.CreateTextNode("False");
                     XmlText EnronDanielModeText = XMLDoc.CreateTextNode("False");
 
-                    XmlText RTUText2 = XMLDoc.CreateTextNode("");
+                    XmlText RTUText = XMLDoc.CreateTextNode("");
                     XmlText ASCIIText = XMLDoc.CreateTextNode("");
 
                     SlaveID.AppendChild(SlaveIDText);
@@ -237,7 +237,7 @@ namespace RalriTor
                     PLCAddress.AppendChild(PLCAddressText);
                     AddressInCell.AppendChild(AddressInCellText);
                     EnronDanielMode.AppendChild(EnronDanielModeText);
-                    RTU.AppendChild(RTUText2);
+                    RTU.AppendChild(RTUText);
                     ASCII.AppendChild(ASCIIText);
 
                     //ModBusSlaveCycle
