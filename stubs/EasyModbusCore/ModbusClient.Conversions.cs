@@ -1,5 +1,5 @@
 // Stands in for the EasyModbusCore package (not served here), written for this project:
-// only the register conversions that projectClass.cs and PMMTConverter.cs call.
+// only the register conversions that ProjectClass.cs and PMMTConverter.cs call.
 using System;
 
 namespace EasyModbusCore

@@ -109,7 +109,7 @@ namespace EasyModbusCore
 
         /// <summary>
         /// Writes the coils from startingAddress on. The FluentModbus stand-in has no function 15
-        /// on its client, so, as projectClass.cs does for code "15", this is one function 05
+        /// on its client, so, as ProjectClass.cs does for code "15", this is one function 05
         /// write per coil; the coils before a failing write stay written.
         /// </summary>
         public void WriteMultipleCoils(int startingAddress, bool[] values)
