@@ -34,7 +34,7 @@ namespace RalriTor
         public string RootDirectoryforData = Directory.GetCurrentDirectory() + "\\";
         //Root directory for data
         
-          public Thread thread, thread2;
+          public Thread sendThread, receiveThread;
         public string RunSR = "true";
 
         // connectionSettings Tag------------//

@@ -27,8 +27,8 @@ namespace RalriTor
         /// These hold only the most recently started text-update threads, since every frame starts
         /// a new one.
         /// </summary>
-        public Thread thread;
-        public Thread thread2;
+        public Thread sendThread;
+        public Thread receiveThread;
 
         public string ReadAssemblyInfo()
         {
@@ -909,8 +909,8 @@ namespace RalriTor
                     sendData = "Tx-> " + BitConverter.ToString(modbusClient.sendData).Replace("-", " ") + Environment.NewLine;                
                     // txData is assigned on a separate thread, so it can still hold the previous
                     // frame when read right after this handler returns.
-                    thread = new Thread(updateSendTextBox);
-                    thread.Start();
+                    sendThread = new Thread(updateSendTextBox);
+                    sendThread.Start();
             }
             catch (Exception ex)
             {
@@ -935,8 +935,8 @@ namespace RalriTor
                 {
                     receiveData = "Rx<- " + BitConverter.ToString(rx).Replace("-", " ") + Environment.NewLine;                  
                 }
-                thread2 = new Thread(updateReceiveTextBox);
-                thread2.Start();
+                receiveThread = new Thread(updateReceiveTextBox);
+                receiveThread.Start();
 
             }
             catch (Exception ex)
