@@ -27,8 +27,8 @@ namespace RalriTor
         /// These hold only the most recently started text-update threads, since every frame starts
         /// a new one.
         /// </summary>
-        public Thread thread;
-        public Thread thread2;
+        public Thread sendThread;
+        public Thread receiveThread;
 
         public string ReadAssemblyInfo()
         {
@@ -110,7 +110,7 @@ namespace RalriTor
                     TCPSettings.AppendChild(InternetProtocolVersion);
                     XmlText typeText = XMLDoc.CreateTextNode("ModBus TCP/IP");
                     XmlText ConnectionTypeText = XMLDoc.CreateTextNode("Master");
-                    XmlText RTUText = XMLDoc.CreateTextNode("RTU");
+                    XmlText RTUSettingsText = XMLDoc.CreateTextNode("RTU");
                     XmlText ResponseTimeoutText = XMLDoc.CreateTextNode("1000");
                     XmlText DelayBetweenPollsText = XMLDoc.CreateTextNode("20");
                     XmlText IPAddressOrNodeNameText = XMLDoc.CreateTextNode("127.0.0.1");
@@ -121,7 +121,7 @@ namespace RalriTor
 
                     Type.AppendChild(typeText);
                     ConnectionType.AppendChild(ConnectionTypeText);
-                    RTUSettings.AppendChild(RTUText);
+                    RTUSettings.AppendChild(RTUSettingsText);
                     ResponseTimeout.AppendChild(ResponseTimeoutText);
                     DelayBetweenPolls.AppendChild(DelayBetweenPollsText);
                     IPAddressOrNodeName.AppendChild(IPAddressOrNodeNameText);
@@ -221,7 +221,7 @@ namespace RalriTor
                     XmlText AddressInCellText = XMLDoc.CreateTextNode("False");
                     XmlText EnronDanielModeText = XMLDoc.CreateTextNode("False");
 
-                    XmlText RTUText2 = XMLDoc.CreateTextNode("");
+                    XmlText RTUText = XMLDoc.CreateTextNode("");
                     XmlText ASCIIText = XMLDoc.CreateTextNode("");
 
                     SlaveID.AppendChild(SlaveIDText);
@@ -237,7 +237,7 @@ namespace RalriTor
                     PLCAddress.AppendChild(PLCAddressText);
                     AddressInCell.AppendChild(AddressInCellText);
                     EnronDanielMode.AppendChild(EnronDanielModeText);
-                    RTU.AppendChild(RTUText2);
+                    RTU.AppendChild(RTUText);
                     ASCII.AppendChild(ASCIIText);
 
                     //ModBusSlaveCycle
@@ -909,8 +909,8 @@ namespace RalriTor
                     sendData = "Tx-> " + BitConverter.ToString(modbusClient.sendData).Replace("-", " ") + Environment.NewLine;                
                     // txData is assigned on a separate thread, so it can still hold the previous
                     // frame when read right after this handler returns.
-                    thread = new Thread(updateSendTextBox);
-                    thread.Start();
+                    sendThread = new Thread(updateSendTextBox);
+                    sendThread.Start();
             }
             catch (Exception ex)
             {
@@ -935,8 +935,8 @@ namespace RalriTor
                 {
                     receiveData = "Rx<- " + BitConverter.ToString(rx).Replace("-", " ") + Environment.NewLine;                  
                 }
-                thread2 = new Thread(updateReceiveTextBox);
-                thread2.Start();
+                receiveThread = new Thread(updateReceiveTextBox);
+                receiveThread.Start();
 
             }
             catch (Exception ex)
@@ -1305,9 +1305,9 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                 byte[] ArraByte3 = new byte[8];
                 byte[] ArraByte4 = new byte[8];
 
-                long A;
-                float B;
-                double C;
+                long longValue;
+                float floatValue;
+                double doubleValue;
 
                 switch (Format)
                 {
@@ -1317,11 +1317,11 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                         break;
 
                     case "Unsigned":
-                        int D1 = int.Parse(Rval);
-                        if (D1 < 0)
+                        int registerValue = int.Parse(Rval);
+                        if (registerValue < 0)
                         {
-                            D1 = D1 + 65536;
-                            Result = D1.ToString();
+                            registerValue = registerValue + 65536;
+                            Result = registerValue.ToString();
                         }
                         else
                         {
@@ -1332,8 +1332,7 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                     // Encoding.Default is UTF-8 on .NET 5, so this shows the codes of the
                     // characters, not the number. For example, 12 gives 31-32.
                     case "HEX-ASCII":
-                        byte[] tmpBytearray = Encoding.Default.GetBytes(Rval);
-                        Result =  BitConverter.ToString(tmpBytearray);
+                        Result =  BitConverter.ToString(Encoding.Default.GetBytes(Rval));
                         break;
                         case "Binary":
                         // This converts the characters, not the number, so 5 gives 00110101. ASCII
@@ -1345,10 +1344,10 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                     // values outside the Int32 range wrap. For example, 4294967297 gives 1.
                     case "Long AB CD":
 
-                        A = Int64.Parse(Rval);
+                        longValue = Int64.Parse(Rval);
                         // BitConverter returns the least significant byte first on a little-endian
                         // machine, so 1 gives 01 00 00 00 00 00 00 00.
-                        ArraByte1 = BitConverter.GetBytes(A);
+                        ArraByte1 = BitConverter.GetBytes(longValue);
                         ArraByte2[0] = ArraByte1[0];
                         ArraByte2[1] = ArraByte1[1];
                         ArraByte2[2] = ArraByte1[2];
@@ -1360,8 +1359,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Long CD AB":
 
-                        A = Int64.Parse(Rval);
-                        ArraByte1 = BitConverter.GetBytes(A);
+                        longValue = Int64.Parse(Rval);
+                        ArraByte1 = BitConverter.GetBytes(longValue);
                         // Swaps the two 16-bit halves. 1 becomes bytes 00 00 01 00, which reads
                         // back as 65536.
                         ArraByte2[0] = ArraByte1[2];
@@ -1375,8 +1374,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Long BA DC":
 
-                        A = Int64.Parse(Rval);
-                        ArraByte1 = BitConverter.GetBytes(A);
+                        longValue = Int64.Parse(Rval);
+                        ArraByte1 = BitConverter.GetBytes(longValue);
                         // Swaps the bytes inside each 16-bit half. 1 becomes 00 01 00 00, which
                         // reads back as 256.
                         ArraByte2[0] = ArraByte1[1];
@@ -1390,8 +1389,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Long DC BA":
 
-                        A = Int64.Parse(Rval);
-                        ArraByte1 = BitConverter.GetBytes(A);
+                        longValue = Int64.Parse(Rval);
+                        ArraByte1 = BitConverter.GetBytes(longValue);
                         // Reverses all four bytes. 1 becomes 00 00 00 01, which reads back as
                         // 16777216.
                         ArraByte2[0] = ArraByte1[3];
@@ -1408,8 +1407,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                         // Convert.ToSingle and the later ToString both use the current culture, so
                         // the decimal separator follows the system settings. 1.0 is 00 00 80 3F in
                         // BitConverter order.
-                        B = Convert.ToSingle(Rval);
-                        ArraByte1 = BitConverter.GetBytes(B);
+                        floatValue = Convert.ToSingle(Rval);
+                        ArraByte1 = BitConverter.GetBytes(floatValue);
                         ArraByte2[0] = ArraByte1[0];
                         ArraByte2[1] = ArraByte1[1];
                         ArraByte2[2] = ArraByte1[2];
@@ -1421,8 +1420,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Float CD AB":
 
-                        B = Convert.ToSingle(Rval);
-                        ArraByte1 = BitConverter.GetBytes(B);
+                        floatValue = Convert.ToSingle(Rval);
+                        ArraByte1 = BitConverter.GetBytes(floatValue);
                         // Half swap: 1.0 turns into 80 3F 00 00, which reads back as a very small
                         // denormal value.
                         ArraByte2[0] = ArraByte1[2];
@@ -1436,8 +1435,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Float BA DC":
 
-                        B = Convert.ToSingle(Rval);
-                        ArraByte1 = BitConverter.GetBytes(B);
+                        floatValue = Convert.ToSingle(Rval);
+                        ArraByte1 = BitConverter.GetBytes(floatValue);
                         ArraByte2[0] = ArraByte1[1];
                         ArraByte2[1] = ArraByte1[0];
                         ArraByte2[2] = ArraByte1[3];
@@ -1449,8 +1448,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Float DC BA":
 
-                        B = Convert.ToSingle(Rval);
-                        ArraByte1 = BitConverter.GetBytes(B);
+                        floatValue = Convert.ToSingle(Rval);
+                        ArraByte1 = BitConverter.GetBytes(floatValue);
                         ArraByte2[0] = ArraByte1[3];
                         ArraByte2[1] = ArraByte1[2];
                         ArraByte2[2] = ArraByte1[1];
@@ -1467,8 +1466,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
                         // Parsed and converted back unchanged, so the result differs from Rval
                         // only in number formatting; 1.50 comes back as 1.5. Parsing follows the
                         // current culture.
-                        C = Convert.ToDouble(Rval);
-                        ArraByte3 = BitConverter.GetBytes(C);
+                        doubleValue = Convert.ToDouble(Rval);
+                        ArraByte3 = BitConverter.GetBytes(doubleValue);
                         ArraByte3[0] = ArraByte3[0];
                         ArraByte3[1] = ArraByte3[1];
                         ArraByte3[2] = ArraByte3[2];
@@ -1484,8 +1483,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Double GH EF CD AB":
 
-                        C = Convert.ToDouble(Rval);
-                        ArraByte3 = BitConverter.GetBytes(C);
+                        doubleValue = Convert.ToDouble(Rval);
+                        ArraByte3 = BitConverter.GetBytes(doubleValue);
                         // Reverses the order of the four 16-bit words while keeping the two bytes
                         // inside each word in place.
                         ArraByte4[0] = ArraByte3[6];
@@ -1503,8 +1502,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Double BA DC FE HG":
 
-                        C = Convert.ToDouble(Rval);
-                        ArraByte3 = BitConverter.GetBytes(C);
+                        doubleValue = Convert.ToDouble(Rval);
+                        ArraByte3 = BitConverter.GetBytes(doubleValue);
                         // Swaps the two bytes inside each 16-bit word while keeping the word
                         // order.
                         ArraByte4[0] = ArraByte3[1];
@@ -1522,8 +1521,8 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
 
                     case "Double HG FE DC BA":
 
-                        C = Convert.ToDouble(Rval);
-                        ArraByte3 = BitConverter.GetBytes(C);
+                        doubleValue = Convert.ToDouble(Rval);
+                        ArraByte3 = BitConverter.GetBytes(doubleValue);
                         // Reverses all eight bytes.
                         ArraByte4[0] = ArraByte3[7];
                         ArraByte4[1] = ArraByte3[6];

@@ -34,7 +34,7 @@ namespace RalriTor
         public string RootDirectoryforData = Directory.GetCurrentDirectory() + "\\";
         //Root directory for data
         
-          public Thread thread, thread2;
+          public Thread sendThread, receiveThread;
         public string RunSR = "true";
 
         // connectionSettings Tag------------//
@@ -200,8 +200,7 @@ namespace RalriTor
             try
             {
                 // Any failure, including no entry assembly, is logged and gives an empty string.
-                Version tempVersion = Assembly.GetEntryAssembly().GetName().Version;
-                result = tempVersion.ToString();
+                result = Assembly.GetEntryAssembly().GetName().Version.ToString();
             }
             catch (Exception er)
             {
@@ -329,7 +328,7 @@ namespace RalriTor
                     XmlElement ScanRate = Doc.CreateElement(string.Empty, "ScanRate", string.Empty);
                     XmlElement DisablePollingSettings = Doc.CreateElement(string.Empty, "Disable", string.Empty);
                     XmlElement Monitor = Doc.CreateElement(string.Empty, "View", string.Empty);
-                    XmlElement Response = Doc.CreateElement(string.Empty, "Request", string.Empty);
+                    XmlElement Request = Doc.CreateElement(string.Empty, "Request", string.Empty);
                     ReadWriteCycle.AppendChild(SlaveID);
                     ReadWriteCycle.AppendChild(Function);
                     ReadWriteCycle.AppendChild(Mode2);
@@ -338,7 +337,7 @@ namespace RalriTor
                     ReadWriteCycle.AppendChild(ScanRate);
                     ReadWriteCycle.AppendChild(DisablePollingSettings);
                     ReadWriteCycle.AppendChild(Monitor);
-                    ReadWriteCycle.AppendChild(Response);
+                    ReadWriteCycle.AppendChild(Request);
 
                     XmlElement ReadWriteDisabled = Doc.CreateElement(string.Empty, "ReadWriteDisabled", string.Empty);
                     XmlElement DisableOnError = Doc.CreateElement(string.Empty, "DisableOnError", string.Empty);
@@ -358,8 +357,8 @@ namespace RalriTor
 
                     XmlElement RTU = Doc.CreateElement(string.Empty, "RTU", string.Empty);
                     XmlElement ASCII = Doc.CreateElement(string.Empty, "ASCII", string.Empty);
-                    Response.AppendChild(RTU);
-                    Response.AppendChild(ASCII);
+                    Request.AppendChild(RTU);
+                    Request.AppendChild(ASCII);
 
 
 
@@ -471,10 +470,10 @@ namespace RalriTor
 
                 if (xmlnode != null)
                 {
-                    XmlNode toERASE = doc.SelectSingleNode(NodeSelect);
+                    XmlNode currNode = doc.SelectSingleNode(NodeSelect);
                     // NodeData is parsed as markup. Text holding '<' or '&' must be escaped,
                     // otherwise the assignment throws and the file is not saved.
-                    toERASE.InnerXml = NodeData;
+                    currNode.InnerXml = NodeData;
                 }
 
                 doc.Save(XMLFilePath);
@@ -512,9 +511,9 @@ namespace RalriTor
                 xmlnode = root.SelectSingleNode(NodeName);
                 if (xmlnode != null)
                 {
-                    XmlNode toERASE = doc.SelectSingleNode(NodeName);
+                    XmlNode currNode = doc.SelectSingleNode(NodeName);
 
-                    result = toERASE.InnerXml;
+                    result = currNode.InnerXml;
                 }
                 else
                 {
@@ -548,9 +547,9 @@ namespace RalriTor
                 xmlnode = root.SelectSingleNode(NodeName);
                 if (xmlnode != null)
                 {
-                    XmlNode toERASE = doc.SelectSingleNode(NodeName);
+                    XmlNode currNode = doc.SelectSingleNode(NodeName);
 
-                    result = toERASE.InnerXml;
+                    result = currNode.InnerXml;
                 }
                 else
                 {
@@ -894,14 +893,13 @@ namespace RalriTor
                             {
                                 case "01":
                                     {
-                                        Span<byte> rBool = RTUclient.ReadCoils((int)SlaveID, Address, Quantity);
+                                        Span<byte> rBool = RTUclient.ReadCoils(SlaveID, Address, Quantity);
                                         byte[] rByte = rBool.ToArray();
                                         List<string> binaryList = new List<string>();
 
                                         for (int idx = 0; idx < rByte.Length; idx++)
                                         {
-                                            var item0 = rByte[idx];
-                                            var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                            var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
                                             // Convert.ToString puts the most significant bit
                                             // first, so walking the string backwards emits bit 0
@@ -909,9 +907,9 @@ namespace RalriTor
                                             // bit 0. Example: byte 0x05 gives "00000101", read
                                             // back as 1,0,1,0,0,0,0,0, so the coils at Address and
                                             // Address+2 are on.
-                                            for (int i = data0.Length - 1; i >= 0; i--)
+                                            for (int i = bits.Length - 1; i >= 0; i--)
                                             {
-                                                binaryList.Add(data0[i].ToString());
+                                                binaryList.Add(bits[i].ToString());
                                             }
                                         }
 
@@ -922,7 +920,7 @@ namespace RalriTor
                                         // 16 bits, and only the first 10 are kept.
                                         for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                         {
-                                            if (convertedBool[b].ToString() == "0")
+                                            if (convertedBool[b] == "0")
                                             {
                                                 boolRawValues[b] = false;
                                             }
@@ -938,26 +936,25 @@ namespace RalriTor
 
                                 case "02":
                                     {
-                                        Span<byte> rBool = RTUclient.ReadDiscreteInputs((int)SlaveID, Address, Quantity);
+                                        Span<byte> rBool = RTUclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                         byte[] rByte = rBool.ToArray();
-                                        List<string> binaryList2 = new List<string>();
+                                        List<string> binaryList = new List<string>();
 
                                         for (int idx = 0; idx < rByte.Length; idx++)
                                         {
-                                            var item0 = rByte[idx];
-                                            var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                            var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                            for (int i = data0.Length - 1; i >= 0; i--)
+                                            for (int i = bits.Length - 1; i >= 0; i--)
                                             {
-                                                binaryList2.Add(data0[i].ToString());
+                                                binaryList.Add(bits[i].ToString());
                                             }
                                         }
 
-                                        var convertedBool = binaryList2.ToArray();
+                                        var convertedBool = binaryList.ToArray();
 
                                         for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                         {
-                                            if (convertedBool[b].ToString() == "0")
+                                            if (convertedBool[b] == "0")
                                             {
                                                 boolRawValues[b] = false;
                                             }
@@ -982,13 +979,13 @@ namespace RalriTor
                                         // Each register is a signed 16-bit value widened into int,
                                         // so a raw 0xFFFF is stored as -1 and the range is
                                         // -32768..32767.
-                                        short[] rByte = rInt.ToArray();
+                                        short[] registers = rInt.ToArray();
                                         // Copies exactly Quantity values. A reply with fewer
                                         // registers throws here, and the cycle ends through the
                                         // catch with the remaining entries left at zero.
                                         for (int i = 0; i < Quantity; i++)
                                         {
-                                            intRawValues[i] = rByte[i];
+                                            intRawValues[i] = registers[i];
                                         }
                                         result = "";
 
@@ -999,11 +996,11 @@ namespace RalriTor
                                     {
                                         Span<short> rInt = RTUclient.ReadInputRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                        short[] rByte = rInt.ToArray();
+                                        short[] registers = rInt.ToArray();
 
                                         for (int i = 0; i < Quantity; i++)
                                         {
-                                            intRawValues[i] = rByte[i];
+                                            intRawValues[i] = registers[i];
                                         }
                                         result = "";
 
@@ -1025,18 +1022,17 @@ namespace RalriTor
                                     {
                                         case "01":
                                             {
-                                                Span<byte> rBool = RTUclient.ReadCoils((int)SlaveID, Address, Quantity);
+                                                Span<byte> rBool = RTUclient.ReadCoils(SlaveID, Address, Quantity);
                                                 byte[] rByte = rBool.ToArray();
                                                 List<string> binaryList = new List<string>();
 
                                                 for (int idx = 0; idx < rByte.Length; idx++)
                                                 {
-                                                    var item0 = rByte[idx];
-                                                    var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                                    var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                                    for (int i = data0.Length - 1; i >= 0; i--)
+                                                    for (int i = bits.Length - 1; i >= 0; i--)
                                                     {
-                                                        binaryList.Add(data0[i].ToString());
+                                                        binaryList.Add(bits[i].ToString());
                                                     }
                                                 }
 
@@ -1044,7 +1040,7 @@ namespace RalriTor
 
                                                 for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                                 {
-                                                    if (convertedBool[b].ToString() == "0")
+                                                    if (convertedBool[b] == "0")
                                                     {
                                                         boolRawValues[b] = false;
                                                     }
@@ -1060,26 +1056,25 @@ namespace RalriTor
 
                                         case "02":
                                             {
-                                                Span<byte> rBool = RTUclient.ReadDiscreteInputs((int)SlaveID, Address, Quantity);
+                                                Span<byte> rBool = RTUclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                                 byte[] rByte = rBool.ToArray();
-                                                List<string> binaryList2 = new List<string>();
+                                                List<string> binaryList = new List<string>();
 
                                                 for (int idx = 0; idx < rByte.Length; idx++)
                                                 {
-                                                    var item0 = rByte[idx];
-                                                    var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                                    var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                                    for (int i = data0.Length - 1; i >= 0; i--)
+                                                    for (int i = bits.Length - 1; i >= 0; i--)
                                                     {
-                                                        binaryList2.Add(data0[i].ToString());
+                                                        binaryList.Add(bits[i].ToString());
                                                     }
                                                 }
 
-                                                var convertedBool = binaryList2.ToArray();
+                                                var convertedBool = binaryList.ToArray();
 
                                                 for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                                 {
-                                                    if (convertedBool[b].ToString() == "0")
+                                                    if (convertedBool[b] == "0")
                                                     {
                                                         boolRawValues[b] = false;
                                                     }
@@ -1097,10 +1092,10 @@ namespace RalriTor
                                             {
                                                 Span<short> rInt = RTUclient.ReadHoldingRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                                short[] rByte = rInt.ToArray();
+                                                short[] registers = rInt.ToArray();
                                                 for (int i = 0; i < Quantity; i++)
                                                 {
-                                                    intRawValues[i] = rByte[i];
+                                                    intRawValues[i] = registers[i];
                                                 }
                                                 result = "";
 
@@ -1111,11 +1106,11 @@ namespace RalriTor
                                             {
                                                 Span<short> rInt = RTUclient.ReadInputRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                                short[] rByte = rInt.ToArray();
+                                                short[] registers = rInt.ToArray();
 
                                                 for (int i = 0; i < Quantity; i++)
                                                 {
-                                                    intRawValues[i] = rByte[i];
+                                                    intRawValues[i] = registers[i];
                                                 }
                                                 result = "";
 
@@ -1158,18 +1153,17 @@ namespace RalriTor
                                 {
                                     // Same bit unpacking as the serial branch: the first coil
                                     // comes from bit 0 of the first byte.
-                                    Span<byte> rBool = TCPclient.ReadCoils((int)SlaveID, Address, Quantity);
+                                    Span<byte> rBool = TCPclient.ReadCoils(SlaveID, Address, Quantity);
                                     byte[] rByte = rBool.ToArray();
                                     List<string> binaryList = new List<string>();
 
                                     for (int idx = 0; idx < rByte.Length; idx++)
                                     {
-                                        var item0 = rByte[idx];
-                                        var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                        var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                        for (int i = data0.Length - 1; i >= 0; i--)
+                                        for (int i = bits.Length - 1; i >= 0; i--)
                                         {
-                                            binaryList.Add(data0[i].ToString());
+                                            binaryList.Add(bits[i].ToString());
                                         }
                                     }
 
@@ -1177,7 +1171,7 @@ namespace RalriTor
 
                                     for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                     {
-                                        if (convertedBool[b].ToString() == "0")
+                                        if (convertedBool[b] == "0")
                                         {
                                             boolRawValues[b] = false;
                                         }
@@ -1193,26 +1187,25 @@ namespace RalriTor
 
                             case "02":
                                 {
-                                    Span<byte> rBool = TCPclient.ReadDiscreteInputs((int)SlaveID, Address, Quantity);
+                                    Span<byte> rBool = TCPclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                     byte[] rByte = rBool.ToArray();
-                                    List<string> binaryList2 = new List<string>();
+                                    List<string> binaryList = new List<string>();
 
                                     for (int idx = 0; idx < rByte.Length; idx++)
                                     {
-                                        var item0 = rByte[idx];
-                                        var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                        var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                        for (int i = data0.Length - 1; i >= 0; i--)
+                                        for (int i = bits.Length - 1; i >= 0; i--)
                                         {
-                                            binaryList2.Add(data0[i].ToString());
+                                            binaryList.Add(bits[i].ToString());
                                         }
                                     }
 
-                                    var convertedBool = binaryList2.ToArray();
+                                    var convertedBool = binaryList.ToArray();
 
                                     for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                     {
-                                        if (convertedBool[b].ToString() == "0")
+                                        if (convertedBool[b] == "0")
                                         {
                                             boolRawValues[b] = false;
                                         }
@@ -1231,10 +1224,10 @@ namespace RalriTor
                                     // Same signed widening into int as the serial branch.
                                     Span<short> rInt = TCPclient.ReadHoldingRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                    short[] rByte = rInt.ToArray();
+                                    short[] registers = rInt.ToArray();
                                     for (int i = 0; i < Quantity; i++)
                                     {
-                                        intRawValues[i] = rByte[i];
+                                        intRawValues[i] = registers[i];
                                     }
                                     result = "";
 
@@ -1245,11 +1238,11 @@ namespace RalriTor
                                 {
                                     Span<short> rInt = TCPclient.ReadInputRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                    short[] rByte = rInt.ToArray();
+                                    short[] registers = rInt.ToArray();
 
                                     for (int i = 0; i < Quantity; i++)
                                     {
-                                        intRawValues[i] = rByte[i];
+                                        intRawValues[i] = registers[i];
                                     }
                                     result = "";
 
@@ -1270,18 +1263,17 @@ namespace RalriTor
                                 {
                                     case "01":
                                         {
-                                            Span<byte> rBool = TCPclient.ReadCoils((int)SlaveID, Address, Quantity);
+                                            Span<byte> rBool = TCPclient.ReadCoils(SlaveID, Address, Quantity);
                                             byte[] rByte = rBool.ToArray();
                                             List<string> binaryList = new List<string>();
 
                                             for (int idx = 0; idx < rByte.Length; idx++)
                                             {
-                                                var item0 = rByte[idx];
-                                                var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                                var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                                for (int i = data0.Length - 1; i >= 0; i--)
+                                                for (int i = bits.Length - 1; i >= 0; i--)
                                                 {
-                                                    binaryList.Add(data0[i].ToString());
+                                                    binaryList.Add(bits[i].ToString());
                                                 }
                                             }
 
@@ -1289,7 +1281,7 @@ namespace RalriTor
 
                                             for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                             {
-                                                if (convertedBool[b].ToString() == "0")
+                                                if (convertedBool[b] == "0")
                                                 {
                                                     boolRawValues[b] = false;
                                                 }
@@ -1305,26 +1297,25 @@ namespace RalriTor
 
                                     case "02":
                                         {
-                                            Span<byte> rBool = TCPclient.ReadDiscreteInputs((int)SlaveID, Address, Quantity);
+                                            Span<byte> rBool = TCPclient.ReadDiscreteInputs(SlaveID, Address, Quantity);
                                             byte[] rByte = rBool.ToArray();
-                                            List<string> binaryList2 = new List<string>();
+                                            List<string> binaryList = new List<string>();
 
                                             for (int idx = 0; idx < rByte.Length; idx++)
                                             {
-                                                var item0 = rByte[idx];
-                                                var data0 = Convert.ToString(item0, 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
+                                                var bits = Convert.ToString(rByte[idx], 2).PadLeft(8, '0'); // Convert a byte value to a binary string.
 
-                                                for (int i = data0.Length - 1; i >= 0; i--)
+                                                for (int i = bits.Length - 1; i >= 0; i--)
                                                 {
-                                                    binaryList2.Add(data0[i].ToString());
+                                                    binaryList.Add(bits[i].ToString());
                                                 }
                                             }
 
-                                            var convertedBool = binaryList2.ToArray();
+                                            var convertedBool = binaryList.ToArray();
 
                                             for (int b = 0; b < convertedBool.Length && b < boolRawValues.Length; b++)
                                             {
-                                                if (convertedBool[b].ToString() == "0")
+                                                if (convertedBool[b] == "0")
                                                 {
                                                     boolRawValues[b] = false;
                                                 }
@@ -1342,10 +1333,10 @@ namespace RalriTor
                                         {
                                             Span<short> rInt = TCPclient.ReadHoldingRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                            short[] rByte = rInt.ToArray();
+                                            short[] registers = rInt.ToArray();
                                             for (int i = 0; i < Quantity; i++)
                                             {
-                                                intRawValues[i] = rByte[i];
+                                                intRawValues[i] = registers[i];
                                             }
                                             result = "";
 
@@ -1356,11 +1347,11 @@ namespace RalriTor
                                         {
                                             Span<short> rInt = TCPclient.ReadInputRegisters<short>((int)Convert.ToByte(SlaveID), (int)Convert.ToUInt16(Address), (int)Convert.ToUInt16(Quantity));
 
-                                            short[] rByte = rInt.ToArray();
+                                            short[] registers = rInt.ToArray();
 
                                             for (int i = 0; i < Quantity; i++)
                                             {
-                                                intRawValues[i] = rByte[i];
+                                                intRawValues[i] = registers[i];
                                             }
                                             result = "";
 
@@ -1474,21 +1465,21 @@ namespace RalriTor
                         {
                             // The cast keeps only the low 16 bits of each value: 40000 (0x9C40)
                             // becomes -25536, which still yields the bytes 0x9C and 0x40 below.
-                            int[] intArray = new int[MultipleRegisters.Length];
+                            int[] registerValues = new int[MultipleRegisters.Length];
                             for (int i = 0; i < MultipleRegisters.Length; i++)
                             {
-                                intArray[i] = (short)MultipleRegisters[i];
+                                registerValues[i] = (short)MultipleRegisters[i];
                             }
 
                             switch (Function)
                             {
                                 case "05":
                                     // Bool, single coil writing FC:05 04
-                                    RTUclient.WriteSingleCoil((int)SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                    RTUclient.WriteSingleCoil(SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                     break;
                                 case "06":
                                     //INT, single regitster writing FC:06 04
-                                    RTUclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
+                                    RTUclient.WriteSingleRegister(SlaveID, WriteAddress, (short)SingleRegister);
                                     break;
                                    
                                 case "15":
@@ -1501,21 +1492,21 @@ namespace RalriTor
                                         for (int i = 0; i < MultipleCoils.Length; i++)
                                         {
                                             // Bool, single coil writing FC:05 04
-                                            RTUclient.WriteSingleCoil((int)SlaveID, MultipleAddress[i], MultipleCoils[i]);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                            RTUclient.WriteSingleCoil(SlaveID, MultipleAddress[i], MultipleCoils[i]);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                         }
                                         break;
                                     }
                                 case "16":
                                     // INT, Multiple register writing FC:06 10
-                                    byte[] byteArray = new byte[intArray.Length * 2];//16-bit integer = 2 bytes!;
-                                    for (int i = 0; i < intArray.Length; i++)
+                                    byte[] registerBytes = new byte[registerValues.Length * 2];//16-bit integer = 2 bytes!;
+                                    for (int i = 0; i < registerValues.Length; i++)
                                     {
-                                        byteArray[i * 2] = (byte)(intArray[i] >> 8);
-                                        byteArray[i * 2 + 1] = (byte)intArray[i];
+                                        registerBytes[i * 2] = (byte)(registerValues[i] >> 8);
+                                        registerBytes[i * 2 + 1] = (byte)registerValues[i];
                                     }
                                     // Convert.ToUInt16 rejects a negative Address or one above
                                     // 65535 before anything is sent.
-                                    RTUclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), byteArray);//----------------- done
+                                    RTUclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), registerBytes);//----------------- done
                                     break;
                             }
 
@@ -1530,21 +1521,21 @@ namespace RalriTor
                             {
                                 if (RTUclient.IsConnected == true)
                                 {
-                                    int[] intArray = new int[MultipleRegisters.Length];
+                                    int[] registerValues = new int[MultipleRegisters.Length];
                                     for (int i = 0; i < MultipleRegisters.Length; i++)
                                     {
-                                        intArray[i] = (short)MultipleRegisters[i];
+                                        registerValues[i] = (short)MultipleRegisters[i];
                                     }
 
                                     switch (Function)
                                     {
                                         case "05":
                                             // Bool, single coil writing FC:05 04
-                                            RTUclient.WriteSingleCoil((int)SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                            RTUclient.WriteSingleCoil(SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                             break;
                                         case "06":
                                             //INT, single regitster writing FC:06 04
-                                            RTUclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
+                                            RTUclient.WriteSingleRegister(SlaveID, WriteAddress, (short)SingleRegister);
                                             break;
                                         case "15":
                                             // Bool, multiple coil writing FC:05 0F
@@ -1552,19 +1543,19 @@ namespace RalriTor
                                                 for (int i = 0; i < MultipleCoils.Length; i++)
                                                 {
                                                     // Bool, single coil writing FC:05 04
-                                                    RTUclient.WriteSingleCoil((int)SlaveID, MultipleAddress[i], MultipleCoils[i]);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                                    RTUclient.WriteSingleCoil(SlaveID, MultipleAddress[i], MultipleCoils[i]);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                                 }
                                                 break;
                                             }
                                         case "16":
                                             // INT, Multiple register writing FC:06 10
-                                            byte[] byteArray = new byte[intArray.Length * 2];//16-bit integer = 2 bytes!;
-                                            for (int i = 0; i < intArray.Length; i++)
+                                            byte[] registerBytes = new byte[registerValues.Length * 2];//16-bit integer = 2 bytes!;
+                                            for (int i = 0; i < registerValues.Length; i++)
                                             {
-                                                byteArray[i * 2] = (byte)(intArray[i] >> 8);
-                                                byteArray[i * 2 + 1] = (byte)intArray[i];
+                                                registerBytes[i * 2] = (byte)(registerValues[i] >> 8);
+                                                registerBytes[i * 2 + 1] = (byte)registerValues[i];
                                             }
-                                            RTUclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), byteArray);//----------------- done
+                                            RTUclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), registerBytes);//----------------- done
                                             break;
                                     }
 
@@ -1600,21 +1591,21 @@ namespace RalriTor
                         {
                             // Same 16-bit truncation and high-byte-first packing as the serial
                             // branch.
-                            int[] intArray = new int[MultipleRegisters.Length];
+                            int[] registerValues = new int[MultipleRegisters.Length];
                             for (int i = 0; i < MultipleRegisters.Length; i++)
                             {
-                                intArray[i] = (short)MultipleRegisters[i];
+                                registerValues[i] = (short)MultipleRegisters[i];
                             }
 
                             switch (Function)
                             {
                                 case "05":
                                     // Bool, single coil writing FC:05 04
-                                    TCPclient.WriteSingleCoil((int)SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                    TCPclient.WriteSingleCoil(SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                     break;
                                 case "06":
                                     //INT, single regitster writing FC:06 04
-                                    TCPclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
+                                    TCPclient.WriteSingleRegister(SlaveID, WriteAddress, (short)SingleRegister);
                                     break;
                                 case "15":
                                     // Bool, multiple coil writing FC:05 0F
@@ -1624,19 +1615,19 @@ namespace RalriTor
                                         for (int i = 0; i < MultipleCoils.Length; i++)
                                         {
                                             // Bool, single coil writing FC:05 04
-                                            TCPclient.WriteSingleCoil((int)SlaveID, MultipleAddress[i], MultipleCoils[i]);
+                                            TCPclient.WriteSingleCoil(SlaveID, MultipleAddress[i], MultipleCoils[i]);
                                         }
                                         break;
                                     }
                                 case "16":
                                     // INT, Multiple register writing FC:06 10
-                                    byte[] byteArray = new byte[intArray.Length * 2];//16-bit integer = 2 bytes!;
-                                    for (int i = 0; i < intArray.Length; i++)
+                                    byte[] registerBytes = new byte[registerValues.Length * 2];//16-bit integer = 2 bytes!;
+                                    for (int i = 0; i < registerValues.Length; i++)
                                     {
-                                        byteArray[i * 2] = (byte)(intArray[i] >> 8);
-                                        byteArray[i * 2 + 1] = (byte)intArray[i];
+                                        registerBytes[i * 2] = (byte)(registerValues[i] >> 8);
+                                        registerBytes[i * 2 + 1] = (byte)registerValues[i];
                                     }
-                                    TCPclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), byteArray);//----------------- done
+                                    TCPclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), registerBytes);//----------------- done
                                     break;
                             }
 
@@ -1650,21 +1641,21 @@ namespace RalriTor
                             {
                                 if (TCPclient.IsConnected == true)
                                 {
-                                    int[] intArray = new int[MultipleRegisters.Length];
+                                    int[] registerValues = new int[MultipleRegisters.Length];
                                     for (int i = 0; i < MultipleRegisters.Length; i++)
                                     {
-                                        intArray[i] = (short)MultipleRegisters[i];
+                                        registerValues[i] = (short)MultipleRegisters[i];
                                     }
 
                                     switch (Function)
                                     {
                                         case "05":
                                             // Bool, single coil writing FC:05 04
-                                            TCPclient.WriteSingleCoil((int)SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
+                                            TCPclient.WriteSingleCoil(SlaveID, WriteAddress, SingleCoil);//@SingleCoil was changed to @(bool) to correct error "Specified cast is not valid." when on.[FC 05 04] occurs
                                             break;
                                         case "06":
                                             //INT, single regitster writing FC:06 04
-                                            TCPclient.WriteSingleRegister((int)SlaveID, WriteAddress, (short)SingleRegister);
+                                            TCPclient.WriteSingleRegister(SlaveID, WriteAddress, (short)SingleRegister);
                                             break;
                                         case "15":
                                             // Bool, multiple coil writing FC:05 0F
@@ -1672,19 +1663,19 @@ namespace RalriTor
                                                 for(int i = 0; i < MultipleCoils.Length; i++)
                                                 {
                                                     // Bool, single coil writing FC:05 04
-                                                    TCPclient.WriteSingleCoil((int)SlaveID, MultipleAddress[i], MultipleCoils[i]);
+                                                    TCPclient.WriteSingleCoil(SlaveID, MultipleAddress[i], MultipleCoils[i]);
                                                 }
                                                 break;
                                             }
                                         case "16":
                                             // INT, Multiple register writing FC:06 10
-                                            byte[] byteArray = new byte[intArray.Length * 2];//16-bit integer = 2 bytes!;
-                                            for (int i = 0; i < intArray.Length; i++)
+                                            byte[] registerBytes = new byte[registerValues.Length * 2];//16-bit integer = 2 bytes!;
+                                            for (int i = 0; i < registerValues.Length; i++)
                                             {
-                                                byteArray[i * 2] = (byte)(intArray[i] >> 8);
-                                                byteArray[i * 2 + 1] = (byte)intArray[i];
+                                                registerBytes[i * 2] = (byte)(registerValues[i] >> 8);
+                                                registerBytes[i * 2 + 1] = (byte)registerValues[i];
                                             }
-                                            TCPclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), byteArray);//----------------- done
+                                            TCPclient.WriteMultipleRegisters(Convert.ToByte(SlaveID), Convert.ToUInt16(Address), registerBytes);//----------------- done
                                             break;
                                     }
 
@@ -1846,21 +1837,18 @@ namespace RalriTor
                     case "Signed":
                         // Rval must be decimal text in -32768..32767. "40000" throws, and the
                         // catch returns an empty string.
-                        short val0 = Convert.ToInt16(Rval);
-                        result = (val0).ToString();
+                        result = Convert.ToInt16(Rval).ToString();
                         break;
                     case "Unsigned":
                         // The raw value is signed register text; its 16 bits are shown unsigned,
                         // so "-1" gives 65535 and "-25536" gives 40000.
-                        ushort val1 = (ushort)Convert.ToInt16(Rval);
-                        result = (val1).ToString();
+                        result = ((ushort)Convert.ToInt16(Rval)).ToString();
                     
                         break;
                     case "HEX-ASCII":
                         // Converts the characters of the text, not the number: on .NET 5
                         // Encoding.Default is UTF-8, so "12" gives "31-32".
-                        byte[] ConValue = Encoding.Default.GetBytes(Rval);
-                        result = BitConverter.ToString(ConValue);
+                        result = BitConverter.ToString(Encoding.Default.GetBytes(Rval));
                    
                         break;
                     case "Binary":
@@ -2138,17 +2126,17 @@ namespace RalriTor
                     //insert new node above root builder
                     Doc.InsertBefore(xmldecl, root1);
 
-                    XmlElement rootSlave2 = Doc.CreateElement(string.Empty, "SlaveSettings", string.Empty);
-                    Doc.AppendChild(rootSlave2);
+                    XmlElement rootSlave = Doc.CreateElement(string.Empty, "SlaveSettings", string.Empty);
+                    Doc.AppendChild(rootSlave);
 
                     XmlElement BaseAddress = Doc.CreateElement(string.Empty, "BaseAddress", string.Empty);
-                    rootSlave2.AppendChild(BaseAddress);
+                    rootSlave.AppendChild(BaseAddress);
 
                     XmlElement Quant = Doc.CreateElement(string.Empty, "Quantity", string.Empty);
-                    rootSlave2.AppendChild(Quant);
+                    rootSlave.AppendChild(Quant);
 
-                    XmlElement Values2 = Doc.CreateElement(string.Empty, "Values", string.Empty);
-                    rootSlave2.AppendChild(Values2);
+                    XmlElement Values = Doc.CreateElement(string.Empty, "Values", string.Empty);
+                    rootSlave.AppendChild(Values);
 
                     ////Base Address & Quantity Slave XML ini.
 
@@ -2167,24 +2155,24 @@ namespace RalriTor
 
                     for (int idx = 1; idx <= 128; idx++)
                     {
-                        XmlElement BoolSlaveVal2 = Doc.CreateElement(string.Empty, "Slave" + idx.ToString(), string.Empty);
-                        Values2.AppendChild(BoolSlaveVal2);
+                        XmlElement SlaveEntry = Doc.CreateElement(string.Empty, "Slave" + idx.ToString(), string.Empty);
+                        Values.AppendChild(SlaveEntry);
 
                         XmlElement _bAddress = Doc.CreateElement(string.Empty, "Address", string.Empty);                        
                         XmlElement _bVal = Doc.CreateElement(string.Empty, "value", string.Empty);
 
-                        BoolSlaveVal2.AppendChild(_bAddress);
-                        BoolSlaveVal2.AppendChild(_bVal);
+                        SlaveEntry.AppendChild(_bAddress);
+                        SlaveEntry.AppendChild(_bVal);
 
                         // This "0" goes into the value element; the address text is set on the
                         // next line.
-                        XmlText _bAddressText = Doc.CreateTextNode("0"); //Initial value
-                        _bVal.AppendChild(_bAddressText);
+                        XmlText _bValText = Doc.CreateTextNode("0"); //Initial value
+                        _bVal.AppendChild(_bValText);
 
                         // Entries get consecutive addresses from the current Address field, which
                         // stays as it is: with Address 0 they run from 0 to 127.
-                        XmlText _bValText = Doc.CreateTextNode((Address + idx - 1).ToString());
-                        _bAddress.AppendChild(_bValText);
+                        XmlText _bAddressText = Doc.CreateTextNode((Address + idx - 1).ToString());
+                        _bAddress.AppendChild(_bAddressText);
                     }
 
 
@@ -2225,8 +2213,8 @@ namespace RalriTor
 
                 if (xmlnode != null)
                 {
-                    XmlNode toERASE = doc.SelectSingleNode(NodeSelect);
-                    toERASE.InnerXml = NodeData;
+                    XmlNode currNode = doc.SelectSingleNode(NodeSelect);
+                    currNode.InnerXml = NodeData;
                 }
 
                 doc.Save(XMLFilePath);
@@ -2260,31 +2248,31 @@ namespace RalriTor
                     }
 
 
-                    Span<byte> abc = RTUserver.GetCoils(0); // id
+                    Span<byte> Coils = RTUserver.GetCoils(0); // id
                     //Write the bools to the Modbus data model
                     for (int i = 0; i < Quantity; i++)
                     {
                         // MultipleAddress and MultipleCoilsSlave must each hold at least Quantity
                         // entries. A shorter array throws and the loop stops with the earlier
                         // entries already set.
-                        abc.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
+                        Coils.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
                         boolSlaveValue = MultipleCoilsSlave[i];
                         // Reading back keeps MultipleCoilsSlave equal to what the server will
                         // answer. boolSlaveValue ends holding the last value written.
-                        this.MultipleCoilsSlave[i] = abc.Get(MultipleAddress[i]);
+                        this.MultipleCoilsSlave[i] = Coils.Get(MultipleAddress[i]);
                     }
 
 
                 }
                 else
                 {
-                    Span<byte> tcpAbc = TCPserver.GetCoils(0); // id
+                    Span<byte> TCPCoils = TCPserver.GetCoils(0); // id
                     //Write the bools to the Modbus data model
                     for (int i = 0; i < Quantity; i++)
                     {
-                        tcpAbc.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
+                        TCPCoils.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
                         boolSlaveValue = MultipleCoilsSlave[i];
-                        this.MultipleCoilsSlave[i] = tcpAbc.Get(MultipleAddress[i]);
+                        this.MultipleCoilsSlave[i] = TCPCoils.Get(MultipleAddress[i]);
                     }
                 }
             }
@@ -2310,9 +2298,9 @@ namespace RalriTor
                     }
 
 
-                    Span<byte> abc = RTUserver.GetCoils(0); // id
+                    Span<byte> Coils = RTUserver.GetCoils(0); // id
 
-                    abc.Set(idx, slaveValue);
+                    Coils.Set(idx, slaveValue);
 
                     // idx is the coil address; its row in MultipleCoilsSlave is counted from
                     // Address.
@@ -2320,9 +2308,9 @@ namespace RalriTor
                 }
                 else
                 {
-                    Span<byte> tcpAbc = TCPserver.GetCoils(0); // id
+                    Span<byte> TCPCoils = TCPserver.GetCoils(0); // id
 
-                    tcpAbc.Set(idx, slaveValue);
+                    TCPCoils.Set(idx, slaveValue);
                 }
             }
             catch (Exception er)
@@ -2353,10 +2341,10 @@ namespace RalriTor
                     // throws, Errors is incremented and the rows built so far are returned.
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        Span<byte> abc = RTUserver.GetCoils(0); // id
+                        Span<byte> Coils = RTUserver.GetCoils(0); // id
                         //Read all bools from the Modbus data model
 
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = abc.Get(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = Coils.Get(i).ToString() });
                         idx++;
                     }
                 }
@@ -2367,10 +2355,10 @@ namespace RalriTor
                     int idx = Address;
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        Span<byte> abc = TCPserver.GetCoils(0); // id
+                        Span<byte> TCPCoils = TCPserver.GetCoils(0); // id
                         //Read all bools from the Modbus data model
 
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = abc.Get(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = TCPCoils.Get(i).ToString() });
                         idx++;
                     }
 
@@ -2403,14 +2391,14 @@ namespace RalriTor
                         RTUserver.Start(serial);
                     }
 
-                    Span<short> abc = RTUserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
+                    Span<short> HoldingRegisters = RTUserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
                     for (int i = 0; i < Quantity; i++)
                     {
                         // SetBigEndian stores the value in Modbus wire order, so a master reads it
                         // back unchanged. The cast keeps 16 bits: 40000 is stored as -25536, and a
                         // master treating the register as unsigned reads 40000. intSlaveValue ends
                         // holding the last value written.
-                        abc.SetBigEndian(MultipleAddress[i] , (short)MultipleRegistersSlave[i]);
+                        HoldingRegisters.SetBigEndian(MultipleAddress[i] , (short)MultipleRegistersSlave[i]);
                         intSlaveValue = MultipleRegistersSlave[i];
                     }
 
@@ -2418,10 +2406,10 @@ namespace RalriTor
                 }
                 else
                 {
-                    Span<short> tcpAbc = TCPserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
+                    Span<short> TCPHoldingRegisters = TCPserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
                     for (int i = 0; i < Quantity; i++)
                     {
-                        tcpAbc.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
+                        TCPHoldingRegisters.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
                         intSlaveValue = MultipleRegistersSlave[i];
                     }
                 }
@@ -2444,15 +2432,15 @@ namespace RalriTor
                         RTUserver.Start(serial);
                     }
 
-                    Span<short> abc = RTUserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
+                    Span<short> HoldingRegisters = RTUserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
                     //Write single register
-                    abc.SetBigEndian(idx, (short)slaveValue);
+                    HoldingRegisters.SetBigEndian(idx, (short)slaveValue);
                 }
                 else
                 {
-                    Span<short> tcpAbc = TCPserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
+                    Span<short> TCPHoldingRegisters = TCPserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
 
-                    tcpAbc.SetBigEndian(idx, (short)slaveValue);
+                    TCPHoldingRegisters.SetBigEndian(idx, (short)slaveValue);
 
                 }
             }
@@ -2526,24 +2514,24 @@ namespace RalriTor
                     }
 
 
-                    Span<byte> abc = RTUserver.GetDiscreteInputs(0); // id
+                    Span<byte> DiscreteInputs = RTUserver.GetDiscreteInputs(0); // id
                     //Write the bools to the Modbus data model
                     for (int i = 0; i < Quantity; i++)
                     {
                         // MultipleAddress and MultipleCoilsSlave must each hold at least Quantity
                         // entries, as for the coils.
-                        abc.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
+                        DiscreteInputs.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
                     }
 
 
                 }
                 else
                 {
-                    Span<byte> tcpAbc = TCPserver.GetDiscreteInputs(0); // id
+                    Span<byte> TCPDiscreteInputs = TCPserver.GetDiscreteInputs(0); // id
                     //Write the bools to the Modbus data model
                     for (int i = 0; i < Quantity; i++)
                     {
-                        tcpAbc.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
+                        TCPDiscreteInputs.Set(MultipleAddress[i], MultipleCoilsSlave[i]);
                     }
                 }
             }
@@ -2568,15 +2556,15 @@ namespace RalriTor
                     }
 
 
-                    Span<byte> abc = RTUserver.GetDiscreteInputs(0); // id
+                    Span<byte> DiscreteInputs = RTUserver.GetDiscreteInputs(0); // id
 
-                    abc.Set(idx, slaveValue);
+                    DiscreteInputs.Set(idx, slaveValue);
                 }
                 else
                 {
-                    Span<byte> tcpAbc = TCPserver.GetDiscreteInputs(0); // id
+                    Span<byte> TCPDiscreteInputs = TCPserver.GetDiscreteInputs(0); // id
 
-                    tcpAbc.Set(idx, slaveValue);
+                    TCPDiscreteInputs.Set(idx, slaveValue);
                 }
             }
             catch (Exception er)
@@ -2605,10 +2593,10 @@ namespace RalriTor
                     int idx = Address;
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        Span<byte> abc = RTUserver.GetDiscreteInputs(0); // id
+                        Span<byte> DiscreteInputs = RTUserver.GetDiscreteInputs(0); // id
                                                                          //Read all bools from the Modbus data model
 
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = abc.Get(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = DiscreteInputs.Get(i).ToString() });
                         idx++;
                     }
                 }
@@ -2619,10 +2607,10 @@ namespace RalriTor
                     int idx = Address;
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        Span<byte> abc = TCPserver.GetDiscreteInputs(0); // id
+                        Span<byte> TCPDiscreteInputs = TCPserver.GetDiscreteInputs(0); // id
                                                                          //Read all bools from the Modbus data model
 
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = abc.Get(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = TCPDiscreteInputs.Get(i).ToString() });
                         idx++;
                     }
 
@@ -2656,12 +2644,12 @@ namespace RalriTor
                         RTUserver.Start(serial);
                     }
 
-                    Span<short> abc = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> InputRegisters = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
                     for (int i = 0; i < Quantity; i++)
                     {
                         // Same storage rules as the holding registers: wire order, 16 bits kept,
                         // intSlaveValue ends with the last value.
-                        abc.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
+                        InputRegisters.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
                         intSlaveValue = MultipleRegistersSlave[i];
                     }
 
@@ -2669,10 +2657,10 @@ namespace RalriTor
                 }
                 else
                 {
-                    Span<short> tcpAbc = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> TCPInputRegisters = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
                     for (int i = 0; i < Quantity; i++)
                     {
-                        tcpAbc.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
+                        TCPInputRegisters.SetBigEndian(MultipleAddress[i], (short)MultipleRegistersSlave[i]);
                         intSlaveValue = MultipleRegistersSlave[i];
                     }
                 }
@@ -2695,15 +2683,15 @@ namespace RalriTor
                         RTUserver.Start(serial);
                     }
 
-                    Span<short> abc = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> InputRegisters = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
                     //Write single register
-                    abc.SetBigEndian(idx, (short)slaveValue);
+                    InputRegisters.SetBigEndian(idx, (short)slaveValue);
                 }
                 else
                 {
-                    Span<short> tcpAbc = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> TCPInputRegisters = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
 
-                    tcpAbc.SetBigEndian(idx, (short)slaveValue);
+                    TCPInputRegisters.SetBigEndian(idx, (short)slaveValue);
 
                 }
             }
@@ -2721,28 +2709,28 @@ namespace RalriTor
             {
                 if (ConType.Contains("Serial"))
                 {
-                    Span<short> HoldingRegisters = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> InputRegisters = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
 
                     DataRowViewMonitoring.Clear();
 
                     int idx = Address;
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = HoldingRegisters.GetBigEndian(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = InputRegisters.GetBigEndian(i).ToString() });
                         idx++;
                     }
 
                 }
                 else
                 {
-                    Span<short> TCPHoldingRegisters = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
+                    Span<short> TCPInputRegisters = TCPserver.GetInputRegisters(Convert.ToByte(SlaveID));
 
                     DataRowViewMonitoring.Clear();
 
                     int idx = Address;
                     for (int i = Address; i < Address + Quantity; i++)
                     {
-                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = TCPHoldingRegisters.GetBigEndian(i).ToString() });
+                        DataRowViewMonitoring.Add(new DataRowView { index = idx, Format = DataFormat, Rawvalue = TCPInputRegisters.GetBigEndian(i).ToString() });
                         idx++;
                     }
 
