@@ -173,7 +173,7 @@ namespace RalriTor
                                 parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                 MonitoringGridView.Rows[i]
                                     .Cells[4]
-                                    .Value = MainClasses.FormatDataMonitoring2(
+                                    .Value = MainClasses.FormatDataMonitoringTwoRegisters(
                                     parsedValueOneMonitoring,
                                     parsedValueTwoMonitoring,
                                     dataType
@@ -188,7 +188,7 @@ namespace RalriTor
                                 parsedValueTwoMonitoring = "0";
                                 MonitoringGridView.Rows[i]
                                     .Cells[4]
-                                    .Value = MainClasses.FormatDataMonitoring2(
+                                    .Value = MainClasses.FormatDataMonitoringTwoRegisters(
                                     parsedValueOneMonitoring,
                                     parsedValueTwoMonitoring,
                                     dataType
@@ -208,7 +208,7 @@ namespace RalriTor
                             {
                                 MonitoringGridView.Rows[i]
                                     .Cells[4]
-                                    .Value = MainClasses.FormatDataMonitoring3(
+                                    .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                     parsedValueOneMonitoring,
                                     parsedValueTwoMonitoring,
                                     parsedValueThreeMonitoring,
@@ -234,7 +234,7 @@ namespace RalriTor
                             {
                                 MonitoringGridView.Rows[i]
                                     .Cells[4]
-                                    .Value = MainClasses.FormatDataMonitoring3(
+                                    .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                     parsedValueOneMonitoring,
                                     parsedValueTwoMonitoring,
                                     parsedValueThreeMonitoring,
@@ -253,7 +253,7 @@ namespace RalriTor
                             {
                                 MonitoringGridView.Rows[i]
                                     .Cells[4]
-                                    .Value = MainClasses.FormatDataMonitoring3(
+                                    .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                     parsedValueOneMonitoring,
                                     parsedValueTwoMonitoring,
                                     parsedValueThreeMonitoring,
@@ -269,7 +269,7 @@ namespace RalriTor
                             {
                                 MonitoringGridView.Rows[i]
                                     .Cells[4]
-                                    .Value = MainClasses.FormatDataMonitoring3(
+                                    .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                     parsedValueOneMonitoring,
                                     parsedValueTwoMonitoring,
                                     parsedValueThreeMonitoring,
@@ -687,7 +687,7 @@ namespace RalriTor
                                         parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring2(
+                                            .Value = MainClasses.FormatDataMonitoringTwoRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             dataType
@@ -702,7 +702,7 @@ namespace RalriTor
                                         parsedValueTwoMonitoring = "0";
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring2(
+                                            .Value = MainClasses.FormatDataMonitoringTwoRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             dataType
@@ -716,7 +716,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -738,7 +738,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -757,7 +757,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -773,7 +773,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -952,7 +952,7 @@ namespace RalriTor
                                         parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring2(
+                                            .Value = MainClasses.FormatDataMonitoringTwoRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             dataType
@@ -967,7 +967,7 @@ namespace RalriTor
                                         parsedValueTwoMonitoring = "0";
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring2(
+                                            .Value = MainClasses.FormatDataMonitoringTwoRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             dataType
@@ -981,7 +981,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -1003,7 +1003,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -1022,7 +1022,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -1038,7 +1038,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -1220,7 +1220,7 @@ namespace RalriTor
                                         parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring2(
+                                            .Value = MainClasses.FormatDataMonitoringTwoRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             dataType
@@ -1235,7 +1235,7 @@ namespace RalriTor
                                         parsedValueTwoMonitoring = "0";
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring2(
+                                            .Value = MainClasses.FormatDataMonitoringTwoRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             dataType
@@ -1249,7 +1249,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -1271,7 +1271,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -1290,7 +1290,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -1306,7 +1306,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -1483,7 +1483,7 @@ namespace RalriTor
                                         parsedValueTwoMonitoring = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring2(
+                                            .Value = MainClasses.FormatDataMonitoringTwoRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             dataType
@@ -1498,7 +1498,7 @@ namespace RalriTor
                                         parsedValueTwoMonitoring = "0";
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring2(
+                                            .Value = MainClasses.FormatDataMonitoringTwoRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             dataType
@@ -1512,7 +1512,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -1534,7 +1534,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -1553,7 +1553,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,
@@ -1569,7 +1569,7 @@ namespace RalriTor
                                     {
                                         MonitoringGridView.Rows[i]
                                             .Cells[4]
-                                            .Value = MainClasses.FormatDataMonitoring3(
+                                            .Value = MainClasses.FormatDataMonitoringFourRegisters(
                                             parsedValueOneMonitoring,
                                             parsedValueTwoMonitoring,
                                             parsedValueThreeMonitoring,

@@ -337,7 +337,7 @@ namespace RalriTor
 
                 MainClasses.IPAddress = IP_Address_txt.Text;
                 MainClasses.Port = int.Parse(Server_Port_txt.Text);
-                MainClasses.serial = COM_Name_ddl.Text;
+                MainClasses.SerialPortName = COM_Name_ddl.Text;
                 MainClasses.ConnectTimeout = int.Parse(Connect_Timeout_txt.Text);
 
                 MainClasses.IPV = ipv;

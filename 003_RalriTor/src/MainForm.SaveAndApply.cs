@@ -395,7 +395,7 @@ namespace RalriTor
                 // through the network path below.
                 if (Connection_ddl.Text == "Serial Port")
                 {
-                    MainClasses.serial = COM_Name_ddl.Text;
+                    MainClasses.SerialPortName = COM_Name_ddl.Text;
                     MainClasses.DisonnectToClientSerial();
                     // Only this second call's result is checked; connecting goes ahead only when
                     // it reports "Disconnected".
@@ -412,7 +412,7 @@ namespace RalriTor
                         // Network and serial fields are parsed on both paths, so every numeric box
                         // must hold an integer or the whole apply ends in the catch.
                         MainClasses.Port = int.Parse(Server_Port_txt.Text);
-                        MainClasses.serial = COM_Name_ddl.Text;
+                        MainClasses.SerialPortName = COM_Name_ddl.Text;
                         MainClasses.ConnectTimeout = int.Parse(Connect_Timeout_txt.Text);
                         MainClasses.IPV = IPV;
 
@@ -576,7 +576,7 @@ namespace RalriTor
 
                         MainClasses.IPAddress = IP_Address_txt.Text;
                         MainClasses.Port = int.Parse(Server_Port_txt.Text);
-                        MainClasses.serial = COM_Name_ddl.Text;
+                        MainClasses.SerialPortName = COM_Name_ddl.Text;
                         MainClasses.ConnectTimeout = int.Parse(Connect_Timeout_txt.Text);
                         MainClasses.IPV = IPV;
 

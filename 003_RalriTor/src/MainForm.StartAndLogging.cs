@@ -177,7 +177,7 @@ namespace RalriTor
                 MainClasses.IPAddress = IP_Address_txt.Text;
                 MainClasses.Port = Int32.Parse(Server_Port_txt.Text);
 
-                MainClasses.serial = COM_Name_ddl.Text;
+                MainClasses.SerialPortName = COM_Name_ddl.Text;
                 MainClasses.ConnectTimeout = Int32.Parse(Connect_Timeout_txt.Text);
                 MainClasses.IPV = IPV;
 

@@ -366,14 +366,14 @@ namespace RalriTor
                                 {
                                     firstWord = rawValue;
                                     secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
                                     firstWord = rawValue;
                                     secondWord = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                 }
                                 // Together with the loop's own increment this skips the partner
                                 // row. Example with Quantity 5: Float on row 0 decodes rows 0 and
@@ -389,7 +389,7 @@ namespace RalriTor
                                 // and the loop continues at row 4.
                                 if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
@@ -399,20 +399,20 @@ namespace RalriTor
                                 }
                                 if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
                                 if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
                                 if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
 
                             }
@@ -495,14 +495,14 @@ namespace RalriTor
                                 {
                                     firstWord = rawValue;
                                     secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
                                     firstWord = rawValue;
                                     secondWord = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                 }
                                 i += 1;
                             }
@@ -510,7 +510,7 @@ namespace RalriTor
                             {
                                 if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
@@ -518,20 +518,20 @@ namespace RalriTor
                                 }
                                 if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
                                 if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
                                 if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
 
                             }
@@ -712,14 +712,14 @@ namespace RalriTor
                                 {
                                     firstWord = rawValue;
                                     secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
                                     firstWord = rawValue;
                                     secondWord = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                 }
                                 // With the loop increment this skips the partner row of a two-row
                                 // value.
@@ -729,7 +729,7 @@ namespace RalriTor
                             {
                                 if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
@@ -738,20 +738,20 @@ namespace RalriTor
                                 }
                                 if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
                                 if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
                                 if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
 
                             }
@@ -889,14 +889,14 @@ namespace RalriTor
                                 {
                                     firstWord = rawValue;
                                     secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
                                     firstWord = rawValue;
                                     secondWord = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                 }
                                 // Skips the partner row consumed by a Long or Float.
                                 i += 1;
@@ -905,7 +905,7 @@ namespace RalriTor
                             {
                                 if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
@@ -914,20 +914,20 @@ namespace RalriTor
                                 }
                                 if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
                                 if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
                                 if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
 
                             }
@@ -1062,14 +1062,14 @@ namespace RalriTor
                                 {
                                     firstWord = rawValue;
                                     secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
                                     firstWord = rawValue;
                                     secondWord = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                 }
                                 // Skips the partner row consumed by a Long or Float.
                                 i += 1;
@@ -1078,7 +1078,7 @@ namespace RalriTor
                             {
                                 if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
@@ -1087,20 +1087,20 @@ namespace RalriTor
                                 }
                                 if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
                                 if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
                                 if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
                             }
                         }
@@ -1233,14 +1233,14 @@ namespace RalriTor
                                 {
                                     firstWord = rawValue;
                                     secondWord = MainClasses.DataRowViewMonitoring[i + 1].Rawvalue;
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                 }
                                 else
                                 {
                                     firstWord = rawValue;
                                     secondWord = "0";
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring2(firstWord, secondWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringTwoRegisters(firstWord, secondWord, selecteddataformat);
                                 }
                                 // Skips the partner row consumed by a Long or Float.
                                 i += 1;
@@ -1249,7 +1249,7 @@ namespace RalriTor
                             {
                                 if (rowsLeft == 4)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 3].Cells[4].Value = "--";
@@ -1258,20 +1258,20 @@ namespace RalriTor
                                 }
                                 if (rowsLeft == 3)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     MonitoringGridView.Rows[i + 2].Cells[4].Value = "--";
                                     i += 2;
                                 }
                                 if (rowsLeft == 2)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                     MonitoringGridView.Rows[i + 1].Cells[4].Value = "--";
                                     i += 1;
                                 }
                                 if (rowsLeft == 1)
                                 {
-                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoring3(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
+                                    MonitoringGridView.Rows[i].Cells[4].Value = MainClasses.FormatDataMonitoringFourRegisters(firstWord, secondWord, thirdWord, fourthWord, selecteddataformat);
                                 }
                             }
                         }

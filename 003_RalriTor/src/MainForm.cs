@@ -168,7 +168,7 @@ namespace RalriTor
                         {
                             // The serial settings are copied into MainClasses before
                             // ConnectToServerSerial is called.
-                            MainClasses.serial = COM_Name_ddl.Text;
+                            MainClasses.SerialPortName = COM_Name_ddl.Text;
                             MainClasses.BaudRate = int.Parse(Baud_Rate_ddl.Text);
                             MainClasses.DataBit = int.Parse(Data_Bits_ddl.Text);
                             MainClasses.StopBit = int.Parse(Stop_Bits_ddl.Text);
@@ -376,7 +376,7 @@ namespace RalriTor
                         #region Master Serial Port
                         if (Connection_ddl.Text == "Serial Port")
                         {
-                            MainClasses.serial = COM_Name_ddl.Text;
+                            MainClasses.SerialPortName = COM_Name_ddl.Text;
                             MainClasses.BaudRate = int.Parse(Baud_Rate_ddl.Text);
                             MainClasses.DataBit = int.Parse(Data_Bits_ddl.Text);
                             MainClasses.StopBit = int.Parse(Stop_Bits_ddl.Text);
@@ -576,7 +576,7 @@ namespace RalriTor
                     #region Serial
                     if (Connection_ddl.Text == "Serial Port")
                     {
-                        MainClasses.serial = COM_Name_ddl.Text;
+                        MainClasses.SerialPortName = COM_Name_ddl.Text;
                         MainClasses.DisonnectToClientSerial();
 
                         connectionResult = MainClasses.DisonnectToClientSerial();

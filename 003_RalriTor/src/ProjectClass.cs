@@ -57,7 +57,7 @@ namespace RalriTor
         public string IPV = "IPv4";
         //which version of the Internet Protocol
 
-        public string serial = "COM1";
+        public string SerialPortName = "COM1";
         //Port number of the communication channel
 
         public int BaudRate = 9600;
@@ -595,7 +595,7 @@ namespace RalriTor
                 if (RTUclient.IsConnected == false)
                 {
 
-                    RTUclient.Connect(serial);
+                    RTUclient.Connect(SerialPortName);
                     result = "Connected";
                 }
                 else
@@ -695,7 +695,7 @@ namespace RalriTor
 
                 if (RTUserver.IsConnected == false)
                 {
-                    RTUserver.Start(serial);
+                    RTUserver.Start(SerialPortName);
 
                     if (RTUserver.IsConnected == true)
                     {
@@ -882,7 +882,7 @@ namespace RalriTor
                     {
                         // The client is told the registers use big-endian order, the Modbus wire
                         // order, so the shorts read below come back as the device's values.
-                        RTUclient.Connect(serial, ModbusEndianness.BigEndian);
+                        RTUclient.Connect(SerialPortName, ModbusEndianness.BigEndian);
                     }
 
                     if (RTUclient.IsConnected == true)
@@ -1014,7 +1014,7 @@ namespace RalriTor
                         }
                         else
                         {
-                            RTUclient.Connect(serial, ModbusEndianness.BigEndian);
+                            RTUclient.Connect(SerialPortName, ModbusEndianness.BigEndian);
                             {
                                 if (RTUclient.IsConnected == true)
                                 {
@@ -1456,7 +1456,7 @@ namespace RalriTor
                 {
                     if (RTUclient.IsConnected == false)
                     {
-                        RTUclient.Connect(serial, ModbusEndianness.BigEndian);
+                        RTUclient.Connect(SerialPortName, ModbusEndianness.BigEndian);
                     }
 
                     if (RTUclient.IsConnected == true)
@@ -1517,7 +1517,7 @@ namespace RalriTor
                         }
                         else
                         {
-                            RTUclient.Connect(serial, ModbusEndianness.BigEndian);
+                            RTUclient.Connect(SerialPortName, ModbusEndianness.BigEndian);
                             {
                                 if (RTUclient.IsConnected == true)
                                 {
@@ -1872,7 +1872,7 @@ namespace RalriTor
         }
 
         //Data Format 
-        public string FormatDataMonitoring2(string Rval, string Rval2, string Format)
+        public string FormatDataMonitoringTwoRegisters(string Rval, string Rval2, string Format)
         {
             string result = string.Empty;
             try
@@ -2016,7 +2016,7 @@ namespace RalriTor
         }
 
         //Data Format 
-        public string FormatDataMonitoring3(string Rval, string Rval2, string Rval3, string Rval4, string Format)
+        public string FormatDataMonitoringFourRegisters(string Rval, string Rval2, string Rval3, string Rval4, string Format)
         {
             string result = string.Empty;
             try
@@ -2244,7 +2244,7 @@ namespace RalriTor
                 {
                     if (RTUserver.IsConnected == false)
                     {
-                        RTUserver.Start(serial);
+                        RTUserver.Start(SerialPortName);
                     }
 
 
@@ -2294,7 +2294,7 @@ namespace RalriTor
                 {
                     if (RTUserver.IsConnected == false)
                     {
-                        RTUserver.Start(serial);
+                        RTUserver.Start(SerialPortName);
                     }
 
 
@@ -2331,7 +2331,7 @@ namespace RalriTor
                 {
                     if (RTUserver.IsConnected == false)
                     {
-                        RTUserver.Start(serial);
+                        RTUserver.Start(SerialPortName);
                     }
 
                     DataRowViewMonitoring.Clear();
@@ -2388,7 +2388,7 @@ namespace RalriTor
                 {
                     if (RTUserver.IsConnected == false)
                     {
-                        RTUserver.Start(serial);
+                        RTUserver.Start(SerialPortName);
                     }
 
                     Span<short> HoldingRegisters = RTUserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
@@ -2429,7 +2429,7 @@ namespace RalriTor
                 {
                     if (RTUserver.IsConnected == false)
                     {
-                        RTUserver.Start(serial);
+                        RTUserver.Start(SerialPortName);
                     }
 
                     Span<short> HoldingRegisters = RTUserver.GetHoldingRegisters(Convert.ToByte(SlaveID));
@@ -2510,7 +2510,7 @@ namespace RalriTor
                 {
                     if (RTUserver.IsConnected == false)
                     {
-                        RTUserver.Start(serial);
+                        RTUserver.Start(SerialPortName);
                     }
 
 
@@ -2552,7 +2552,7 @@ namespace RalriTor
                 {
                     if (RTUserver.IsConnected == false)
                     {
-                        RTUserver.Start(serial);
+                        RTUserver.Start(SerialPortName);
                     }
 
 
@@ -2585,7 +2585,7 @@ namespace RalriTor
                 {
                     if (RTUserver.IsConnected == false)
                     {
-                        RTUserver.Start(serial);
+                        RTUserver.Start(SerialPortName);
                     }
 
                     DataRowViewMonitoring.Clear();
@@ -2641,7 +2641,7 @@ namespace RalriTor
                 {
                     if (RTUserver.IsConnected == false)
                     {
-                        RTUserver.Start(serial);
+                        RTUserver.Start(SerialPortName);
                     }
 
                     Span<short> InputRegisters = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));
@@ -2680,7 +2680,7 @@ namespace RalriTor
                 {
                     if (RTUserver.IsConnected == false)
                     {
-                        RTUserver.Start(serial);
+                        RTUserver.Start(SerialPortName);
                     }
 
                     Span<short> InputRegisters = RTUserver.GetInputRegisters(Convert.ToByte(SlaveID));

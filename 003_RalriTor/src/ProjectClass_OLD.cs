@@ -434,7 +434,7 @@ namespace RalriTor
                 {
                     // A new client replaces the previous one on every call, so handlers that
                     // SendReciveDataChanged attached to the old instance no longer fire.
-                    modbusClient = new EasyModbusCore.ModbusClient(serial);
+                    modbusClient = new EasyModbusCore.ModbusClient(SerialPortName);
                     // Convert.ToByte throws OverflowException for a SlaveID outside 0 to 255, and
                     // the catch block then reports Disconnected.
                     modbusClient.UnitIdentifier = Convert.ToByte(SlaveID);
@@ -475,7 +475,7 @@ namespace RalriTor
 
                     // The slave path reuses the existing server instance and only points it at the
                     // serial port.
-                    modbusServer.SerialPort = serial;
+                    modbusServer.SerialPort = SerialPortName;
                     modbusServer.UnitIdentifier = Convert.ToByte(SlaveIDSlave);
                     modbusServer.Baudrate = BaudRate;
                     modbusServer.Parity = (System.IO.Ports.Parity)Enum.Parse(typeof(System.IO.Ports.Parity), Parity);
@@ -2178,7 +2178,7 @@ string.Join(" ", data.Select(byt => Convert.ToString(byt, 2).PadLeft(8, '0')));
         public int Port = 502;
         public int ConnectTimeout = 1000;
         public string IPV = "IPv4";
-        public string serial = "COM1";
+        public string SerialPortName = "COM1";
         public int BaudRate = 9600;
         public int DataBit = 8;
         /// <summary>
